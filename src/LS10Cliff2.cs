@@ -1,0 +1,38 @@
+using Febucci.UI;
+using RaltaVan.NodeTree;
+using Rewired;
+using RaltaVan;
+using UnityEngine.SceneManagement;
+using RaltaVan.Audio;
+using DG.Tweening;
+using RaltaVan.SeldevexObject;
+using RaltaVan.GameState;
+using RaltaVan.Time;
+using RaltaVan.UIElements;
+using UnityEngine;
+
+/// <summary>
+/// Same shape as LS10Cliff, but with its own key and object ID. No end listener is registered.
+/// </summary>
+public class LS10Cliff2 : CharacterObject
+{
+	public const string SPECIAL = "ANI_10.485";
+
+	private void Awake()
+	{
+		Setup();
+	}
+
+	public void Setup()
+	{
+		SetupAnimations();
+		objectID = "ACT_10.490";
+		DefaultBubblePos = 2;
+		ActScale = 1f;
+	}
+
+	public void SetupAnimations()
+	{
+		ActAnimationHandler.AddGeneralAnimationInfo(SPECIAL, "SEQ LS10", false, string.Empty);
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using System;
+
+namespace RaltaVan.LocationScreen
+{
+    [Serializable]
+    public class LSEntryPoint
+    {
+        public string epID;
+        public Vector2 pointA;
+        public Vector2 pointB;
+        public bool hasVector; // in case there is no vector.
+
+        public LSEntryPoint(string gID, float gXOne, float gYOne, float gXTwo, float gYTwo)
+        {
+            // A negative second X means there is no direction vector.
+            if (gXTwo < 0)
+            {
+                // hasVector is never set true here; it only stays at its default.
+                hasVector = false;
+            }
+
+            epID = gID;
+            pointA = new Vector2(gXOne, gYOne);
+            pointB = new Vector2(gXTwo, gYTwo);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace RaltaVan
+{
+	/// <summary>
+	/// Has no members.
+	/// </summary>
+	public class SeldevexTimer
+	{
+	
+		public SeldevexTimer ()
+		{ 
+		}
+	
+	}
+}
