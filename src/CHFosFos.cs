@@ -5,7 +5,6 @@ using RaltaVan.Animation;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Starling;
-using RaltaVan.Utility;
 
 /// <summary>
 /// Creature with idle, peck and dance clips, a random skin, and a particle emitter whose rate

@@ -1,4 +1,3 @@
-using UnifiedSDK;
 using UnityEngine;
 using UnityEngine.UI;
 using RaltaVan.Animation;
@@ -6,7 +5,6 @@ using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 using RaltaVan.LocationScreen;
 using RaltaVan.Starling;
-using RaltaVan.Utility;
 
 public class CHFosFosBuilder : ObjectBuilder
 {

@@ -3,7 +3,6 @@ using RaltaVan.Animation;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Starling;
-using RaltaVan.Utility;
 
 /// <summary>
 /// Invisible character that carries only an animation handler and bubble anchors.

@@ -1,15 +1,10 @@
-using Febucci.UI;
 using Rewired;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 using UnityEngine.UI;
 using RaltaVan;
-using RaltaVan.Audio;
 using RaltaVan.SeldevexObject;
 using RaltaVan.GameState;
-using RaltaVan.NodeTree;
-using RaltaVan.Time;
-using RaltaVan.UIElements;
 using UnityEngine;
 
 /// <summary>

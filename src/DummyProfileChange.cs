@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
  using RaltaVan;
  using RaltaVan.SeldevexObject;
-using RaltaVan.Time;
-using RaltaVan.UIElements;
 
 /// <summary>
 /// Resets the profile state and restarts at the splash screen as soon as this component starts.

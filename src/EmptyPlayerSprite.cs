@@ -1,7 +1,6 @@
 using UnityEngine;
 using RaltaVan.Animation;
 using RaltaVan.LocationScreen;
-using RaltaVan.Utility;
 
 public class EmptyPlayerSprite : PlayerSprite
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RaltaVan.FilePath;
 
 public class FPSDisplay : MonoBehaviour
 {

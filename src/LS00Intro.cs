@@ -130,7 +130,7 @@ public class LS00Intro : RaltaVan.LocationScreen.LocationScreen, SetUpAble
 		// is then the sentence description string plus "_" plus this suffix.
 		string text = ((e.GivenSentenceId >= 10) ? ("S" + e.GivenSentenceId) : ("S0" + e.GivenSentenceId));
 		string s = tempDH.GetCurrentSentenceDescriptionString() + "_" + text;
-		ShowSpeechBubbleWithGivenTextAndPos(e.GivenText, e.GivenCharacterId, e.GivenPos, e.GivenMouth, e.GivenMood, e.GivenSentenceId, _animateMouth: false, _showAs14_9Resolution: false, s);
+		ShowSpeechBubbleWithGivenTextAndPos(e.GivenText, e.GivenCharacterId, e.GivenPos, e.GivenMouth, e.GivenMood, e.GivenSentenceId, false, false, s);
 		talkingCharacterID = e.GivenCharacterId;
 		// Only CH_00 and CH_10 are player sprites with mouth, mood and pose animation; any other
 		// speaker only gets the speech bubble.

@@ -2,6 +2,7 @@ using UnityEngine;
 
 using RaltaVan;
 using RaltaVan.Events;
+using Event = RaltaVan.Events.Event;
 using RaltaVan.GameState;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Animation;

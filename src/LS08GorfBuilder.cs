@@ -2,7 +2,6 @@ using UnityEngine;
 using RaltaVan;
 using RaltaVan.Animation;
 using RaltaVan.LocationScreen;
-using RaltaVan.System;
 using RaltaVan.Events;
 using RaltaVan.Starling;
 
@@ -65,7 +64,7 @@ public class LS08GorfBuilder : ObjectBuilder {
 		CharacterAnimation gorfCA = CreateCharAnim("idle_P01",gorfmc,0,0,true);
 		actAnimHandler.AddAnimation(gorfCA,"idle_P01");
 		gorfmc = CreateMC("C14_A01_P01_footR_",12,false);
-		AnimationLayer gorfLayer = actAnimHandler.AddAnimationLayer(gorfmc,"idle_P01");
+		bool gorfLayer = actAnimHandler.AddAnimationLayer(gorfmc,"idle_P01");
 		gorfmc = CreateMC("C14_A01_P01_footL_",12,false);
 		gorfLayer = actAnimHandler.AddAnimationLayer(gorfmc,"idle_P01");
 		gorfmc = CreateMC("C14_A01_P01_belly_",12,false);

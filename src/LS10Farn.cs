@@ -1,14 +1,9 @@
-using Febucci.UI;
-using RaltaVan.NodeTree;
 using Rewired;
 using RaltaVan;
 using UnityEngine.SceneManagement;
-using RaltaVan.Audio;
 using DG.Tweening;
 using RaltaVan.SeldevexObject;
 using RaltaVan.GameState;
-using RaltaVan.Time;
-using RaltaVan.UIElements;
 using UnityEngine;
 
 /// <summary>

@@ -247,11 +247,11 @@ public class LS10Glade : RaltaVan.LocationScreen.LocationScreen, SetUpAble
 			LockCharacter("CH_00");
 			((PCHack)hack).IsOnGround = false;
 			hack.StandStill();
-			ChangePlayerCharacter("CH_20", _havingMask: false);
+			ChangePlayerCharacter("CH_20", setCharToParkPos: false);
 		}
 		else
 		{
-			LockCharacter("CH_00", _status: false);
+			LockCharacter("CH_00", lockChar: false);
 			base.InitCharActivation();
 		}
 	}
@@ -261,7 +261,7 @@ public class LS10Glade : RaltaVan.LocationScreen.LocationScreen, SetUpAble
 		// Same sentence key scheme as the intro: 7 becomes "S07" and 12 becomes "S12".
 		string text = ((e.GivenSentenceId >= 10) ? ("S" + e.GivenSentenceId) : ("S0" + e.GivenSentenceId));
 		string texdId = tempDH.GetCurrentSentenceDescriptionString() + "_" + text;
-		ShowSpeechBubbleWithGivenTextAndPos(e.GivenText, e.GivenCharacterId, e.GivenPos, e.GivenMouth, e.GivenMood, e.GivenSentenceId, _animateMouth: false, _showAs14_9Resolution: false, texdId);
+		ShowSpeechBubbleWithGivenTextAndPos(e.GivenText, e.GivenCharacterId, e.GivenPos, e.GivenMouth, e.GivenMood, e.GivenSentenceId, false, false, texdId);
 		talkingCharacterID = e.GivenCharacterId;
 		// Only CH_00 drives actPlayer's talking, mood and pose; this assumes actPlayer is CH_00
 		// whenever CH_00 speaks.
@@ -318,7 +318,7 @@ public class LS10Glade : RaltaVan.LocationScreen.LocationScreen, SetUpAble
 		}
 		else if (gCodeID == "fadeFromFlashback")
 		{
-			mamaDolaHead.ActAnimationHandler.PlayAnimationWithKey("SEQ_20.20", _infinite: false, _portraitModus: false);
+			mamaDolaHead.ActAnimationHandler.PlayAnimationWithKey("SEQ_20.20", false, false);
 			// A duration of zero removes the flashback hider at once instead of fading it out.
 			flashbackHider.DOFade(0f, 0f);
 			actPlayer.z = savedRobertZPos;

@@ -1,16 +1,9 @@
 using UnityEngine;
-using ProjectSeldevex;
 using RaltaVan.Events;
-using RaltaVan.CharacterHandling;
 using RaltaVan.Animation;
-using RaltaVan.Actions;
-using RaltaVan.Actions.Steps;
 using RaltaVan.GameState;
-using RaltaVan.UI;
-using RaltaVan.Scene;
 using RaltaVan.Dialog;
 using RaltaVan.SeldevexObject;
-using RaltaVan.Resources;
 using Rewired;
 using Object = UnityEngine.Object;
 

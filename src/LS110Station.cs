@@ -10,8 +10,6 @@ using RaltaVan.Script;
 using RaltaVan.SeldevexObject;
 using RaltaVan.LocationScreen;
 using RaltaVan.Sound;
-using RaltaVan.SinisterCode;
-using RaltaVan.SynchroniseTime;
 
 public class LS110Station : LocationScreen, SetUpAble
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using RaltaVan.Events;
 using RaltaVan.Animation;
 using RaltaVan.SeldevexObject;
-using RaltaVan.States;
 
 public class LS110Vogel : CharacterObject
 {

@@ -1,16 +1,12 @@
 using UnityEngine;
-using RaltaVan.Character;
 using RaltaVan.GameState;
-using RaltaVan.Scripting;
 using RaltaVan.Screen;
 using RaltaVan.Sound;
 using RaltaVan.LocationScreen;
 using RaltaVan.SeldevexObject;
-using RaltaVan.EventHandling;
 using RaltaVan;
 using RaltaVan.Dialog;
 using RaltaVan.Events;
-using RaltaVan.Input;
 using RaltaVan.Script;
 
 public class LS120Storage : LocationScreen, SetUpAble

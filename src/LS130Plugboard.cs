@@ -9,8 +9,6 @@ using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Dialog;
 using Rewired;
-using RaltaVan.Player;
-using RaltaVan.CoreScripts;
 using RaltaVan.Interface;
 using RaltaVan;
 

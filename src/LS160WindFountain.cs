@@ -183,7 +183,7 @@ public class LS160WindFountain : LocationScreen, SetUpAble
 
 		string generatedKey = tempDH.GetCurrentSentenceDescriptionString () + "_" + eneteredTextSuffix;
 		ShowSpeechBubbleWithGivenTextAndPos (e.GivenText, e.GivenCharacterId, e.GivenPos, e.GivenMouth, e.GivenMood, e.GivenSentenceId, 
-			newDesignedBubblePos: false, newBubbleFacingLeft: false, suggestedDialogKey: generatedKey);
+			false, false, generatedKey);
 		
 		// write down who is talking
 		talkingCharacterID = e.GivenCharacterId;

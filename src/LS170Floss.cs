@@ -5,7 +5,6 @@ using RaltaVan.Animation;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 
-using RaltaVan.System;
 
 
 

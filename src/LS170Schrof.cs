@@ -1,14 +1,10 @@
 using UnityEngine;
 
 using RaltaVan;
-using RaltaVan.World;
 using RaltaVan.Animation;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Events;
-using RaltaVan.DataManaging;
 
-using trflgl;
-using trflgl.Grottentierchen;
 
 using Event = RaltaVan.Events.Event;
 
@@ -71,12 +67,12 @@ public class LS170Schrof : CharacterObject {
             
             this.InTalkingPos = true;
             
-            Event evt = new Event(this.EVENT_TYPE_READY_TO_TALK, true, null);
+            Event evt = new Event(EVENT_TYPE_READY_TO_TALK, true, null);
             this.DispatchEvent(evt);
         }
         else
         {
-            Event evt = new Event(this.EVENT_TYPE_READY_TO_TALK, true, null);
+            Event evt = new Event(EVENT_TYPE_READY_TO_TALK, true, null);
             this.DispatchEvent(evt);
         }
     }

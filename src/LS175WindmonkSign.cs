@@ -85,7 +85,7 @@ public class LS175WindmonkSign : LocationScreen, SetUpAble
 
         string generatedKey = tempDH.GetCurrentSentenceDescriptionString() + "_" + eneteredTextSuffix;
         ShowSpeechBubbleWithGivenTextAndPos(e.GivenText, e.GivenCharacterId, e.GivenPos, e.GivenMouth, e.GivenMood, e.GivenSentenceId,
-            newDesignedBubblePos: false, newBubbleFacingLeft: false, suggestedDialogKey: generatedKey);
+            false, false, generatedKey);
 
         // write down who is talking
         talkingCharacterID = e.GivenCharacterId;
@@ -123,7 +123,7 @@ public class LS175WindmonkSign : LocationScreen, SetUpAble
 
 	public override void ExitCloseUp() {
 		// Leaving the close-up returns to LS170 at entry edge EN_170.40.
-		RequestChangeScreenToID (chapterID: "LS170", designatedEntryEdge: "EN_170.40");
+		RequestChangeScreenToID ("LS170", "EN_170.40");
 	}
 
 }

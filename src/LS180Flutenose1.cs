@@ -1,15 +1,11 @@
 using UnityEngine;
 
 using RaltaVan;
-using RaltaVan.World;
 using RaltaVan.Animation;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Events;
-using RaltaVan.DataManaging;
 using RaltaVan.GameState;
 
-using trflgl;
-using trflgl.Grottentierchen;
 
 using Event = RaltaVan.Events.Event;
 
@@ -57,7 +53,7 @@ public class LS180Flutenose1 : CharacterObject
         this.ActScale = 1.0f;
         
         
-        GameData sharedGameData = GameStates.GetSharedGameDataInstance();
+        GameStates sharedGameData = GameStates.GetSharedGameDataInstance();
         
         // The mouth overlays are registered only once the noses are revealed. The same two calls
         // appear in the SPECIAL01 end handler, and the two places must stay in step.
@@ -112,7 +108,7 @@ public class LS180Flutenose1 : CharacterObject
             this.ActAnimationHandler.PlayAnimationWithKey(TALK01, false, false);
             this.flutenose2.ActAnimationHandler.PlayAnimationWithKey("ANI_180.245", false, false);
             
-            Event evt = new Event(this.EVENT_TYPE_READY_TO_TALK, true, null);
+            Event evt = new Event(EVENT_TYPE_READY_TO_TALK, true, null);
             this.DispatchEvent(evt);            
             return;
         }
@@ -128,7 +124,7 @@ public class LS180Flutenose1 : CharacterObject
         }
         else
         {
-            Event evt = new Event(this.EVENT_TYPE_READY_TO_TALK, true, null);
+            Event evt = new Event(EVENT_TYPE_READY_TO_TALK, true, null);
             this.DispatchEvent(evt);
         }
     }
@@ -145,7 +141,7 @@ public class LS180Flutenose1 : CharacterObject
             
             this.InTalkingPos = true;
             
-            Event evt = new Event(this.EVENT_TYPE_READY_TO_TALK, true, null);
+            Event evt = new Event(EVENT_TYPE_READY_TO_TALK, true, null);
             this.DispatchEvent(evt);
         }
     }
@@ -231,7 +227,7 @@ public class LS180Flutenose1 : CharacterObject
                 this.PlayAnimationWithGivenKey(IDLE02, true);
                 this.hide = false;
                 
-                GameData sharedGameData = GameStates.GetSharedGameDataInstance();
+                GameStates sharedGameData = GameStates.GetSharedGameDataInstance();
                 sharedGameData.SetCustomDataSetEntry("showNoses", "true");
                 
                 this.ActAnimationHandler.AddMouthAnimationInfo(MOUTH_LOOP, "linker_talk_loop", true, string.Empty);

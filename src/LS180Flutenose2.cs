@@ -1,15 +1,11 @@
 using UnityEngine;
 
 using RaltaVan;
-using RaltaVan.World;
 using RaltaVan.Animation;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Events;
-using RaltaVan.DataManaging;
 using RaltaVan.GameState;
 
-using trflgl;
-using trflgl.Grottentierchen;
 
 using Event = RaltaVan.Events.Event;
 
@@ -50,7 +46,7 @@ public class LS180Flutenose2 : CharacterObject
         this.ActScale = 1.0f;
         
         
-        GameData sharedGameData = GameStates.GetSharedGameDataInstance();
+        GameStates sharedGameData = GameStates.GetSharedGameDataInstance();
         
         // The mouth overlays are registered only after the reveal, using this nose's own loop
         // clip.
@@ -95,7 +91,7 @@ public class LS180Flutenose2 : CharacterObject
             this.ActAnimationHandler.PlayAnimationWithKey(TALK01, false, false);
             this.flutenose1.ActAnimationHandler.PlayAnimationWithKey("ANI_180.250", false, false);
             
-            Event evt = new Event(this.EVENT_TYPE_READY_TO_TALK, true, null);
+            Event evt = new Event(EVENT_TYPE_READY_TO_TALK, true, null);
             this.DispatchEvent(evt);            
             return;
         }
@@ -111,7 +107,7 @@ public class LS180Flutenose2 : CharacterObject
         }
         else
         {
-            Event evt = new Event(this.EVENT_TYPE_READY_TO_TALK, true, null);
+            Event evt = new Event(EVENT_TYPE_READY_TO_TALK, true, null);
             this.DispatchEvent(evt);
         }
     }
@@ -124,7 +120,7 @@ public class LS180Flutenose2 : CharacterObject
             
             this.InTalkingPos = true;
             
-            Event evt = new Event(this.EVENT_TYPE_READY_TO_TALK, true, null);
+            Event evt = new Event(EVENT_TYPE_READY_TO_TALK, true, null);
             this.DispatchEvent(evt);
         }
     }
@@ -203,7 +199,7 @@ public class LS180Flutenose2 : CharacterObject
                 this.PlayAnimationWithGivenKey(IDLE02, true);
                 this.hide = false;
                 
-                GameData sharedGameData = GameStates.GetSharedGameDataInstance();
+                GameStates sharedGameData = GameStates.GetSharedGameDataInstance();
                 sharedGameData.SetCustomDataSetEntry("showNoses", "true");
                 
                 this.ActAnimationHandler.AddMouthAnimationInfo(MOUTH_LOOP, "rechter_talk_loop", true, string.Empty);

@@ -1,15 +1,11 @@
 using UnityEngine;
 
 using RaltaVan;
-using RaltaVan.World;
 using RaltaVan.Animation;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Events;
-using RaltaVan.DataManaging;
 using RaltaVan.GameState;
 
-using trflgl;
-using trflgl.Grottentierchen;
 
 //Statue
 public class LS180Statue : CharacterObject

@@ -1,6 +1,5 @@
 using UnityEngine;
 using RaltaVan;
-using RaltaVan.Collectibles;
 using RaltaVan.Dialog;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
@@ -34,7 +33,7 @@ public class LS180Vista : LocationScreen, SetUpAble
 		// Scene content is built only after the atlas for screen 180 has loaded, via the listener
 		// registered next.
 		actAtlasMgr = LSAtlasManager.CreateAndAddLSAtlasManager(base.gameObject, 180);
-		actAtlasMgr.AddEventListener(LSAtlasManager.EVENT_TYPE_ATLASMGR_LOADED, AtlasLoaded);
+		actAtlasMgr.AddEventListener<Event>(LSAtlasManager.EVENT_TYPE_ATLASMGR_LOADED, AtlasLoaded);
 		actAtlasMgr.LoadAtlas(false);
 	}
 

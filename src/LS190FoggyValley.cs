@@ -2,17 +2,17 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using RaltaVan;
 using RaltaVan.Events;
+using Event = RaltaVan.Events.Event;
 using RaltaVan.Sound;
 using RaltaVan.Script;
+using ScriptType = RaltaVan.Script.ScriptType;
 using RaltaVan.Animation;
-using RaltaVan.Language;
-using RaltaVan.FileExtension;
 using RaltaVan.Dialog;
 using RaltaVan.GameState;
 using RaltaVan.SeldevexObject;
 using RaltaVan.LocationScreen;
-using RaltaVan.UI.InventoryInterface;
 
 /// <summary>
 /// Location screen for the foggy valley. It drives the five-part stone column, the fog, the shop

@@ -10,7 +10,6 @@ using RaltaVan.Interface;
 using RaltaVan.Animation;
 using RaltaVan.Sound;
 using RaltaVan.LocationScreen;
-using RaltaVan.AssetBundle;
 using Event = RaltaVan.Events.Event;
 
 /// <summary>

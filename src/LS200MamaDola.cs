@@ -2,16 +2,8 @@ using UnityEngine;
 using Rewired;
  
 using RaltaVan.Animation;
-using RaltaVan.Audio;
-using RaltaVan.Business;
-using RaltaVan.Calculations;
-using RaltaVan.Display;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
-using RaltaVan.SeldevexScene.Primary;
-using RaltaVan.Helper;
-using RaltaVan.Logging;
-using RaltaVan.Manager;
 
 /* -------------------------------------------------- */
 public class LS200MamaDola : CharacterObject 

@@ -2,26 +2,7 @@ using UnityEngine;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Events;
 using Rewired;
-using RaltaVan.Business;
-using RaltaVan.Graphics;
-using RaltaVan.Audio;
-using RaltaVan.Logging;
-using RaltaVan.SeldevexScene.Primary;
-using RaltaVan.Calculations;
-using RaltaVan.Tracker;
-using RaltaVan.Modules.TrackerModule;
 using RaltaVan.Animation;
-using RaltaVan.Display;
-using RaltaVan.SeldevexScene.Secondary.Menu;
-using RaltaVan.SeldevexScene.Secondary.Menu.Buttons;
-using RaltaVan.Helper;
-using RaltaVan.SeldevexScene.Primary.EmbeddedVideo;
-using RaltaVan.SeldevexScene.Secondary.Arrow;
-using RaltaVan.Manager;
-using RaltaVan.Storage;
-using RaltaVan.SeldevexScene.Secondary.PuzzleCTT;
-using RaltaVan.SeldevexScene.Tertiary;
-using RaltaVan.SeldevexScene.Primary.CipherLock;
 
 /* -------------------------------------------------- */
 public class LS200Robert : CharacterObject 

@@ -2,22 +2,13 @@ using UnityEngine;
 using DG.Tweening;
 using Rewired;
 using RaltaVan;
-using RaltaVan.Credits;
-using RaltaVan.Emails;
 using RaltaVan.Events;
+using RaltaVan.GameState;
 using RaltaVan.Dialog;
 using RaltaVan.Script;
 using RaltaVan.SeldevexObject;
-using RaltaVan.Inventory;
 using RaltaVan.LocationScreen;
-using RaltaVan.News;
-using RaltaVan.Overlays;
-using RaltaVan.Overlays.Pause.GameMenu;
-using RaltaVan.Patterns;
 using RaltaVan.Sound;
-using RaltaVan.SpriteAnimation;
-using RaltaVan.Towelie;
-using RaltaVan.GameState.Extensions;
 
 /// <summary>
 /// Market square scene. SetUp only starts loading atlas 20, and the screen is built later, once

@@ -1,6 +1,5 @@
 using UnityEngine;
 using RaltaVan.Events;
-using RaltaVan.Core;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Animation;
 

@@ -2,9 +2,7 @@ using UnityEngine;
 using RaltaVan.Events;
 using RaltaVan.Animation;
 
-using RaltaVan.Core;
 using RaltaVan.SeldevexObject;
-using RaltaVan.SceneManagement;
 
 public class LS20Schmitz : CharacterObject
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using RaltaVan;
-using RaltaVan.Communication;
 using RaltaVan.Dialog;
 using RaltaVan.Events;
 using RaltaVan.GameState;

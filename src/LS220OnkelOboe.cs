@@ -79,13 +79,13 @@ public class LS220OnkelOboe : CharacterObject
 			// branch.
 			InTalkingPos = true;
 			
-			Event evt = new Event(ICharacterObject.EVENT_TYPE_READY_TO_TALK, true);
+			Event evt = new Event(CharacterObject.EVENT_TYPE_READY_TO_TALK, true);
 			DispatchEvent(evt);
 		}
 		else
 		{
 			// Readiness is always dispatched, or the dialogue system would wait on this character.
-			Event evt = new Event(ICharacterObject.EVENT_TYPE_READY_TO_TALK, true);
+			Event evt = new Event(CharacterObject.EVENT_TYPE_READY_TO_TALK, true);
 			DispatchEvent(evt);
 		}
 	}

@@ -115,12 +115,12 @@ public class LS220Serophius : CharacterObject
 			ActAnimationHandler.PlayAnimationWithKey(TALK01, false, false);
 			InTalkingPos = true;
 			
-			Event evt = new Event(ICharacterObject.EVENT_TYPE_READY_TO_TALK, true);
+			Event evt = new Event(CharacterObject.EVENT_TYPE_READY_TO_TALK, true);
 			DispatchEvent(evt);
 		}
 		else
 		{
-			Event evt = new Event(ICharacterObject.EVENT_TYPE_READY_TO_TALK, true);
+			Event evt = new Event(CharacterObject.EVENT_TYPE_READY_TO_TALK, true);
 			DispatchEvent(evt);
 		}
 	}

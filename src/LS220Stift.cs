@@ -51,7 +51,7 @@ public class LS220Stift : CharacterObject
 	public override void StartTalk ()
 	{
 		// No talk clip to play, so readiness is reported at once on every call.
-		Event evt = new Event(ICharacterObject.EVENT_TYPE_READY_TO_TALK, true);
+		Event evt = new Event(CharacterObject.EVENT_TYPE_READY_TO_TALK, true);
 		DispatchEvent(evt);
 	}
 	

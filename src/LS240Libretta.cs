@@ -1,10 +1,8 @@
-using UnifiedSDK;
 using UnityEngine;
 using RaltaVan.Animation;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Starling;
-using RaltaVan.Utility;
 
 /// <summary>
 /// Talking character that registers its idle, talk and transition clips, switches talk poses

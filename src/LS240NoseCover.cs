@@ -3,7 +3,6 @@ using RaltaVan.Animation;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Starling;
-using RaltaVan.Utility;
 
 /// <summary>
 /// Prop that plays SPECIAL01 once and then returns to its looping idle.

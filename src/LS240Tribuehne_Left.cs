@@ -3,7 +3,6 @@ using RaltaVan.Animation;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Starling;
-using RaltaVan.Utility;
 
 /// <summary>
 /// Stage prop. Only SPECIAL01 returns to the idle; SPECIAL02 stays on whatever it shows when it

@@ -1,7 +1,6 @@
 using UnityEngine;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Starling;
-using RaltaVan.Utility;
 
 /// <summary>
 /// Prop with no end listener. A special clip is never chained back to IDLE01 by this class, so a

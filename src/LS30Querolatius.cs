@@ -1,9 +1,6 @@
 using UnityEngine;
 using RaltaVan.Events;
-using RaltaVan.Core;
 using RaltaVan.SeldevexObject;
-using RaltaVan.Components;
-using RaltaVan.SceneManagement;
 using RaltaVan.Animation;
 
 public class LS30Querolatius : CharacterObject

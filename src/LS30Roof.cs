@@ -3,22 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using Rewired;
 using RaltaVan;
-using RaltaVan.Credits;
-using RaltaVan.Emails;
 using RaltaVan.Events;
+using RaltaVan.GameState;
 using RaltaVan.Dialog;
 using RaltaVan.Script;
 using RaltaVan.SeldevexObject;
-using RaltaVan.Inventory;
 using RaltaVan.LocationScreen;
-using RaltaVan.News;
-using RaltaVan.Overlays;
-using RaltaVan.Overlays.Pause.GameMenu;
-using RaltaVan.Patterns;
 using RaltaVan.Sound;
-using RaltaVan.SpriteAnimation;
-using RaltaVan.Towelie;
-using RaltaVan.GameState.Extensions;
 
 /// <summary>
 /// Rooftop scene. It is built the same way as the market square but scrolls vertically.

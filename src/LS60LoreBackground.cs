@@ -1,20 +1,9 @@
 using UnityEngine;
 using Rewired;
 using RaltaVan.SeldevexObject;
-using RaltaVan.Core;
-using RaltaVan.Validate;
-using RaltaVan.AssetManager;
-using RaltaVan.Constants;
-using RaltaVan.PVS;
-using RaltaVan.Collections;
-using RaltaVan.MediaPlayer;
 using RaltaVan.Animation;
-using RaltaVan.Subtitles;
 using RaltaVan.Events;
-using RaltaVan.PoolManager;
 using RaltaVan.GameState;
-using RaltaVan.View;
-using RaltaVan.View.Aspects;
 
 public class LS60LoreBackground : CharacterObject 
 {

@@ -7,9 +7,9 @@ using RaltaVan.Sound;
 using RaltaVan.LocationScreen;
 using RaltaVan.Script;
 using RaltaVan.GameState;
+using GameState = RaltaVan.GameState;
 using RaltaVan.Dialog;
 
-using DOTA = DG.Tweening.DOTweenAnimation;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

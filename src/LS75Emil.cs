@@ -101,7 +101,7 @@ public class LS75Emil : RaltaVan.SeldevexObject.CharacterObject{
        // layout.
        BubbleAnchorPointL = new UnityEngine.Vector2(-10,250);
        
-       ActAnimationHandler.AddEventListener(RaltaVan.Animation.AnimationHandlerEvent.ANIM_REQ_END, RcvAnimationHandlerEvent);
+       ActAnimationHandler.AddEventListener<RaltaVan.Animation.AnimationHandlerEvent>(RaltaVan.Animation.AnimationHandlerEvent.ANIMATION_REACHED_END, RcvAnimationHandlerEvent);
    }
 
    public void SetupAnimations(){

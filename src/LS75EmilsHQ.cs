@@ -9,7 +9,6 @@ using RaltaVan.LocationScreen;
 using RaltaVan.Script;
 using RaltaVan.GameState;
 using RaltaVan.Dialog;
-using RaltaVan.TouchController;
 
 
 

@@ -19,7 +19,7 @@ public class LS75Regal : RaltaVan.SeldevexObject.CharacterObject{
        SetupAnimations();
        objectID = "ACT_75.05";
        ActScale = 1;
-       ActAnimationHandler.AddEventListener(RaltaVan.Animation.AnimationHandlerEvent.ANIM_REQ_END, RcvAnimationHandlerEvent);
+       ActAnimationHandler.AddEventListener<RaltaVan.Animation.AnimationHandlerEvent>(RaltaVan.Animation.AnimationHandlerEvent.ANIMATION_REACHED_END, RcvAnimationHandlerEvent);
    }
 
    public void SetupAnimations(){

@@ -27,7 +27,7 @@ public class LS75Wache : RaltaVan.SeldevexObject.CharacterObject{
        SetupAnimations();
        objectID = "CH_80";
        ActScale = 1;
-       ActAnimationHandler.AddEventListener(RaltaVan.Animation.AnimationHandlerEvent.ANIM_REQ_END, RcvAnimationHandlerEvent);
+       ActAnimationHandler.AddEventListener<RaltaVan.Animation.AnimationHandlerEvent>(RaltaVan.Animation.AnimationHandlerEvent.ANIMATION_REACHED_END, RcvAnimationHandlerEvent);
    }
 
    public void SetupAnimations(){

@@ -28,7 +28,7 @@ public class LS80Abfluss : RaltaVan.SeldevexObject.CharacterObject{
        objectID = "ACT_80.10";
        DefaultBubblePos = 2;//right
        ActScale = 1;
-       ActAnimationHandler.AddEventListener(RaltaVan.Animation.AnimationHandlerEvent.ANIM_REQ_END, RcvAnimationHandlerEvent);
+       ActAnimationHandler.AddEventListener<RaltaVan.Animation.AnimationHandlerEvent>(RaltaVan.Animation.AnimationHandlerEvent.ANIMATION_REACHED_END, RcvAnimationHandlerEvent);
    }
 
    public void SetupAnimations(){

@@ -1,5 +1,4 @@
 using System;
-using Game;
 using UnityEngine;
 using RaltaVan;
 using RaltaVan.Achievements;
@@ -10,10 +9,7 @@ using RaltaVan.Events;
 using RaltaVan.LocationScreen;
 using RaltaVan.Script;
 using RaltaVan.Sound;
-using RaltaVan.Transitions;
 using UnityEngine.UI;
-using RaltaVan.Memory;
-using Game.GameState;
 using UnityEngine.EventSystems;
 
 
@@ -73,7 +69,7 @@ public class LS80PrisonCellInside : LocationScreen, SetUpAble
         // set CustomDataSet for chaptering achievements
 		GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("currentChapter", "CH2");
 
-        AchievementManager achman = SeldevexContainer.GetTheSeldevex().achievementManager;
+        IAchievementManager achman = SeldevexContainer.GetTheSeldevex().achievementManager;
 		// The presence string is set alongside the chapter entry so both report chapter two.
 		achman.SetPresenceString(RichPresenceEnum.chapter2);
 		

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RaltaVan.Core;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 using System.Xml.Serialization;

@@ -1,4 +1,3 @@
-using Game;
 using UnityEngine;
 using UnityEngine.UI;
 using RaltaVan;
@@ -10,10 +9,6 @@ using RaltaVan.Events;
 using RaltaVan.LocationScreen;
 using RaltaVan.Script;
 using RaltaVan.Sound;
-using RaltaVan.Transitions;
-using RaltaVan.GraphNodeGraph;
-using RaltaVan.Memory;
-using Game.GameState;
 using UnityEngine.EventSystems;
 
 
@@ -68,7 +63,7 @@ public class LS90PrisonCellOutside : LocationScreen, SetUpAble
         // set CustomDataSet for chaptering achievements
 		GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("currentChapter", "CH2");
 				
-        AchievementManager achman = SeldevexContainer.GetTheSeldevex().achievementManager;
+        IAchievementManager achman = SeldevexContainer.GetTheSeldevex().achievementManager;
 		achman.SetPresenceString(RichPresenceEnum.chapter2);
 
         // All of these objects start hidden. Only GO_90.65 and GO_90.80 get explicit depths near

@@ -1,9 +1,7 @@
-using UnifiedSDK;
 using UnityEngine;
 using UnityEngine.UI;
 using RaltaVan.SeldevexObject;
 using RaltaVan.LocationScreen;
-using RaltaVan.Utility;
 
 /// <summary>
 /// Places one background image on the builder's sorting layer.

@@ -2,8 +2,6 @@ using UnityEngine;
 
 using RaltaVan.LocationScreen;
 using RaltaVan.Animation;
-using RaltaVan.Display;
-using RaltaVan.Utility;
 using RaltaVan;
 
 /// <summary>

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-using RaltaVan.Audio;
 using RaltaVan.Events;
 using RaltaVan.Animation;
-using RaltaVan.DataFiles;
 using RaltaVan.SeldevexObject;
 using RaltaVan.GameState;
 using RaltaVan.Starling;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using RaltaVan.Display;
 using RaltaVan.Starling;
 using RaltaVan.Animation;
 using RaltaVan.LocationScreen;

@@ -44,7 +44,7 @@ public class ObjectBuilder : MonoBehaviour
         return charAnim;
     }
 
-	protected AnimationMouthLayer CreateMouthLayer(string closedIMGName, MovieClip talkingMC, int x, int y) 
+	protected AnimationMouthLayer CreateMouthLayer(string closedIMGName, MovieClip talkingMC, int x = 0, int y = 0) 
 	{
 		GameObject mouthLayerGO = new GameObject(closedIMGName);
 
@@ -57,7 +57,7 @@ public class ObjectBuilder : MonoBehaviour
         return animLayer;
 	}
 
-	protected AnimationEyesLayer CreateEyesLayer(MovieClip tempMC, int x, int y) 
+	protected AnimationEyesLayer CreateEyesLayer(MovieClip tempMC, int x = 0, int y = 0) 
 	{
 		// The layer's GameObject takes the clip's GameObject name, so the layer and its source
 		// clip are easy to match.
@@ -187,7 +187,7 @@ public class ObjectBuilder : MonoBehaviour
 	/// <summary>
 	/// The first entry is the base animation. Reading index 0 throws if the list is empty.
 	/// </summary>
-	public bool AddAnimationWithFrames(List<string> frameBaseArray, string animationName, bool gMirror, bool gLoop)
+	public bool AddAnimationWithFrames(List<string> frameBaseArray, string animationName, bool gMirror = false, bool gLoop = false)
     {
         var textureBase = frameBaseArray[0];
 		MovieClip tempMC;

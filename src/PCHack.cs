@@ -3,16 +3,10 @@ using UnityEngine;
 using DG.Tweening;
 
 using RaltaVan.Animation;
-using RaltaVan.Audio;
-using RaltaVan.DataFiles;
-using RaltaVan.Display;
-using RaltaVan.DynamicData;
 using RaltaVan.Events;
 using RaltaVan.GameState;
 using RaltaVan.LocationScreen;
 using RaltaVan.Starling;
-using RaltaVan.Timer;
-using RaltaVan.Utility;
 using RaltaVan;
 
 /// <summary>

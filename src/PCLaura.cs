@@ -3,6 +3,7 @@ using UnityEngine;
 using RaltaVan;
 using RaltaVan.Animation;
 using RaltaVan.Events;
+using Event = RaltaVan.Events.Event;
 using RaltaVan.GameState;
 using RaltaVan.LocationScreen;
 

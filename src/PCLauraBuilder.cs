@@ -3,13 +3,8 @@ using UnityEngine;
 using Rewired;
 using RaltaVan;
 using RaltaVan.Events;
-using RaltaVan.GUI;
 using RaltaVan.Starling;
-using RaltaVan.Collections;
 using RaltaVan.Animation;
-using RaltaVan.Audio;
-using RaltaVan.Logging;
-using RaltaVan.Core;
 using RaltaVan.LocationScreen;
 
 /// <summary>
@@ -56,7 +51,7 @@ public class PCLauraBuilder : ObjectBuilder {
 		LSAtlasManager atlasManager = LSAtlasManager.GetSharedAtlasManager();
 		// The listener must be registered before LoadAtlas is called, because BuildCharacter runs
 		// only from this event and every CreateMC call below reads textures from the loaded atlas.
-		atlasManager.AddEventListener(LSAtlasManager.EVENT_TYPE_ATLASMGR_LOADED, OnLoaded);
+		atlasManager.AddEventListener<RaltaVan.Events.Event>(LSAtlasManager.EVENT_TYPE_ATLASMGR_LOADED, OnLoaded);
 		atlasManager.LoadAtlas();
 		
 	}

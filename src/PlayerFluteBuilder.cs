@@ -4,7 +4,6 @@ using RaltaVan;
 using RaltaVan.Animation;
 using RaltaVan.Starling;
 using RaltaVan.LocationScreen;
-using RaltaVan.Data;
 
 public class PlayerFluteBuilder : ObjectBuilder {
 	
@@ -32,7 +31,7 @@ public class PlayerFluteBuilder : ObjectBuilder {
 
 			
 		//create a animationHandler for the staement
-		actAnimHandler = AnimationHandler.CreateAndAddAnimationHandler (new GameObject ("AnimationHandler"), 12f);
+		actAnimHandler = AnimationHandler.CreateAndAddAnimationHandler (new GameObject ("AnimationHandler"), 12);
 		// The handler is added as a child of this object's sprite, so its clips show as part of
 		// that sprite.
 		GetComponent<SeldevexSprite> ().AddChild (actAnimHandler.gameObject);
@@ -45,7 +44,7 @@ public class PlayerFluteBuilder : ObjectBuilder {
 
 		// The manager is created on this object, but the listener and the load go to the shared
 		// manager returned next.
-		LSAtlasManager.CreateAndAddLSAtlasManager (this.gameObject, 15f);
+		LSAtlasManager.CreateAndAddLSAtlasManager (this.gameObject, 15);
 		LSAtlasManager atlasMng = LSAtlasManager.GetSharedAtlasManager ();
 		// The listener is attached before LoadAtlas is called. BuildCharacter runs only from
 		// OnLoaded, so every CreateMC call in it happens after the shared atlas reports it has

@@ -42,7 +42,7 @@ public class PlayerJump : RaltaVan.LocationScreen.PlayerSprite
 		lastTimeStandingLeft = false;
 		GameObject.FindGameObjectWithTag("EnterFrameDispatcher").GetComponent<DispatchEnterFrame>().EnterFrameEvent+=OnEnterFrameHandler;
 		
-		SetOrientationTo( LocationScreenPlayer.ORIENTATIONS.ORIENTATIONS_FRONT_LEFT);
+		SetOrientationTo(LEFT);
 		actAnimationHandler.PlayAnimationWithKey("standFL", false);
 		playingSubAnim = "default";
 		idleTime = 44.0f;

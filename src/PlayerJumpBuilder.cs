@@ -47,7 +47,7 @@ public class PlayerJumpBuilder : ObjectBuilder
 		// The listener is registered before LoadAtlas is called, so that a load which completes at
 		// once still reaches OnLoaded.
 		LSAtlasManager atlasMgr = LSAtlasManager.GetSharedAtlasManager();
-		atlasMgr.AddEventListener(LSAtlasManager.EVENT_TYPE_ATLASMGR_LOADED, OnLoaded);
+		atlasMgr.AddEventListener<RaltaVan.Events.Event>(LSAtlasManager.EVENT_TYPE_ATLASMGR_LOADED, OnLoaded);
 		atlasMgr.LoadAtlas(false);
 	}
 

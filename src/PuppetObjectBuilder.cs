@@ -1,10 +1,8 @@
-using UnifiedSDK;
 using UnityEngine;
 using UnityEngine.UI;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 using RaltaVan.LocationScreen;
-using RaltaVan.Utility;
 
 public class PuppetObjectBuilder : ObjectBuilder
 {

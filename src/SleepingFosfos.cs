@@ -3,7 +3,6 @@ using RaltaVan;
 using RaltaVan.Events;
 using RaltaVan.Animation;
 using RaltaVan.SeldevexObject;
-using RaltaVan.Helpers;
 
 public class SleepingFosfos : CharacterObject 
 {

@@ -61,7 +61,7 @@ public class SleepingFosfosBuilder : ObjectBuilder
 		LSAtlasManager.CreateAndAddLSAtlasManager(gameObject, layerId);
 		
 		LSAtlasManager atlasMgr = LSAtlasManager.GetSharedAtlasManager();
-		atlasMgr.AddEventListener(LSAtlasManager.EVENT_TYPE_ATLASMGR_LOADED, OnLoaded);
+		atlasMgr.AddEventListener<RaltaVan.Events.Event>(LSAtlasManager.EVENT_TYPE_ATLASMGR_LOADED, OnLoaded);
 		atlasMgr.LoadAtlas(false);
 	}
 

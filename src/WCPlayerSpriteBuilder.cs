@@ -1,7 +1,7 @@
 using UnityEngine;
 using RaltaVan;
+using Events = RaltaVan.Events;
 using System.Collections.Generic;
-using RaltaVan.Data;
 using RaltaVan.Animation;
 using RaltaVan.LocationScreen;
 using RaltaVan.Starling;

@@ -5,7 +5,6 @@ using DG.Tweening;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Starling;
 using RaltaVan;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;

@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using RaltaVan.Events;
-using RaltaVan.FSM;
 using RaltaVan.LocationScreen;
 using RaltaVan.Animation;
 using RaltaVan.Sound;
-using RaltaVan.Inventory;
 
 namespace RaltaVan
 {
@@ -45,7 +43,7 @@ namespace RaltaVan
 			filename = gFilename;
 
 			string filePath;
-			if (SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage == Language.German)
+			if (SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage == Localization.Language.GERMAN)
 			{
 				// Lines are looked up per language. Only German uses the base folder, every other
 				// language uses the _EN folder.

@@ -10,7 +10,6 @@ using RaltaVan.LocationScreen;
 using RaltaVan.Screen;
 using RaltaVan.Screen.StartScreen;
 using RaltaVan.SeldevexObject;
-using RaltaVan.SeldevexUtils;
 using RaltaVan.MoviePlayer;
 using RewiredExtension;
 using RaltaVan.Interface;

@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 
 using System.Xml.Linq;
+using RaltaVan.Script.ScriptElements;
+using RaltaVan.Script.ScriptType;
+using ScriptType = RaltaVan.Script.ScriptType;
 
 namespace RaltaVan {
     /// <summary>
@@ -40,7 +43,7 @@ namespace RaltaVan {
         private ScriptConditionBlock actPConditionBlock;
 
         private bool pScript;
-        private Script actPScript;
+        private Script.Script actPScript;
         private int pLoopID;
 
         private ScriptDisplayBubble actPDisplayBubble;
@@ -150,7 +153,7 @@ namespace RaltaVan {
                             foreach (XElement script in con.Elements()) {
 
 
-                                actPScript = Script.CreateAndAddScript(new GameObject("script" + pScriptBlockID), pScriptBlockID);
+                                actPScript = Script.Script.CreateAndAddScript(new GameObject("script" + pScriptBlockID), pScriptBlockID);
 
                                 // Play state Change
                                 ScriptType.ScriptSeqModeChange playSeqState = ScriptType.ScriptSeqModeChange.CreateAndAddScriptSeqModeChange(new GameObject("SeqModeChange"), "start");

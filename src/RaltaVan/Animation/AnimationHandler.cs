@@ -250,7 +250,7 @@ namespace RaltaVan.Animation
 					}
 
 					// if language is specified in name
-					if (sound.Contains("DE") && SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage == LOCALIZEDLANG.DE)
+					if (sound.Contains("DE") && SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage == Localization.Language.GERMAN)
                     {
 						// Language-tagged sound names carry a three-character suffix after the
 						// animation id, which is cut off before comparing. For example,
@@ -262,7 +262,7 @@ namespace RaltaVan.Animation
 							break;
 						}
 					}
-					else if (sound.Contains("EN") && SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage != LOCALIZEDLANG.DE)
+					else if (sound.Contains("EN") && SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage != Localization.Language.GERMAN)
 					{
 						string animIdWithoutLang = animationNameInSoundList.Substring(0, animationNameInSoundList.Length - 3);
 						if (animIdWithoutLang.Equals(id))
@@ -322,7 +322,7 @@ namespace RaltaVan.Animation
 			gAnimation.SetAnimationName(gString);
 		}
 
-		public bool AddAnimationLayer(MovieClip gClip, string gString, int gX, int gY, string gLayerName = "test")
+		public bool AddAnimationLayer(MovieClip gClip, string gString, int gX = 0, int gY = 0, string gLayerName = "test")
 		{
 			GeneralAnimation animation;
 			if (!animationsDictionary.TryGetValue(gString, out animation))

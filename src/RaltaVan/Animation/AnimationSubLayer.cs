@@ -86,7 +86,7 @@ namespace RaltaVan.Animation
         /// <summary>
         /// Extra layers are paused at frame 0 and keep their own z so draw order is kept.
         /// </summary>
-        public void AddAnimationLayer(MovieClip gClip, int gX, int gY)
+        public void AddAnimationLayer(MovieClip gClip, int gX = 0, int gY = 0)
         {
             AnimationLayers.Add(gClip);
             gClip.Loop = false;

@@ -33,6 +33,7 @@ namespace RaltaVan.Animation
         public bool HasSubAnimations;
 
         public int Fps;
+        public enum Type { MovieClip, PuppetClip }
         public Type AnimType;
         public float DefaultFrameDuration;
         public float TotalDuration;
@@ -84,7 +85,7 @@ namespace RaltaVan.Animation
         /// <summary>
         /// frameID must be below SoundFiles.Count, so UpdateTotalFramesTo has to run first.
         /// </summary>
-        public void PlaySoundWithFileName(string gFileName, int frameID)
+        public void PlaySoundWithFileName(string gFileName, int frameID = 1)
         {
             HasSound = true;
             SoundFiles[frameID] = gFileName;

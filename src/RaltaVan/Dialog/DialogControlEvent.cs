@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using RaltaVan.Events;
+using Event = RaltaVan.Events.Event;
 
 namespace RaltaVan.Dialog
 {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using RaltaVan.Events;
-using RaltaVan.State;
 using RaltaVan.GameState;
 using System.Xml.Linq;
-using RaltaVan.Client;
 using RaltaVan.LocationScreen;
 using Rewired;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using RaltaVan.Events;
-using RaltaVan.State;
 using RaltaVan.GameState;
 using RaltaVan.Animation;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RaltaVan.Item;
 namespace RaltaVan.Dialog
 {
     /// <summary>

@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SeldevexExtension;
 using RaltaVan;
 using System;
 using UnityEngine.UI;
 using RaltaVan.GameState;
 using RaltaVan.Events;
-using RaltaVan.Audio;
 using System.Linq;
 using Event = RaltaVan.Events.Event;
 

@@ -64,7 +64,7 @@ namespace RaltaVan.Interface
             // map.
             stack.Reset();
             stack.Push(InputMaps.CLOSEUP_CONTROLS);
-            RewiredExtension.RewiredExtension.AddInputEventDelegate(stack, ExitScreenCallback, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, ActionMap.A);
+            RewiredExtension.RewiredExtension.AddInputEventDelegate(stack, ExitScreenCallback, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.A);
             // Marks the close-up as open; UnsubscribeInput clears it again.
             GameContainer.GetGC().ActLS.actInterfaceManager.InterfaceExtension.IsInCloseUp = true;
         }
@@ -72,7 +72,7 @@ namespace RaltaVan.Interface
         private void UnsubscribeInput()
         {
             stack.Reset();
-            RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, ExitScreenCallback, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, ActionMap.A);
+            RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, ExitScreenCallback, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.A);
             stack = null;
             GameContainer.GetGC().ActLS.actInterfaceManager.InterfaceExtension.IsInCloseUp = false;
         }
@@ -99,7 +99,7 @@ namespace RaltaVan.Interface
         {
             // Uses the global stack because the field is set to null once the view has been
             // exited.
-            RewiredExtension.RewiredExtension.RemoveInputEventDelegate(RewiredStack.GetStack(), ExitScreenCallback, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, ActionMap.A);
+            RewiredExtension.RewiredExtension.RemoveInputEventDelegate(RewiredStack.GetStack(), ExitScreenCallback, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.A);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace RaltaVan.Interface {
 			
 			Gizmos.color = Color.cyan;
 
-			foreach(RaltaVan.LocationScreen.InteractiveAreaSO iaSO in iaDataSO.interactiveZoneListSO ){
+			foreach(InteractiveArea iaSO in iaDataSO.interactiveZoneListSO ){
 			
 				for(int j = 1; j < iaSO.actPolygon.polyPoints.Length; j++){		
 									
@@ -50,9 +50,9 @@ namespace RaltaVan.Interface {
 			iaContainer = gameObject.AddComponent<RaltaVan.LocationScreen.InteractiveAreaContainer>();
 			
 			// Convert all the StaticData to actual data
-			List<RaltaVan.LocationScreen.InteractiveArea> iaArray = new List<RaltaVan.LocationScreen.InteractiveArea>();
-			foreach( RaltaVan.LocationScreen.InteractiveAreaSO iaSO in iaDataSO.interactiveZoneListSO ){
-				iaArray.Add( new RaltaVan.LocationScreen.InteractiveArea(iaSO) );
+			List<InteractiveArea> iaArray = new List<InteractiveArea>();
+			foreach( InteractiveArea iaSO in iaDataSO.interactiveZoneListSO ){
+				iaArray.Add( new InteractiveArea(iaSO) );
 			}
 			
 			iaContainer.Init( iaArray );

@@ -969,7 +969,7 @@ namespace RaltaVan.Interface
         }
         public void ShowFeedbackWithTypeAtPos(Feedback gType, Vector2 gPos, GameObject parent = null, float destroyAfter = 1) {
             //Handle walk feedback
-            if (gType == Feedback.WALK) {
+            if (gType == Feedback.WALK_FEEDBACK) {
                 if (actWalkFeedback != null) {
                     Destroy(actWalkFeedback);
                     actWalkFeedback = null;

@@ -6,6 +6,7 @@ using RaltaVan.Interface.TouchInterface;
 
 namespace RaltaVan.Interface
 {
+	using Screen = UnityEngine.Screen;
 	public class TagBubble : MonoBehaviour
 	{
 		public string actText;

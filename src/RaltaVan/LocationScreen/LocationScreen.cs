@@ -18,9 +18,6 @@ using RaltaVan.Sound;
 using RaltaVan.SpeechBubble;
 using RaltaVan.Starling;
 using UnityEngine;
-using RaltaVan.Graphics;
-using Script.Script;
-using UIWidgets;
 using Event = RaltaVan.Events.Event;
 
 namespace RaltaVan.LocationScreen
@@ -386,7 +383,7 @@ namespace RaltaVan.LocationScreen
 			GameContainer.GetGC().SwitchScene();
 		}
 
-		public void HandleFadeInScriptBefore(bool gBefore)
+		public void HandleFadeInScriptBefore(bool gBefore = true)
 		{
 			if (gBefore)
 			{
@@ -584,15 +581,15 @@ namespace RaltaVan.LocationScreen
 			}
 		}
 
-		public void SetActiveStateForHotspotWithIDAndCheck(string gID, bool gState, bool gCheck)
+		public void SetActiveStateForHotspotWithIDAndCheck(string gID, bool _setStatus, bool _checkVisitedTA = true)
 		{
-			if (!gCheck)
+			if (!_checkVisitedTA)
 			{
-				SetActiveStateForHotspotWithID(gID, gState);
+				SetActiveStateForHotspotWithID(gID, _setStatus);
 			}
 			else if (GameStates.GetSharedGameDataInstance().GetLSSetForID(lsID).CheckStatusOfObject(2001, gID) == 4242)
 			{
-				SetActiveStateForHotspotWithID(gID, gState);
+				SetActiveStateForHotspotWithID(gID, _setStatus);
 			}
 		}
 
@@ -1332,7 +1329,7 @@ namespace RaltaVan.LocationScreen
 			}
 		}
 
-		public virtual void RemoveSpeechBubbleTriggered(RaltaVan.SpeechBubble.SpeechBubble gBubble)
+		public virtual void RemoveSpeechBubbleTriggered(RaltaVan.SpeechBubble.SpeechBubble gBubble = null)
 		{
 			StopLipSyncTriggered();
 			if (bubbleWasLastOneSwitch)
@@ -1818,7 +1815,7 @@ namespace RaltaVan.LocationScreen
 			}
 		}
 
-		public void AddGOObject(string descFile, string goID, string gLayer, string gState, bool gVisible)
+		public void AddGOObject(string descFile, string goID, string gLayer, string gState, bool gVisible = true, bool _generateColliderMask = true)
 		{
 			LocationScreenObject locationScreenObject = null;
 			locationScreenObject = LocationScreenObject.CreateAndAddLocationScreenObject(new GameObject(goID), descFile, actAtlasMgr);
@@ -1859,7 +1856,7 @@ namespace RaltaVan.LocationScreen
 			ChangeGOLayerTo(locationScreenObject, "LS");
 		}
 
-		public void AddCharObject(CharacterObject gCharObj, string charID, string gLayer, string gAnim, bool gVisible, string initialSkinName = "", float gScrollFactor = 1f)
+		public void AddCharObject(CharacterObject gCharObj, string charID, string gLayer, string gAnim, bool gVisible = true, string initialSkinName = "", float gScrollFactor = 1f, bool _useNamedAnimation = true)
 		{
 			characterArray.Add(gCharObj);
 			if (GameStates.GetSharedGameDataInstance().GetLSSetForID(lsID).CheckStatusOfObject(2003, charID) == 999)
@@ -2478,7 +2475,7 @@ namespace RaltaVan.LocationScreen
 			UpdateIAInteractionModes();
 		}
 
-		protected void SetAllCharsToParkPosition(string exceptionId, bool warp)
+		protected void SetAllCharsToParkPosition(string exceptionId = "", bool warp = true)
 		{
 			if (exceptionId != "CH_00")
 			{

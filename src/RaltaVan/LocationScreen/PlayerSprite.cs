@@ -479,7 +479,7 @@ namespace RaltaVan.LocationScreen
 		}
 		
 		
-		public void StartMood(string gMood,bool gLoop)
+		public void StartMood(string gMood,bool gLoop = true)
 		{
 			actAnimationHandler.StartMoodAnimationWithKey(gMood,gLoop);
 		}

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using RaltaVan.SeldevexObject;
 using DG.Tweening;
-using DG.Tweening.Core;
 
 namespace RaltaVan.LocationScreen {
 	/// <summary>

@@ -70,7 +70,7 @@ namespace RaltaVan.MoviePlayer {
             string soundPathLocal;
             // For any language other than English, the "_EN" clip is tried first and the plain
             // clip is the fallback.
-            if ( SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage != LocalizationHandler.Language.English ) {
+            if ( SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage != Language.ENGLISH ) {
                 soundPathLocal = soundPath + filename + "_EN";
                 this._videoSound = Resources.Load<AudioClip>(soundPathLocal);
                 if ( !this._videoSound ) {
@@ -289,6 +289,7 @@ namespace RaltaVan.MoviePlayer {
             }
 
             // If no video player has been assigned, one is added to the GameObject
+            this._videoPlayer = this.GetComponent<VideoPlayer>();
             if ( this._videoPlayer == null ) {
                 this._videoPlayer = this.gameObject.AddComponent<RaltaVan.MoviePlayer.Platforms.MobileVideoPlayer>();
             }

@@ -706,7 +706,7 @@ namespace RaltaVan.Pathfinding
 			//SeldeVex_DVL-513
 			if (ComplexPolygon.PointInComplexPolygon (gPoint)) {
 				//endpoint is directly in poly
-				endVertex = new PolyVertex (gPoint.x, gPoint.y, isTemporary:true);
+				endVertex = new PolyVertex (gPoint.x, gPoint.y, gTemp:true);
 				// -2 marks the temporary end node.
 				endVertex.VID = -2;
 			} else {
@@ -714,7 +714,7 @@ namespace RaltaVan.Pathfinding
 				Vector2 endPointHoleShape = ComplexPolygon.GetClosestPointInPoly (gPoint, isInHole);
 
 				// SeldeVex_DVL : 108
-				endVertex = new PolyVertex (endPointHoleShape.x, endPointHoleShape.y, isTemporary:true);
+				endVertex = new PolyVertex (endPointHoleShape.x, endPointHoleShape.y, gTemp:true);
 				endVertex.VID = -2; //so that we can not work with uninitialized VID's in the dict
 			}
 		}

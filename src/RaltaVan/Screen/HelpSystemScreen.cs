@@ -1,4 +1,3 @@
-using SeldevexEventManager;
 using Rewired;
 using RewiredExtension;
 using System;
@@ -8,7 +7,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using RaltaVan.Audio;
 using RaltaVan.Interface;
 using RaltaVan.Screen.Elements;
 using RaltaVan.GameState;

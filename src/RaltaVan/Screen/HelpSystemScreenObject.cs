@@ -1,11 +1,9 @@
 using System;
-using SeldevexEventManager;
 using Rewired;
 #region
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using RaltaVan.Audio;
 using RaltaVan.Interface;
 using RaltaVan.GameState;
 using RaltaVan.HelpSystem;

@@ -5,7 +5,6 @@ namespace RaltaVan.Screen
 	using UnityEngine.UI;
 	using RaltaVan.Events;
 	using RaltaVan.Localization;
-	using RaltaVan.Models;
 	using RaltaVan.Screen.Elements;
 	using Rewired;
 

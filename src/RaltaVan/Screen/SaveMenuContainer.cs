@@ -4,9 +4,7 @@ namespace RaltaVan.Screen {
 	using UnityEngine.UI;
 	using RaltaVan.Events;
 	using RaltaVan.Localization;
-	using RaltaVan.Models;
 	using RaltaVan.Screen.Elements;
-	using RaltaVan.Util;
 
 	/// <summary>
 	/// Three-slot save menu: loads slot state, shows delete confirmation, and switches between

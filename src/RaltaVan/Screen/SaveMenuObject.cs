@@ -6,7 +6,6 @@ namespace RaltaVan.Screen {
 	using UnityEngine.UI;
 	using RaltaVan.Events;
 	using RaltaVan.Localization;
-	using RaltaVan.Models;
 	using RaltaVan.SaveSystem;
 
 	/// <summary>

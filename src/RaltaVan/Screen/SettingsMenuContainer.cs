@@ -170,7 +170,7 @@ namespace RaltaVan.Screen
 			stack = RewiredStack.GetStack();
 			stack.Push(InputMaps.SETTINGS_CONTROLS);
 
-			RewiredExtension.RewiredExtension.AddInputEventDelegate(stack, OnCancelButton, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)Control.BACK);
+			RewiredExtension.RewiredExtension.AddInputEventDelegate(stack, OnCancelButton, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.Back);
 		}
 
 		/// <summary>
@@ -178,7 +178,7 @@ namespace RaltaVan.Screen
 		/// stack is null.
 		/// </summary>
 		void UnsubscribeInput() {
-			RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, OnCancelButton, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)Control.BACK);
+			RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, OnCancelButton, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.Back);
 			stack.Pop();
 			stack = null;
 		}
@@ -694,26 +694,26 @@ namespace RaltaVan.Screen
 		/// </summary>
 		public void OnResolutionSelect() {
 			// Subscribe Buttons
-			RewiredExtension.RewiredExtension.AddInputEventDelegate(stack, OnControllerSelectLowerRes, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)Control.MENU_LOWER_RES_BUTTON);
-			RewiredExtension.RewiredExtension.AddInputEventDelegate(stack, OnControllerSelectHigherRes, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)Control.MENU_HIGHER_RES_BUTTON);
+			RewiredExtension.RewiredExtension.AddInputEventDelegate(stack, OnControllerSelectLowerRes, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.MenuLowerResButton);
+			RewiredExtension.RewiredExtension.AddInputEventDelegate(stack, OnControllerSelectHigherRes, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.MenuHigherResButton);
 		}
 
 		public void OnResolutionDeselect() {
 			// Unsubscribe Buttons
-			RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, OnControllerSelectLowerRes, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)Control.MENU_LOWER_RES_BUTTON);
-			RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, OnControllerSelectHigherRes, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)Control.MENU_HIGHER_RES_BUTTON);
+			RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, OnControllerSelectLowerRes, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.MenuLowerResButton);
+			RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, OnControllerSelectHigherRes, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.MenuHigherResButton);
 		}
 
 		public void OnLanguageSelect() {
 			// Subscribe Buttons
-			RewiredExtension.RewiredExtension.AddInputEventDelegate(stack, OnControllerSelectPrevLanguage, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)Control.MENU_LOWER_RES_BUTTON);
-			RewiredExtension.RewiredExtension.AddInputEventDelegate(stack, OnControllerSelectNextLanguage, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)Control.MENU_HIGHER_RES_BUTTON);
+			RewiredExtension.RewiredExtension.AddInputEventDelegate(stack, OnControllerSelectPrevLanguage, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.MenuLowerResButton);
+			RewiredExtension.RewiredExtension.AddInputEventDelegate(stack, OnControllerSelectNextLanguage, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.MenuHigherResButton);
 		}
 
 		public void OnLanguageDeselect() {
 			// Unsubscribe Buttons
-			RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, OnControllerSelectPrevLanguage, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)Control.MENU_LOWER_RES_BUTTON);
-			RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, OnControllerSelectNextLanguage, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)Control.MENU_HIGHER_RES_BUTTON);
+			RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, OnControllerSelectPrevLanguage, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.MenuLowerResButton);
+			RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, OnControllerSelectNextLanguage, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.MenuHigherResButton);
 		}
 
 		/// <summary>

@@ -1,13 +1,9 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using RaltaVan;
-using RaltaVan.Content;
 using RaltaVan.GameState;
 using RaltaVan.Events;
-using RaltaVan.Audio;
 using DG.Tweening;
-using DG.Tweening.Plugins;
-using DG.Tweening.Plugins.Options;
 
 namespace RaltaVan.Screen {
 	public class TutorialHandler : EventDispatcher {
@@ -102,7 +98,7 @@ namespace RaltaVan.Screen {
 		}
 		
 		
-		public void ShowExplainScreen(RaltaVan.Events.Event e) {
+		public void ShowExplainScreen(RaltaVan.Events.Event e = null) {
 			isScreenActive = true;
 			
 			// The help screen replaces the tutorial screen, so the tutorial object is dropped

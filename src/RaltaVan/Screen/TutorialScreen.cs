@@ -453,12 +453,12 @@ namespace RaltaVan.Screen
 				// take the default branch.
 				case "Intro":
 					stack.Push(InputMaps.INGAME_TUTORIAL_CONTROLS);
-					stack.AddInputEventDelegate(OnYes, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)ControllerActions.YES);
-					stack.AddInputEventDelegate(OnNo, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)ControllerActions.NO);
+					stack.AddInputEventDelegate(OnYes, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.Yes);
+					stack.AddInputEventDelegate(OnNo, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.No);
 					break;
 				default:
 					stack.Push(InputMaps.TUTORIAL_CONTROLS);
-					stack.AddInputEventDelegate(OnButtonPress, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)ControllerActions.INTERACT);
+					stack.AddInputEventDelegate(OnButtonPress, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.Interact);
 					break;
 			}
 		}
@@ -472,11 +472,11 @@ namespace RaltaVan.Screen
 			switch (id)
 			{
 				case "Intro":
-					stack.RemoveInputEventDelegate(OnYes, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)ControllerActions.YES);
-					stack.RemoveInputEventDelegate(OnNo, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)ControllerActions.NO);
+					stack.RemoveInputEventDelegate(OnYes, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.Yes);
+					stack.RemoveInputEventDelegate(OnNo, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.No);
 					break;
 				default:
-					stack.RemoveInputEventDelegate(OnButtonPress, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)ControllerActions.INTERACT);
+					stack.RemoveInputEventDelegate(OnButtonPress, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.Interact);
 					break;
 			}
 		}

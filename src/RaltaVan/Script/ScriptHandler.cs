@@ -23,7 +23,7 @@ using RaltaVan.Script.ScriptType;
 /// </summary>
 namespace RaltaVan.Script
 {
-	public class ScriptHandler : SeldevexSprite, IAnimatable
+	public class ScriptHandler : SeldevexSprite, Starling.IAnimatable
 	{
 		#region variables
 		/// <summary>
@@ -407,16 +407,16 @@ namespace RaltaVan.Script
                                     if (scriptStep.Name == "ModInventory"){
                                         // Only the exact value "ADD" adds. Anything else,
                                         // including a missing type, removes the item.
-                                        ModifyType mt = (ModifyType)((((string)scriptStep.Attribute("type") == "ADD")) ? ModifyType.Add : ModifyType.Remove);
+                                        ModifyType mt = (ModifyType)((((string)scriptStep.Attribute("type") == "ADD")) ? ModifyType.AddItem : ModifyType.RemoveItem);
                                         var act = ScriptModifyInventory.CreateAnddAddScriptModifyInventory(underTheScriptObject, mt, (string)scriptStep.Attribute("itemID"));
                                         actPScript.AddScriptStep(act);
                                     }
 
                                     if (scriptStep.Name == "ModLSGFX"){
-                                        ObjectAction mt = (ObjectAction)((((string)scriptStep.Attribute("type") == "ADD")) ? ObjectAction.add : ObjectAction.remove);
+                                        ObjectAction mt = (ObjectAction)((((string)scriptStep.Attribute("type") == "ADD")) ? ObjectAction.Add : ObjectAction.Remove);
                                         // Only "CHAR" makes a character. Every other objType, or
                                         // none, is treated as an item.
-                                        ObjectType ot = (ObjectType)((((string)scriptStep.Attribute("objType") == "CHAR")) ? ObjectType.character : ObjectType.item);
+                                        ObjectType ot = (ObjectType)((((string)scriptStep.Attribute("objType") == "CHAR")) ? ObjectType.Char : ObjectType.GFX);
 
                                         ScriptModifyLsGfx act;
                                         if (scriptStep.Attribute("layer") != null)
@@ -537,7 +537,7 @@ namespace RaltaVan.Script
 
                                     if (scriptStep.Name == "ModChar")
                                     {
-                                        ObjectAction mt = (ObjectAction)((((string)scriptStep.Attribute("type") == "ADD")) ? ObjectAction.add : ObjectAction.remove);
+                                        ObjectAction mt = (ObjectAction)((((string)scriptStep.Attribute("type") == "ADD")) ? ObjectAction.Add : ObjectAction.Remove);
                                         var act = ScriptModifyChar.CreateAndAddScriptModifyChar(underTheScriptObject, (string)scriptStep.Attribute("charID"), mt, (string)scriptStep.Attribute("LS"));
                                         actPScript.AddScriptStep(act);
                                     }
@@ -842,7 +842,7 @@ namespace RaltaVan.Script
         /// Adding to an idle queue starts the location screen's queue ticking. That ticking is what
         /// calls AdvanceTime.
         /// </summary>
-        public void EnqueueScript(string gScriptBlockID, float gDelay){
+        public void EnqueueScript(string gScriptBlockID, float gDelay = 0f){
             ScriptQueuedElement temp = new ScriptQueuedElement(gScriptBlockID, gDelay);
             scriptQueue.Add(temp);
             if (WorkingQueue == false)
@@ -1184,7 +1184,7 @@ namespace RaltaVan.Script
 		/// The current script is cancelled first. With gWaitFF, the block starts only after the
 		/// location screen reports that its feedback was removed.
 		/// </summary>
-		public void StartScriptBlockWithIDAndWaitForFeedback(string gScriptID, bool gWaitFF) {
+		public void StartScriptBlockWithIDAndWaitForFeedback(string gScriptID, bool gWaitFF = false) {
 			waitingScriptBlockID = gScriptID;
 			CancelScript();
 			//Execute next script either with no-wait or with ff

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using RaltaVan.GameState;
 using RaltaVan.Events;
-using RaltaVan.SeldevexController;
 using RaltaVan.Animation;
 using RaltaVan.LocationScreen;
 
@@ -126,7 +125,7 @@ namespace RaltaVan.SeldevexObject
 			// is played.
 			if(GameContainer.GetGC() == null) // We are in the gameinit
 				return;
-			int lObjRef = GameStates.GetSharedGameDataInstance().GetLSSetForID(GameContainer.GetGC().ActLS.lsID).CheckStatusOfObject((int)ObjectTypes.Char, objectID);
+			int lObjRef = GameStates.GetSharedGameDataInstance().GetLSSetForID(GameContainer.GetGC().ActLS.lsID).CheckStatusOfObject((int)Script.ScriptType.ObjectType.Char, objectID);
 			// 999 from CheckStatusOfObject means no saved entry yet; a new one is made from the
 			// live position, visibility and skin.
 			if(lObjRef == 999)
@@ -155,7 +154,7 @@ namespace RaltaVan.SeldevexObject
             if (ActAnimationHandler.isSpineAnimated)
             {
 				ActAnimationHandler.ChangeSkin(skinName, addToOld);
-				int lObjRef = GameStates.GetSharedGameDataInstance().GetLSSetForID(GameContainer.GetGC().ActLS.lsID).CheckStatusOfObject((int)ObjectTypes.Char, objectID);
+				int lObjRef = GameStates.GetSharedGameDataInstance().GetLSSetForID(GameContainer.GetGC().ActLS.lsID).CheckStatusOfObject((int)Script.ScriptType.ObjectType.Char, objectID);
 				if(lObjRef == 999)
 				{
 					GameStates.GetSharedGameDataInstance().GetLSSetForID(GameContainer.GetGC().ActLS.lsID).SetCharObjectWithID(objectID, gameObject.transform.localPosition, string.Empty, ActAnimationHandler.GetCurrentPlayingAnim(), Visible, ActAnimationHandler.GetCurrentSkin());
@@ -208,7 +207,7 @@ namespace RaltaVan.SeldevexObject
 			ActAnimationHandler.StartTalkAnimationWithKey(gKey, false);
 		}
 		
-		public virtual void StartMood(string gMood, bool gLoop)
+		public virtual void StartMood(string gMood, bool gLoop = true)
 		{
 			if(ActAnimationHandler == null)	
 				return;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using RaltaVan.SeldevexController;
 
 namespace RaltaVan.SeldevexObject
 { 

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using RaltaVan.GameState;
-using RaltaVan.SeldevexController;
 using RaltaVan.LocationScreen;
-using RaltaVan.Audio;
 using RaltaVan.Animation;
 
 namespace RaltaVan.SeldevexObject

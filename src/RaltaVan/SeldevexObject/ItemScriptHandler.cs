@@ -310,7 +310,7 @@ namespace RaltaVan.SeldevexObject
                                     {
                                         // Anything other than exactly "ADD", including a missing
                                         // type, is treated as a removal.
-                                        ModifyType mt = (string)elem.Attribute("type") == "ADD" ? ModifyType.Add : ModifyType.Remove;
+                                        ModifyType mt = (string)elem.Attribute("type") == "ADD" ? ModifyType.AddItem : ModifyType.RemoveItem;
                                         ScriptModifyInventory smi = ScriptModifyInventory.CreateAnddAddScriptModifyInventory(gameObject, mt, (string)elem.Attribute("itemID"));
                                         actPScript.AddScriptStep(smi);
                                     }
@@ -320,7 +320,7 @@ namespace RaltaVan.SeldevexObject
                                         // "CHAR" selects a character, so every other value is an
                                         // item.
                                         ObjectAction foa = ((string)elem.Attribute("type") == "ADD") ? ObjectAction.Add : ObjectAction.Remove;
-                                        ObjectType fot = (string)elem.Attribute("objType") == "CHAR" ? ObjectType.CHARACTER : ObjectType.ITEM;
+                                        ObjectType fot = (string)elem.Attribute("objType") == "CHAR" ? ObjectType.Char : ObjectType.GFX;
                                         ScriptModifyLsGfx sml;
 
                                         if(elem.Attribute("layer") != null)

@@ -18,7 +18,8 @@ namespace RaltaVan.SeldevexObject
 			InActive = 0,
 			Glimming = 1,
 			Glowing = 2,
-			Shining = 3
+			Shining = 3,
+			Joyment = 4
 		}
 		
 		public Status MyStatus;

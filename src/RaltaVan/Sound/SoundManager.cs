@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using RaltaVan.Events;
 using RaltaVan.Sound;
 using RaltaVan.SaveSystem;
-using RaltaVan.LocalizationSystem;
-using RaltaVan.PoppersGame;
 using RaltaVan.LocationScreen;
 using Event = RaltaVan.Events.Event;
 
@@ -401,7 +399,7 @@ namespace RaltaVan.Sound{
 			// German uses "DE"; other languages use their language code, e.g.
 			// "Audio/SoundFX/door-EN" before plain "Audio/SoundFX/door".
 			string localLanguageSuffix = 
-				SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage == eLangType.DEU ? 
+				SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage == Localization.Language.GERMAN ? 
 				"DE" : SeldevexContainer.GetTheSeldevex().LocalizationHandler.GetCurrentLanguageCode();
 
 			AudioClip newSoundEffect = Resources.Load<AudioClip>(nonLocalizedFileName + "-" + localLanguageSuffix); 

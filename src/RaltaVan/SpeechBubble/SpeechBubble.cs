@@ -7,6 +7,7 @@ using RaltaVan.Events;
 
 namespace RaltaVan.SpeechBubble
 {
+	using Screen = UnityEngine.Screen;
     public class SpeechBubble : MonoBehaviour
     {
 

@@ -11,11 +11,9 @@ using RaltaVan.Dialog;
 using RaltaVan.Events;
 using RaltaVan.GameState;
 using RaltaVan.Localization;
-using RaltaVan.Misc;
 using RaltaVan.Screen.Elements;
 using RaltaVan.Script;
 using RaltaVan.SpeechBubble;
-using RaltaVan.World;
 
 namespace RaltaVan.Interface.Dialog
 {
@@ -768,15 +766,15 @@ namespace RaltaVan.Interface.Dialog
 
             stack.DeactivateSkipMode();
 
-			stack.AddInputEventDelegate(OnCancel, UpdateLoopType.Update, Rewired.InputActionEventType.ButtonJustPressed, Action.Back);
-			stack.AddInputEventDelegate(OnConfirm, UpdateLoopType.Update, Rewired.InputActionEventType.ButtonJustPressed, Action.UISubmit);
+			stack.AddInputEventDelegate(OnCancel, UpdateLoopType.Update, Rewired.InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.Back);
+			stack.AddInputEventDelegate(OnConfirm, UpdateLoopType.Update, Rewired.InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.UISubmit);
 		}
 
 		private void UnsubscribeInput() {
 			stack.Pop();
 
-			stack.RemoveInputEventDelegate(OnCancel, UpdateLoopType.Update, Rewired.InputActionEventType.ButtonJustPressed, Action.Back);
-			stack.RemoveInputEventDelegate(OnConfirm, UpdateLoopType.Update, Rewired.InputActionEventType.ButtonJustPressed, Action.UISubmit);
+			stack.RemoveInputEventDelegate(OnCancel, UpdateLoopType.Update, Rewired.InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.Back);
+			stack.RemoveInputEventDelegate(OnConfirm, UpdateLoopType.Update, Rewired.InputActionEventType.ButtonJustPressed, (int)RInput.PlayerAction.UISubmit);
 		}
 
 		private void OnCancel(InputActionEventData data)

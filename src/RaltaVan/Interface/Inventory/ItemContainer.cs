@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using RaltaVan.MovieClip;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 using RaltaVan.GameState;
@@ -14,6 +13,7 @@ using Rewired;
 using Event = RaltaVan.Events.Event;
 namespace RaltaVan.Interface.Inventory
 {
+	using Screen = UnityEngine.Screen;
     /// <summary>
 	/// This Class handles all InventoryItems currently found at the ItemContainer
 	/// </summary>

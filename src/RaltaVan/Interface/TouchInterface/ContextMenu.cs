@@ -10,6 +10,7 @@ using RaltaVan.LocationScreen;
 
 namespace RaltaVan.Interface.TouchInterface
 {
+	using Screen = UnityEngine.Screen;
 	/// <summary>
 	/// Pop-up with up to three options: left (look or exit), right (the object's interaction) and
 	/// top (combine or give). It is shown again by enabling its GameObject.
@@ -162,11 +163,11 @@ namespace RaltaVan.Interface.TouchInterface
 			// layout.
 			if (gInterActionType == Feedback.EXIT_FEEDBACK || gInterActionType == Feedback.EXIT_FF_FEEDBACK)
 			{
-				hotspot.SetHotspot(Vector2.zero,3f,HotspotType.EXIT);
+				hotspot.SetHotspot(Vector2.zero,3,HotspotType.EXIT);
 			}
 			else
 			{
-				hotspot.SetHotspot(Vector2.zero,3f,HotspotType.NORMAL);
+				hotspot.SetHotspot(Vector2.zero,3,HotspotType.NORMAL);
 			}
 
 			gfxContainer.alpha = 0;
@@ -204,11 +205,11 @@ namespace RaltaVan.Interface.TouchInterface
 
 			if (gInterActionType == Feedback.EXIT_FEEDBACK || gInterActionType == Feedback.EXIT_FF_FEEDBACK)
 			{
-				hotspot.SetHotspot(Vector2.zero,3f,HotspotType.EXIT);
+				hotspot.SetHotspot(Vector2.zero,3,HotspotType.EXIT);
 			}
 			else
 			{
-				hotspot.SetHotspot(Vector2.zero,3f,HotspotType.NORMAL);
+				hotspot.SetHotspot(Vector2.zero,3,HotspotType.NORMAL);
 			}
 		}
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using RaltaVan.Events;
-using RaltaVan.ElementHandling;
-using RaltaVan.Databuddy;
 
 namespace RaltaVan.Interface.TouchInterface
 {

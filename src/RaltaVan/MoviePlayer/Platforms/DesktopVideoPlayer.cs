@@ -46,7 +46,7 @@ namespace RaltaVan.MoviePlayer.Platforms {
 
             // For languages other than English, the suffixed movie is tried first, then the plain
             // one.
-            if (SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage != LocalizationHandler.Language.English)
+            if (SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage != Language.ENGLISH)
             {
                 ResourceRequest movieTextureLocalRequest = Resources.LoadAsync<MovieTexture>(moviePathLocal);
                 yield return movieTextureLocalRequest;

@@ -36,7 +36,7 @@ namespace RaltaVan.MoviePlayer.Platforms {
             string moviePath = "Video/" + filename;
             string moviePathLocal = moviePath + SeldevexContainer.GetTheSeldevex().LocalizationHandler.GetLocalizationFileSuffix();
 
-            if (SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage != LocalizationHandler.Language.English)
+            if (SeldevexContainer.GetTheSeldevex().LocalizationHandler.CurrentLanguage != Language.ENGLISH)
             {
                 //Set local movie url
                 bool localMovieAssetExists = File.Exists(Path.Combine(Application.streamingAssetsPath,moviePathLocal + ".mp4"));

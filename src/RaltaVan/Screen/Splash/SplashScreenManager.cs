@@ -1,15 +1,12 @@
 using System;
-using RaltaVanCore.Seldevex.GameObjectEnums;
 using UnityEngine;
 using RaltaVan.Events;
 using DG.Tweening;
-using RaltaVan.Components;
 using RaltaVan.Sound;
 using RaltaVan.Starling;
 using RaltaVanCore.Seldevex;
 using RaltaVan;
 using UnityEngine.UI;
-using RaltaVan.Sound.Seldevex.Sound;
 
 namespace RaltaVan.Screen.Splash
 {

@@ -1,8 +1,7 @@
-using RaltaVanCore.Seldevex.GameObjectEnums;
+using RaltaVanCore.Seldevex;
 using RaltaVan.LocationScreen;
 using UnityEngine;
 using RaltaVan.SeldevexObject;
-using RaltaVan.Components;
 using RaltaVan.Starling;
 
 namespace RaltaVan.Screen.StartScreen

@@ -1,25 +1,14 @@
 using System;
-using RaltaVanCore.Seldevex.GameObjectEnums;
 using RaltaVanCore.Seldevex;
 using UnityEngine;
 using UnityEngine.UI;
-using RaltaVan.UI;
 using UnityEngine.SceneManagement;
-using RaltaVan.Sound.Seldevex.Sound;
 using RaltaVan.Starling;
-using RaltaVan.Components;
-using RaltaVan.Parser;
 using RaltaVan.Events;
 using DG.Tweening;
 using RaltaVan.LocationScreen;
-using RaltaVan.SeldevexTween;
-using RaltaVan.Input.Raycast;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Sound;
-using KinematicCharacterController;
-using RaltaVan.ParticleEffects;
-using RaltaVan.EndingPayoutS;
-using RaltaVan.UI.HighlightS;
 
 namespace RaltaVan.Screen.StartScreen
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using RaltaVan.LocationScreen;
-using RaltaVanCore.Seldevex.Animation;
 using RaltaVan.Starling;
-using RaltaVan.Components;
 using RaltaVan.Events;
 
 namespace RaltaVan.Screen.StartScreen

@@ -382,7 +382,7 @@ namespace RaltaVan.Script.ScriptElements{
 			VisibleAtStart = gVAS;
 			Description = gDesc;
 			scriptBlocks = new Dictionary<string, ScriptBlock>();
-			InteractionType = RaltaVan.Interface.Feedback.UNDEFINED;
+			InteractionType = RaltaVan.Interface.Feedback.NOT_DEFINED;
 		}
 	
 		public void AddScriptBlock(ScriptBlock gScriptBlock, string gKey){
@@ -457,7 +457,7 @@ namespace RaltaVan.Script
 		public const string EVENT_TYPE_SCRIPT_FINISHED 		= "scriptFinished";
 		public const string EVENT_TYPE_STEP_ACTION_DONE		= "stepActionDone";
 
-		public	ScriptEvent(string gType, bool bubbles) : base(gType, bubbles)	{
+		public	ScriptEvent(string gType, bool bubbles = false) : base(gType, bubbles)	{
 
 		}
 	}

@@ -2,10 +2,9 @@ using UnityEngine;
 using RaltaVan;
 using RaltaVan.SeldevexObject;
 using RaltaVan.GameState;
-using RaltaVan.UI;
+using Objects = RaltaVan.GameState.Objects;
 using RaltaVan.LocationScreen;
 using RaltaVan.Interface;
-using RaltaVan.TweenStructures;
 
 namespace RaltaVan.Script.ScriptType
 {

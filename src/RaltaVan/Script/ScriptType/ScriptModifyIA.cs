@@ -2,10 +2,8 @@ using System;
 using UnityEngine;
 using RaltaVan;
 using RaltaVan.GameState;
-using RaltaVan.UI;
 using RaltaVan.LocationScreen;
 using RaltaVan.Interface;
-using RaltaVan.TweenStructures;
 
 namespace RaltaVan.Script.ScriptType
 {

@@ -2,12 +2,8 @@ using UnityEngine;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 using RaltaVan.GameState;
-using RaltaVan.UI;
-using RaltaVan.Structures.Dialogue;
 using RaltaVan.LocationScreen;
 using RaltaVan.Interface;
-using RaltaVan.Managers;
-using RaltaVan.TweenStructures;
 using Event = RaltaVan.Events.Event;
 
 namespace RaltaVan.Script.ScriptType

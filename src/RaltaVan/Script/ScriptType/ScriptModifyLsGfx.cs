@@ -3,10 +3,9 @@ using UnityEngine;
 using RaltaVan;
 using RaltaVan.SeldevexObject;
 using RaltaVan.GameState;
-using RaltaVan.UI;
+using Objects = RaltaVan.GameState.Objects;
 using RaltaVan.LocationScreen;
 using RaltaVan.Interface;
-using RaltaVan.TweenStructures;
 
 namespace RaltaVan.Script.ScriptType
 {
@@ -29,7 +28,7 @@ namespace RaltaVan.Script.ScriptType
 
 		}
 		
-		public static ScriptModifyLsGfx CreateAndAddScriptModifyLsGfx(GameObject owner,string gObjName, ObjectAction gAction, ObjectType gObjType, string gLayerName)
+		public static ScriptModifyLsGfx CreateAndAddScriptModifyLsGfx(GameObject owner,string gObjName, ObjectAction gAction, ObjectType gObjType, string gLayerName = null)
 		{
 			ScriptModifyLsGfx mod = owner.AddComponent<ScriptModifyLsGfx>();
 			

@@ -3,10 +3,8 @@ using RaltaVan;
 using RaltaVan.Events;
 using RaltaVan.SeldevexObject;
 using RaltaVan.GameState;
-using RaltaVan.UI;
 using RaltaVan.LocationScreen;
 using RaltaVan.Interface;
-using RaltaVan.TweenStructures;
 using Event = RaltaVan.Events.Event;
 
 namespace RaltaVan.Script.ScriptType

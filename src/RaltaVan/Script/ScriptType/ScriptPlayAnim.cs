@@ -8,7 +8,6 @@ namespace RaltaVan.Script.ScriptType
 	using RaltaVan.GameState;
 	using RaltaVan.Sound;
 	using RaltaVan.Script.ScriptElements;
-	using RaltaVan.Input;
 	using RaltaVan.SeldevexObject;
 	using DG.Tweening;
 
@@ -72,7 +71,7 @@ namespace RaltaVan.Script.ScriptType
 		/// <param name='gWait'>
 		/// Should the Script wait till the animation finish?
 		/// </param>		
-		public static ScriptPlayAnim CreateAnddAddScriptPlayAnim(GameObject owner, string gAnimActor, string gAnimName, string gExtra, string mood = "", bool isSubAnim = false, bool gWait = true, bool followUp = true)
+		public static ScriptPlayAnim CreateAnddAddScriptPlayAnim(GameObject owner, string gAnimActor, string gAnimName, string gExtra = "", string mood = "", bool isSubAnim = false, bool gWait = true, bool followUp = true)
 		{
             ScriptPlayAnim newAFScript = owner.AddComponent<ScriptPlayAnim>();			
 			newAFScript.animActor = gAnimActor;

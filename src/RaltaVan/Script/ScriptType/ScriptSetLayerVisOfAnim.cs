@@ -70,7 +70,7 @@ namespace RaltaVan.Script.ScriptType
             else
             {
                 RaltaVan.GameState.GameStates.GetSharedGameDataInstance().
-                    GetLSSetForID(RaltaVan.LocationScreen.GameContainer.GetGC().ActLS.lsID).
+                    GetLSSetForID(RaltaVan.GameContainer.GetGC().ActLS.lsID).
                         GetCharObjectWithID(objID).GetLayerPropForAnimID(animName).AddHiddenLayerName(layerName);
             }
 

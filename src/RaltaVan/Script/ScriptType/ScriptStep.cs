@@ -430,9 +430,10 @@ namespace RaltaVan.Script.ScriptType
 
         public override bool ExecuteStep()
         {
-            // The listener is registered before execution, so a finish event raised during
+            // The listeners are registered before execution, so a finish event raised during
             // ExecuteCustomCodeWithID is not missed.
             GameContainer.GetGC().ActLS.AddEventListener<CustomCodeEvent>("cc_scriptFinished", OnCCFinished);
+            GameContainer.GetGC().ActLS.AddEventListener<Event>(LocationScreen.LocationScreen.EVENT_TYPE_CUSTOM_CODE_FINISHED, OnLSCCFinished);
             GameContainer.GetGC().ActLS.ExecuteCustomCodeWithID(codeID);
             return true;
         }
@@ -446,10 +447,19 @@ namespace RaltaVan.Script.ScriptType
                 // listener stays registered for them.
                 if (gEvent.CodeId == codeID || gEvent.CodeId == "cc_invalid_" + codeID)
                 {
-                    GameContainer.GetGC().ActLS.RemoveListener<CustomCodeEvent>("cc_scriptFinished", OnCCFinished);
-                    StepCompleted();
+                    OnLSCCFinished(gEvent);
                 }
             }
+        }
+
+        /// <summary>
+        /// Screens finish unknown or sub-scripted codes with "customCodeFinished", which has no code id.
+        /// </summary>
+        public void OnLSCCFinished(Event gEvent)
+        {
+            GameContainer.GetGC().ActLS.RemoveListener<CustomCodeEvent>("cc_scriptFinished", OnCCFinished);
+            GameContainer.GetGC().ActLS.RemoveListener<Event>(LocationScreen.LocationScreen.EVENT_TYPE_CUSTOM_CODE_FINISHED, OnLSCCFinished);
+            StepCompleted();
         }
 
         /// <summary>

@@ -4,7 +4,10 @@ using RaltaVan.Events;
 using RaltaVan.Animation;
 using RaltaVan.SeldevexObject;
 
-public class LS240Lanzenwache_L : CharacterObject {
+/// <summary>
+/// Left lance guard (CH_420) of scenes 220, 00 and 240; LS220LanzenwacheR is the right one.
+/// </summary>
+public class LS220LanzenwacheL : CharacterObject {
 
 	new public const string IDLE01  = "ANI_220.420";
 	new public const string IDLE02  = "ANI_220.450";
@@ -23,16 +26,20 @@ public class LS240Lanzenwache_L : CharacterObject {
 	new public const string EYES_MAD_OPEN = "mad_open";
 	new public const string EYES_MAD_BLINK = "mad_blink";
 	
+	/// <summary>
+	/// Set by scene 220's custom code "changeGuardState".
+	/// </summary>
+	public bool changePosition;
 
 	private void Awake()
 	{
 		this.Setup(); 
 	}
 	
-	public void Setup()  
+	public virtual void Setup()  
 	{
 		this.SetupAnimations();
-		this.objectID = "CH_120";
+		this.objectID = "CH_420";
 		this.ActScale = 1.0f;
 		// The listener drives the two-step chains in RcvAnimationHandlerEvent; without it the
 		// one-shot clips stop on their last frame.

@@ -1,0 +1,4 @@
+namespace RaltaVan.Dialog
+{
+	public class DialogStateObject { }
+}

@@ -1,0 +1,4 @@
+namespace RaltaVan.GameState
+{
+	public enum ItemDataType { Got, Spent, Looked, Used, InInventory }
+}

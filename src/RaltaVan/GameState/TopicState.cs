@@ -1,0 +1,4 @@
+namespace RaltaVan.GameState
+{
+	public enum TopicState { NotFound, Enabled, Disabled }
+}

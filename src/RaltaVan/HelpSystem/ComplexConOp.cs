@@ -1,0 +1,3 @@
+namespace RaltaVan.HelpSystem {
+	public enum ComplexConOp { NotSet, AndAnd, OrOr }
+}

@@ -1,0 +1,3 @@
+namespace RaltaVan.HelpSystem {
+	public enum QuestState { ToDo, Done }
+}

@@ -1,0 +1,4 @@
+namespace RaltaVan.Interface
+{
+	public enum TagContext { Scene, Inventory, ContenxtMenu }
+}

@@ -1,0 +1,4 @@
+namespace RaltaVan.Interface.TouchInterface
+{
+	public enum TapType { Single, Double }
+}

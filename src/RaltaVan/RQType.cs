@@ -1,0 +1,4 @@
+namespace RaltaVan
+{
+	public enum RQType { LSLook, LSInteract, ITLook, ITInteract, ITCombine, Custom }
+}

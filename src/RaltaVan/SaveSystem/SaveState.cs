@@ -1,0 +1,4 @@
+namespace RaltaVan.SaveSystem
+{
+	public enum SaveState { }
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+using RaltaVan.Interface;
+using Event = RaltaVan.Events.Event;
+
+namespace RaltaVan.Screen
+{
+	/// <summary>
+	/// The in-game pause menu, opened by InterfaceContainer.TriggerShowSettings: a MenuContainer in
+	/// its in-game form, whose continue, options, main-menu and cheat events are handled here.
+	/// </summary>
+	public class IngameMenuContainer : SeldevexSprite
+	{
+		[SerializeField]
+		private MenuContainer actMenu;
+		[SerializeField]
+		private CheatSheet cheatSheetPrefab;
+		private SettingsMenuContainer actOptionMenu;
+
+		private void Awake()
+		{
+			actMenu.isIngame = true;
+			actMenu.AddEventListener<Event>(MenuEvent.MENU_EVENT_CONTINUE, RcvContinue);
+			actMenu.AddEventListener<Event>(MenuEvent.MENU_EVENT_OPTIONS, RcvOptions);
+			actMenu.AddEventListener<Event>(MenuEvent.MENU_EVENT_MAINMENU, RcvMainMenu);
+			actMenu.AddEventListener<Event>(MenuEvent.MENU_EVENT_CHEAT, RcvCheat);
+		}
+
+		public void UpdateMenu()
+		{
+			actMenu.UpdateMenu();
+			if (actOptionMenu != null)
+			{
+				actOptionMenu.UpdateMenu();
+			}
+		}
+
+		/// <summary>
+		/// Unpausing also closes this menu through InterfaceContainer.TriggerCloseIngameMenu.
+		/// </summary>
+		private void RcvContinue(Event gEvent)
+		{
+			SeldevexContainer.GetTheSeldevex().TriggerUnpause();
+		}
+
+		private void RcvOptions(Event gEvent)
+		{
+			GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/Screens/SettingsCanvas"));
+			actOptionMenu = go.GetComponent<SettingsMenuContainer>();
+			actOptionMenu.AddEventListener<Event>(SettingsMenuContainer.EXIT_MEMU, RcvCloseSettings);
+			actMenu.gameObject.SetActive(false);
+		}
+
+		private void RcvCloseSettings(Event gEvent)
+		{
+			actMenu.gameObject.SetActive(true);
+			actMenu.UpdateMenu();
+		}
+
+		/// <summary>
+		/// The game is unpaused first, because BackToMainMenu leaves the pause flag set.
+		/// </summary>
+		private void RcvMainMenu(Event gEvent)
+		{
+			SeldevexContainer.GetTheSeldevex().TriggerUnpause();
+			SeldevexContainer.GetTheSeldevex().BackToMainMenu();
+		}
+
+		/// <summary>
+		/// The cheat sheet goes under this menu, so it closes with it.
+		/// </summary>
+		private void RcvCheat(Event gEvent)
+		{
+			Instantiate(cheatSheetPrefab).transform.SetParent(transform, false);
+		}
+	}
+}

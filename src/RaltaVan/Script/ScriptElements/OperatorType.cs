@@ -1,0 +1,4 @@
+namespace RaltaVan.Script.ScriptElements
+{
+	public enum OperatorType { NotDefined, Equals, Minor, Greater, AndAnd, OrOr }
+}

@@ -1,0 +1,4 @@
+namespace RaltaVan.Script.ScriptType
+{
+	public enum ModifyType { AddItem, RemoveItem }
+}

@@ -1,0 +1,4 @@
+namespace RaltaVan.Script.ScriptType
+{
+	public enum ObjectAction { Add, Remove }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace RaltaVan.Script.ScriptType
+{
+	/// <summary>
+	/// Stops enqueued scripts; the script handler clears its whole queue, whatever scriptID names.
+	/// </summary>
+	public class StopEnqueue : ScriptStep
+	{
+		private string scriptID;
+
+		public static StopEnqueue CreateaAndAddStopEnqueue(GameObject owner, string gScriptID)
+		{
+			StopEnqueue sc = owner.AddComponent<StopEnqueue>();
+			sc.scriptID = gScriptID;
+			return sc;
+		}
+
+		public override bool ExecuteStep()
+		{
+			GameContainer.GetGC().ActLS.ActScriptHandler.StopEnqueueScript(scriptID);
+			StepCompleted();
+			return true;
+		}
+	}
+}

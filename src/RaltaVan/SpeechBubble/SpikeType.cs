@@ -1,0 +1,4 @@
+namespace RaltaVan.SpeechBubble
+{
+	public enum SpikeType { None, Left, Right }
+}

@@ -1,0 +1,97 @@
+// Stand-in for Unity's UnityEngine.EventSystems (selection only), written from the project's calls.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+	public class BaseEventData
+	{
+		internal BaseEventData()
+		{
+		}
+	}
+
+	public interface ISelectHandler
+	{
+		void OnSelect(BaseEventData eventData);
+	}
+
+	public interface IDeselectHandler
+	{
+		void OnDeselect(BaseEventData eventData);
+	}
+
+	public abstract class UIBehaviour : MonoBehaviour
+	{
+		protected virtual void Awake()
+		{
+		}
+
+		public virtual bool IsActive() => isActiveAndEnabled;
+	}
+
+	public class EventTrigger : MonoBehaviour
+	{
+	}
+
+	public class EventSystem : UIBehaviour
+	{
+		static readonly List<EventSystem> systems = new List<EventSystem>();
+		[NonSerialized] GameObject selected;
+		[NonSerialized] bool selecting;
+
+		public static EventSystem current => systems.Count > 0 ? systems[0] : null;
+		public GameObject currentSelectedGameObject => selected;
+
+		public void SetSelectedGameObject(GameObject selected)
+		{
+			if (selecting)
+			{
+				Debug.LogError("Attempting to select " + selected + " while already selecting an object.");
+				return;
+			}
+			if (ReferenceEquals(selected, this.selected))
+				return;
+			selecting = true;
+			GameObject old = this.selected;
+			this.selected = selected;
+			var data = new BaseEventData();
+			try
+			{
+				foreach (IDeselectHandler h in Handlers<IDeselectHandler>(old))
+					h.OnDeselect(data);
+				foreach (ISelectHandler h in Handlers<ISelectHandler>(selected))
+					h.OnSelect(data);
+			}
+			finally
+			{
+				selecting = false;
+			}
+		}
+
+		static List<T> Handlers<T>(GameObject gObject)
+		{
+			var handlers = new List<T>();
+			if (gObject)
+				foreach (Component c in gObject.components)
+					if (c is T h && c is Behaviour b && b.isActiveAndEnabled)
+						handlers.Add(h);
+			return handlers;
+		}
+
+		void OnEnable()
+		{
+			systems.Add(this);
+		}
+
+		void OnDisable()
+		{
+			systems.Remove(this);
+		}
+
+		internal static void Clear()
+		{
+			systems.Clear();
+		}
+	}
+}
