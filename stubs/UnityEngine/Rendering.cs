@@ -146,7 +146,7 @@ namespace UnityEngine
 		{
 		}
 
-		public byte[] EncodeToPNG() => new byte[0];
+		public byte[] EncodeToPNG() => new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 };
 		public bool LoadImage(byte[] data) => true;
 
 		public void ReadPixels(Rect source, int destX, int destY)
