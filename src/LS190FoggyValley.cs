@@ -669,6 +669,10 @@ public class LS190FoggyValley : LocationScreen, SetUpAble
 
 			SendCustomCodeFinishedEvent (gCodeID);
 		}
+		else
+		{
+			SendCustomCodeInvalidFinishedEvent (gCodeID);
+		}
 	}
 
 	/// <summary>

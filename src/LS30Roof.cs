@@ -132,8 +132,7 @@ public class LS30Roof : LocationScreen, SetUpAble
     }
 
     /// <summary>
-    /// These are separate if checks, not an else-if chain, so each ID is tested against every case.
-    /// An ID that matches none of them sends no event.
+    /// An ID that matches none of them is reported as invalid, so the calling script goes on.
     /// </summary>
     public override void ExecuteCustomCodeWithID(string gCodeID)
     {
@@ -143,19 +142,21 @@ public class LS30Roof : LocationScreen, SetUpAble
             ((LS30Molly)this.molly).hide = true;
             this.SendCustomCodeInvalidFinishedEvent(gCodeID);            
         }
-
-        if(gCodeID == "scrollToRobert")
+        else if(gCodeID == "scrollToRobert")
         {
             // The custom code is reported finished first. The scroll script is then started by the
             // coroutine.
             this.SendCustomCodeFinishedEvent(gCodeID);
             StartCoroutine(ScrollToRobert());
         }
-
-        if (gCodeID == "scrollToPeck")
+        else if (gCodeID == "scrollToPeck")
         {
             this.SendCustomCodeFinishedEvent(gCodeID);
             StartCoroutine(ScrollToPeck());
+        }
+        else
+        {
+            this.SendCustomCodeInvalidFinishedEvent(gCodeID);
         }
     }
 

@@ -296,6 +296,10 @@ public class LS70ControlPanel : LocationScreen, SetUpAble
 				SendCustomCodeInvalidFinishedEvent(gCodeID);
 			}
 		}
+		else
+		{
+			SendCustomCodeInvalidFinishedEvent(gCodeID);
+		}
 	}
 	        
     /// <summary>

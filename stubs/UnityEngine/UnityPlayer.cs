@@ -86,6 +86,8 @@ namespace UnityEngine
 			for (int i = 0; i < destroyQueue.Count; i++)
 				DestroyNow(destroyQueue[i]);
 			destroyQueue.Clear();
+			if (QuitRequested)
+				UnloadScene(true);
 			objects.RemoveAll(o => o.destroyed);
 			behaviours.RemoveAll(b => b.destroyed);
 			coroutines.RemoveAll(c => c.done);
@@ -275,10 +277,11 @@ namespace UnityEngine
 			gComponent.destroyed = true;
 		}
 
-		internal static void UnloadScene()
+		// On quit (after the frame that asked for it, as Unity does) every object goes, the kept ones too.
+		internal static void UnloadScene(bool gQuit = false)
 		{
 			foreach (GameObject go in objects.ToArray())
-				if (!go.destroyed && go.transform.parentField == null && !go.dontDestroy)
+				if (!go.destroyed && go.transform.parentField == null && (gQuit || !go.dontDestroy))
 					DestroyNow(go);
 		}
 	}

@@ -15,7 +15,7 @@ namespace RaltaVan.GameState
 {
     [Serializable()]
     public class GameStates :
-        ISerializable
+        ISerializable, IDeserializationCallback
     {
 
 		public const int NOT_FOUND = 999;
@@ -44,6 +44,8 @@ namespace RaltaVan.GameState
             set { _currentHackPos.V3 = value; }
         }
         private Dictionary<string, string> customDataSet;//  STRING, STRING!
+        private string[] _loadedDialogueKeys;
+        private GameStateDialogueSet[] _loadedDialogueSets;
 
         #region Singleton / Creation
 
@@ -98,9 +100,10 @@ namespace RaltaVan.GameState
             DialogueSpecDataSets = new Dictionary<string, GameStateDialogueSet>();
 
             keys = (string[]) info.GetValue("DialogueSpecDataSetsKeys", typeof(string[]));
-            GameStateDialogueSet[] dstates = (GameStateDialogueSet[]) info.GetValue("DialogueSpecDataSetsValues",
+            // The sets are themselves ISerializable and still unset here; OnDeserialization adds them.
+            _loadedDialogueKeys = keys;
+            _loadedDialogueSets = (GameStateDialogueSet[]) info.GetValue("DialogueSpecDataSetsValues",
                 typeof(GameStateDialogueSet[]));
-            DialogueSpecDataSets.AddArrays(keys, dstates);
 
             CurrentLSID = (string) info.GetValue("CurrentLSID", typeof(string));
 
@@ -108,6 +111,11 @@ namespace RaltaVan.GameState
             _currentLauraPos = (Vector3Serializer) info.GetValue("CurrentLauraPos", typeof(Vector3Serializer));
             _currentHackPos = (Vector3Serializer) info.GetValue("CurrentHackPos", typeof(Vector3Serializer));
         }
+
+		public void OnDeserialization(object sender)
+		{
+			DialogueSpecDataSets.AddArrays(_loadedDialogueKeys, _loadedDialogueSets);
+		}
 
 		public static void ClearSharedGameDataInstance()
 		{

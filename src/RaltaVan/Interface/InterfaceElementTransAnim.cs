@@ -24,7 +24,7 @@ namespace RaltaVan.Interface
 		
         public void PlayTransDown(bool autoHide = true)
 		{
-			// With autoHide the object is hidden after 0.4 s instead of this flag being cleared.
+			// With autoHide the object is hidden after 0.4 s, which also clears this flag.
 			_isAnimating = true;
 			ani.SetTrigger("Down");
 		    if (autoHide)
@@ -61,6 +61,7 @@ namespace RaltaVan.Interface
 			// object is still active.
 			DialogInterfaceEvent event2send = new DialogInterfaceEvent("pinholeEnd", -1, false);
 			DispatchEvent(event2send);
+			_isAnimating = false;
 			gameObject.SetActive(false);
 		}
 

@@ -230,7 +230,7 @@ namespace RaltaVan.MoviePlayer {
                         string ender = timeArray[2];
                         ender = ender.Replace(",", ".");
 
-                        float rest = float.Parse(ender, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign, NumberFormatInfo.InvariantInfo);
+                        float rest = float.Parse(ender, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, NumberFormatInfo.InvariantInfo);
                         // A value above 100 is read as milliseconds; 166 becomes 0.166.
                         if ( rest > 100 ) {
                             rest = rest / 1000.0f;
@@ -246,7 +246,7 @@ namespace RaltaVan.MoviePlayer {
 
                         ender = timeArray[2];
                         ender = ender.Replace(",", ".");
-                        rest = float.Parse(ender, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign, NumberFormatInfo.InvariantInfo);
+                        rest = float.Parse(ender, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, NumberFormatInfo.InvariantInfo);
                         if ( rest > 100 ) {
                             rest = rest / 1000.0f;
                         }

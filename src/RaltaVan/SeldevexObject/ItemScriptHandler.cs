@@ -800,7 +800,7 @@ namespace RaltaVan.SeldevexObject
                         Debug.LogError("ERROR: ScriptHandler => Could not find GameObject with ID " + scriptBlockID);
                         return false;
                     }
-                    Debug.Log("else");
+                    tSB = tSGOC.GetScriptBlockForKey(goID);
                     if (tSB == null)
                     {
                         Debug.LogError("ERROR: AFItemScriptHandler => Could not find ScriptBlock on ID: " + scriptBlockID + "block: " + goID);

@@ -138,6 +138,7 @@ namespace RaltaVan.Interface.Dialog
 			
 			_interfaceCanvas.GetComponent<InterfaceContainer>().PrepareForDialog();
 			_currentHandler = DialogHandler.CreateaAndAdDialogHandler(gameObject, did, filename);
+			_ls.tempDH = _currentHandler;
 			_currentHandler.AddEventListener<DialogHandlerEvent>("showTextOnScreen", _ls.OnRCVDHEvent);
 			_currentHandler.AddEventListener<DialogHandlerEvent>("dialogScriptFound", _ls.OnRcvDHScriptEvent);
 			
@@ -330,6 +331,10 @@ namespace RaltaVan.Interface.Dialog
 			{
 				foreach (var element in _optionButtons) {
 					element.Visible = false;
+				}
+				if (onComplete != null)
+				{
+					onComplete();
 				}
 			}
 		}

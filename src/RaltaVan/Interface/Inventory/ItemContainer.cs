@@ -766,7 +766,7 @@ namespace RaltaVan.Interface.Inventory
 			// dispatches it from ItemToSlotReachedEnd.
 			if(!Combining)
 			{
-				Event lDE = new Event("interfaceAnimComplete", false);
+				Event lDE = new Event("interfaceAnimComplete", true);
 				DispatchEvent(lDE);
 			}
 		}		

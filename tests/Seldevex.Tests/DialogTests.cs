@@ -1,0 +1,171 @@
+using System.Linq;
+using UnityEngine;
+using RaltaVan;
+using RaltaVan.GameState;
+using RaltaVan.Interface;
+using RaltaVan.Interface.Dialog;
+using Rewired;
+using RewiredExtension;
+using Xunit;
+using LS = RaltaVan.LocationScreen.LocationScreen;
+
+namespace Seldevex.Tests
+{
+	/// <summary>
+	/// Issue 12: the dialog D_900_LS10 (Resources/Data/DialogData), started by the script block LS10-dlg_start. The option
+	/// buttons, exit and go-up are pressed by calling what their pointer events call in the scene.
+	/// </summary>
+	public class DialogTests : GameTest
+	{
+		static DialogManager Manager => LocationScene.Screen.DialogManager;
+
+		static Transform Canvas => GameObject.FindGameObjectWithTag("DialogCanvas").transform;
+
+		static DialogInterfaceElement[] Elements => Canvas.Find("Elements").GetComponentsInChildren<DialogInterfaceElement>();
+
+		/// <summary>
+		/// The options shown once they can be chosen.
+		/// </summary>
+		static string Options()
+		{
+			Assert.True(RunUntil(() => Canvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Elements.Length > 0));
+			return string.Join(",", Elements.Select(e => e.descText));
+		}
+
+		static void Choose(string gName)
+		{
+			DialogInterfaceElement element = Elements.Single(e => e.descText == gName);
+			element.OnPointerEnter();
+			element.Pressed();
+		}
+
+		static void Say(string gText)
+		{
+			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == gText), gText);
+		}
+
+		static LS StartDialog()
+		{
+			LS glade = LocationScene.Screen;
+			Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("LS10-dlg_start"));
+			Say("Hello, glade.");
+			return glade;
+		}
+
+		static LS EnterGladeAndTalk(string gFirstBlock = null)
+		{
+			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
+			LocationScene.Enter("LS10#EN_10.10");
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			if (gFirstBlock != null)
+			{
+				LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID(gFirstBlock);
+			}
+			return StartDialog();
+		}
+
+		[Fact]
+		public void AScriptStepStartsTheDialogWithItsGreetingAndTheFirstBlocksOptions()
+		{
+			LS glade = EnterGladeAndTalk();
+			Assert.True(glade.CheckIfDialogueIsRunning());
+			Assert.False(glade.ActScriptHandler.HandlingScript);
+			Assert.True(GameContainer.GetGC().ActInterface.dialogeModeOn);
+			Assert.Equal("Trees,Stones", Options());
+			Assert.True(Canvas.Find("Exit").gameObject.activeSelf);
+			Assert.False(Canvas.Find("GoUp").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void AnOptionRunsItsSentencesAndMovesToItsBlockAndGoingUpReturns()
+		{
+			EnterGladeAndTalk();
+			Options();
+			Choose("Trees");
+			Say("About the trees.");
+			Assert.Equal("Oaks", Options());
+			Assert.False(Canvas.Find("Exit").gameObject.activeSelf);
+			Assert.True(Canvas.Find("GoUp").gameObject.activeSelf);
+			Player player = ReInput.players.GetPlayer(0);
+			player.SetButton((int)RInput.PlayerAction.Back, true);
+			UnityPlayer.RunFrame();
+			player.SetButton((int)RInput.PlayerAction.Back, false);
+			Assert.Equal("Trees,Stones", Options());
+			Assert.Equal(1, GameStates.GetSharedGameDataInstance().GetRealTalkedCountForTopic("D_900_0_0", "D_900"));
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void AUsedUpOptionIsGoneWhenTheDialogIsStartedAgainOrLoaded(bool gLoad)
+		{
+			LS glade = EnterGladeAndTalk();
+			Options();
+			Choose("Stones");
+			Say("Stones are grey.");
+			Say("And heavy.");
+			Assert.Equal("Trees,Moss", Options());
+			Manager.ExitPressed();
+			Assert.True(RunUntil(() => !glade.CheckIfDialogueIsRunning()));
+			if (gLoad)
+			{
+				FreshStart();
+				LocationScene.Add();
+				SeldevexContainer.GetTheSeldevex().LoadGameWithGivenFile("1");
+				Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			}
+			StartDialog();
+			Assert.Equal("Trees,Moss", Options());
+		}
+
+		[Fact]
+		public void ATopicEnabledByTheModDialogueStepRunsItsSentenceAndScript()
+		{
+			LS glade = EnterGladeAndTalk("LS10-dlg_moss");
+			Assert.Equal("Trees,Stones,Moss", Options());
+			Choose("Moss");
+			Say("Moss is soft.");
+			Assert.Equal("Trees,Stones,Moss", Options());
+			Assert.True(Elements.Single(e => e.descText == "Moss").greyedOut);
+			Assert.Equal("SEQ_20.40", glade.GetCharacterByID("CH_40.10").ActAnimationHandler.GetCurrentPlayingAnim());
+		}
+
+		[Fact]
+		public void ADialogQuitByAScriptInASubBlockStartsAgainAtItsFirstBlock()
+		{
+			EnterGladeAndTalk();
+			Options();
+			Choose("Trees");
+			Assert.Equal("Oaks", Options());
+			LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("LS10-dlg_quit");
+			Assert.True(RunUntil(() => !LocationScene.Screen.CheckIfDialogueIsRunning()));
+			StartDialog();
+			Assert.Equal("Trees,Stones", Options());
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void ExitEndsDialogModeAndTheGameGoesOn(bool gByScript)
+		{
+			LS glade = EnterGladeAndTalk();
+			Options();
+			if (gByScript)
+			{
+				glade.ActScriptHandler.StartScriptBlockWithID("LS10-dlg_quit");
+			}
+			else
+			{
+				Manager.ExitPressed();
+			}
+			Say("Bye, glade.");
+			Assert.True(RunUntil(() => !glade.CheckIfDialogueIsRunning()));
+			Assert.False(GameContainer.GetGC().ActInterface.dialogeModeOn);
+			Assert.Null(glade.tempDH);
+			Assert.False(glade.ActScriptHandler.HandlingScript);
+			Assert.Empty(Elements);
+			LocationScene.Click(new Vector2(1700, -844));
+			Assert.True(RunUntil(() => glade.actWalkContainer.IsCharacterMoving("CH_00")));
+		}
+	}
+}

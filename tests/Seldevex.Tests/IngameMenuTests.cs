@@ -1,0 +1,198 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using RaltaVan;
+using RaltaVan.GameState;
+using RaltaVan.Interface;
+using RaltaVan.SaveSystem;
+using RaltaVan.Screen;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Seldevex.Tests
+{
+	/// <summary>
+	/// Issue 15: the in-game menu, tutorials and the explain screen, credits and the debug start. Buttons that the prefabs
+	/// wire in Unity's inspector are pressed by calling the method they name.
+	/// </summary>
+	public class IngameMenuTests : GameTest
+	{
+		string loaded;
+
+		static InterfaceContainer Interface => GameContainer.GetGC().ActInterface;
+
+		static SeldevexContainer Seldevex => SeldevexContainer.GetTheSeldevex();
+
+		void EnterGlade()
+		{
+			SceneManager.sceneLoaded += (scene, mode) => loaded = scene.name;
+			LocationScene.Enter("LS10#EN_10.10");
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+		}
+
+		static void PressEscape()
+		{
+			Input.PressKey(KeyCode.Escape);
+			UnityPlayer.RunFrame();
+			Input.ReleaseKey(KeyCode.Escape);
+			UnityPlayer.RunFrame();
+		}
+
+		static Button MenuButton(string gName) => Interface.actIngameMenuContainer.transform.Find("Menu/Group/" + gName).GetComponent<Button>();
+
+		/// <summary>
+		/// A click inside a frame, where the EventSystem's Update sends it (what it destroys is gone before the next frame).
+		/// </summary>
+		static void Click(Button gButton)
+		{
+			Action click = null;
+			click = () =>
+			{
+				UnityPlayer.EarlyUpdate -= click;
+				gButton.onClick.Invoke();
+			};
+			UnityPlayer.EarlyUpdate += click;
+			UnityPlayer.RunFrame();
+		}
+
+		[Theory]
+		[InlineData("Continue")]
+		[InlineData("Save")]
+		public void EscapeOpensTheMenuAndContinueOrSaveClosesIt(string gButton)
+		{
+			EnterGlade();
+			GlobalSettings.GetSharedSettings().CurrentSaveSlot = "2";
+			PressEscape();
+			Assert.NotNull(Interface.actIngameMenuContainer);
+			Assert.True(Seldevex.isPaused);
+			Assert.Equal("Continue", MenuButton("Continue").GetComponent<Text>().text);
+			Assert.False(MenuButton("NewGame").gameObject.activeSelf);
+			Click(MenuButton(gButton));
+			Assert.Null(Object.FindObjectOfType<IngameMenuContainer>());
+			Assert.False(Seldevex.isPaused);
+			Assert.Equal(gButton == "Save", File.Exists(Path.Combine(Application.persistentDataPath, "TheInnerWorld2", "savegames", "saveFile-2.tiw2")));
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void LosingFocusOpensTheMenuOrDuringADialogueThePause(bool gDialogue)
+		{
+			EnterGlade();
+			Interface.dialogeModeOn = gDialogue;
+			UnityPlayer.SetApplicationFocus(false);
+			Assert.True(Seldevex.isPaused);
+			Assert.Equal(!gDialogue, Interface.actIngameMenuContainer != null);
+			Assert.Equal(gDialogue, Interface.transform.Find("Pause").gameObject.activeSelf);
+			UnityPlayer.SetApplicationFocus(true);
+			Assert.Equal(!gDialogue, Seldevex.isPaused);
+			Assert.False(Interface.transform.Find("Pause").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void MainMenuFromTheMenuLoadsStartUpWithAClearedGameState()
+		{
+			EnterGlade();
+			StartUpScene.Add();
+			PressEscape();
+			Click(MenuButton("MainMenu"));
+			Assert.True(RunUntil(() => Seldevex.actStartScreen != null, 60));
+			Assert.Equal("StartUp", loaded);
+			Assert.True(GameContainer.GetGC() == null);
+			Assert.False(Seldevex.isPaused);
+			Assert.Equal("EMPTY", GameStates.GetSharedGameDataInstance().CurrentLSID);
+			Assert.Equal("EMPTY", GameStates.GetSharedGameDataInstance().GetCustomDataSetEntry("changedScreenWithChar"));
+		}
+
+		[Fact]
+		public void SettingsAndHelpOpenTheirScreensOverTheMenu()
+		{
+			EnterGlade();
+			PressEscape();
+			GameObject menu = MenuButton("Options").transform.parent.parent.gameObject;
+			Click(MenuButton("Options"));
+			Assert.False(menu.activeSelf);
+			Object.FindObjectOfType<SettingsMenuContainer>().BackPressed();
+			UnityPlayer.RunFrame();
+			Assert.True(menu.activeSelf);
+			Assert.Null(Object.FindObjectOfType<SettingsMenuContainer>());
+
+			Click(MenuButton("Help"));
+			RunUntil(() => false, 20);
+			HelpScreen help = Object.FindObjectOfType<HelpScreen>();
+			Assert.StartsWith("Click on the scene", help.transform.Find("Page/help_text").GetComponent<Text>().text);
+			Assert.True(Seldevex.actTutorialHandler.isScreenActive);
+			help.ExitButtonPressed();
+			UnityPlayer.RunFrame();
+			Assert.Null(Object.FindObjectOfType<HelpScreen>());
+			Assert.False(Seldevex.actTutorialHandler.isScreenActive);
+			Assert.NotNull(Interface.actIngameMenuContainer);
+		}
+
+		[Fact]
+		public void ATutorialShowsItsTextBlocksTheMenuAndHidesOnItsButton()
+		{
+			EnterGlade();
+			LocationScene.Screen.ExecuteCustomCodeWithID("startCharacterSwitchTutorial");
+			RunUntil(() => false, 40);
+			TutorialScreen tutorial = Object.FindObjectOfType<TutorialScreen>();
+			Assert.Equal("Click a portrait to switch to that character.", tutorial.transform.Find("switch_text").GetComponent<Text>().text);
+			Assert.Equal(1f, tutorial.canvasGroup.alpha);
+			PressEscape();
+			Assert.Null(Interface.actIngameMenuContainer);
+			tutorial.ButtonPressed();
+			UnityPlayer.RunFrame();
+			Assert.Null(Object.FindObjectOfType<TutorialScreen>());
+			Assert.False(Seldevex.actTutorialHandler.isScreenActive);
+			PressEscape();
+			Assert.NotNull(Interface.actIngameMenuContainer);
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void CreditsRunToTheEndOrAreSkippedAndReturnToStartUp(bool gSkip)
+		{
+			StartUpScene.Add();
+			CreditsScene.Add();
+			SceneManager.sceneLoaded += (scene, mode) => loaded = scene.name;
+			Program.CreateFirstScene();
+			Assert.True(RunUntil(() => SeldevexContainer.theSeldevex != null && SeldevexContainer.theSeldevex.actStartScreen != null));
+			UnityPlayer.RunFrame();
+			Click(StartUpScene.MenuButton("creditsButton"));
+			Assert.True(RunUntil(() => loaded == "Credits", 5));
+			Transform layer = CreditsScene.Layer;
+			Assert.NotNull(layer.Find("Bruno  Feldkamp"));
+			if (gSkip)
+			{
+				PressEscape();
+			}
+			float top = 0;
+			Assert.True(RunUntil(() =>
+			{
+				top = loaded == "Credits" ? layer.localPosition.y : top;
+				return loaded == "StartUp";
+			}, 1200));
+			Assert.Equal(gSkip, top < CreditsScene.End);
+		}
+
+		[Fact]
+		public void ADebugStartButtonLoadsItsLocationAtItsEntryPoint()
+		{
+			LocationScene.Add();
+			DebugStartMenuInit menu = new GameObject("DebugStart").AddComponent<DebugStartMenuInit>();
+			foreach (FieldInfo field in typeof(DebugStartMenuInit).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				field.SetValue(menu, new GameObject(field.Name).AddComponent<Button>());
+			}
+			UnityPlayer.RunFrame();
+			Click(GameObject.Find("ls10").GetComponent<Button>());
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			Assert.IsType<LS10Glade>(LocationScene.Screen);
+			Assert.Equal(new Vector2(375, -844), (Vector2)LocationScene.Screen.hack.transform.localPosition);
+		}
+	}
+}

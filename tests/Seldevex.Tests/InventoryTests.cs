@@ -1,0 +1,138 @@
+using System.Linq;
+using RaltaVan;
+using RaltaVan.GameState;
+using RaltaVan.Interface.Inventory;
+using RaltaVan.SeldevexObject;
+using UnityEngine;
+using Xunit;
+using LS = RaltaVan.LocationScreen.LocationScreen;
+
+namespace Seldevex.Tests
+{
+	public class InventoryTests : GameTest
+	{
+		static ItemContainer Inventory => GameContainer.GetGC().ActInterface.actItemCont;
+
+		static string Items => string.Join(" ", Inventory.inventoryItems.Select(s => s.actItem.itemID));
+
+		static GameStates States => GameStates.GetSharedGameDataInstance();
+
+		/// <summary>
+		/// Enters the glade as Robert with the given items in his inventory, as a saved game holds them.
+		/// </summary>
+		static LS EnterGlade(params string[] gItems)
+		{
+			States.SetCustomDataSetEntry("characterSwitchEnabled", "YES");
+			foreach (string item in gItems)
+			{
+				States.UpdateItemData(item, ItemDataType.Got, 1, "CH_00");
+				States.SetItemInInventoryStatFor(item, true);
+			}
+			LocationScene.Enter("LS10#EN_10.10");
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			return LocationScene.Screen;
+		}
+
+		static void RunScript(LS gScreen, string gKey)
+		{
+			Assert.True(gScreen.ActScriptHandler.StartScriptBlockWithID(gKey));
+			Assert.True(RunUntil(() => !gScreen.ActScriptHandler.HandlingScript, 600));
+		}
+
+		[Fact]
+		public void AnItemAddedByAScriptShowsInTheInventoryAndIsGoneAfterARemove()
+		{
+			LS glade = EnterGlade();
+			RunScript(glade, "LS10-inv_add");
+			Assert.Equal("IT_790", Items);
+			Assert.Equal(1, States.GetItemData("IT_790", ItemDataType.Got));
+			Assert.Equal(1, States.GetItemData("IT_790", ItemDataType.InInventory));
+			Assert.Equal("CH_00", States.InventorySpecDataSets["IT_790"].owner);
+
+			RunScript(glade, "LS10-inv_rem");
+			Assert.True(RunUntil(() => Items == ""));
+			Assert.Equal(1, States.GetItemData("IT_790", ItemDataType.Spent));
+			Assert.Equal(0, States.GetItemData("IT_790", ItemDataType.InInventory));
+		}
+
+		[Fact]
+		public void ItemsStayWithTheirOwnerThroughAScreenChangeAndASavedGame()
+		{
+			States.UpdateItemData("IT_800", ItemDataType.Got, 1, "CH_10");
+			States.SetItemInInventoryStatFor("IT_800", true);
+			LS glade = EnterGlade();
+			Assert.Equal("", Items);
+			RunScript(glade, "LS10-inv_add");
+			LocationScene.Click(new Vector2(1830, -630));
+			LocationScene.Interface.actCM.LeftOptionTaken();
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS20"));
+			Assert.Equal("IT_790", Items);
+
+			FreshStart();
+			LocationScene.Add();
+			SeldevexContainer.GetTheSeldevex().LoadGameWithGivenFile("1");
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS20"));
+			Assert.Equal("IT_790", Items);
+		}
+
+		static ItemSlot Slot(string gID) => Inventory.GetSlotByID(gID);
+
+		static void SaysThen(LS gScreen, string gText)
+		{
+			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == gText, 600), "says " + gText + ", not " + LocationScene.Bubble.text);
+			Assert.True(RunUntil(() => !gScreen.ActScriptHandler.HandlingScript && !GameObjectDataContainer.GetSharedDataInstance().itemScriptHandler.HandlingScript, 600));
+		}
+
+		[Theory]
+		[InlineData("IT_790", ItemDataType.Looked, "Ein roter Stecker.")]
+		[InlineData("IT_830", ItemDataType.Looked, "I see nothing special.")]
+		[InlineData("IT_830", ItemDataType.Used, "That doesn't work.")]
+		[InlineData("IT_790", ItemDataType.Used, "I can't use that.")]
+		public void LookingAtOrUsingAnItemRunsItsBlockOrAStandardQuote(string gItem, ItemDataType gCount, string gText)
+		{
+			LS glade = EnterGlade(gItem);
+			Slot(gItem).ButtonUp();
+			if (gCount == ItemDataType.Looked)
+			{
+				Slot(gItem).contextMenu.LeftOptionTaken();
+			}
+			else
+			{
+				Slot(gItem).contextMenu.RightOptionTaken();
+			}
+			SaysThen(glade, gText);
+			Assert.Equal(1, States.GetItemData(gItem, gCount));
+		}
+
+		[Theory]
+		[InlineData("IT_790", "IT_800", "IT_830 IT_830", null)]
+		[InlineData("IT_800", "IT_790", "IT_830 IT_830", null)]
+		[InlineData("IT_830", "IT_790", "IT_790 IT_800 IT_830", "Those don't go together.")]
+		public void DroppingAnItemOnAnotherCombinesThemOrGivesAStandardQuote(string gDragged, string gTarget, string gItems, string gQuote)
+		{
+			LS glade = EnterGlade("IT_790", "IT_800", "IT_830");
+			Slot(gDragged).OnBeginDrag();
+			Slot(gTarget).OnDrop();
+			Slot(gDragged).OnEndDrag();
+			if (gQuote != null)
+			{
+				SaysThen(glade, gQuote);
+			}
+			Assert.True(RunUntil(() => !GameObjectDataContainer.GetSharedDataInstance().itemScriptHandler.HandlingScript && !Inventory.Combining, 600));
+			Assert.Equal(gItems, Items);
+		}
+
+		[Theory]
+		[InlineData("IT_790", "Die Ameisen wollen keinen Stecker.")]
+		[InlineData("IT_800", "Those don't go together.")]
+		public void AnItemDroppedOnAnAreaRunsTheAreasItemBlockOrAStandardQuote(string gItem, string gText)
+		{
+			LS glade = EnterGlade(gItem);
+			Slot(gItem).OnBeginDrag();
+			LocationScene.Point(new Vector2(1400, -1090));
+			LocationScene.Interface.OnDrop();
+			Slot(gItem).OnEndDrag();
+			SaysThen(glade, gText);
+		}
+	}
+}

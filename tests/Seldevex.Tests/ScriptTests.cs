@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using RaltaVan;
+using RaltaVan.GameState;
+using RaltaVan.Script;
+using RaltaVan.Script.ScriptType;
+using Xunit;
+using LS = RaltaVan.LocationScreen.LocationScreen;
+
+namespace Seldevex.Tests
+{
+	/// <summary>
+	/// Script blocks of the glade (the "sc_" blocks on LS10 in GO_LS10_Lichtung_General.xml), run through the screen's
+	/// ScriptHandler as the screens and hotspots start them.
+	/// </summary>
+	public class ScriptTests : GameTest
+	{
+		static GameStates States => GameStates.GetSharedGameDataInstance();
+
+		static LS Enter(string gCheatCode = "LS10#EN_10.10")
+		{
+			States.SetCustomDataSetEntry("characterSwitchEnabled", "YES");
+			LocationScene.Enter(gCheatCode);
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			return LocationScene.Screen;
+		}
+
+		static void Start(LS gScreen, string gBlock)
+		{
+			Assert.True(gScreen.ActScriptHandler.StartScriptBlockWithID("LS10-" + gBlock));
+		}
+
+		[Theory]
+		[InlineData("", 0, "Sonst")]
+		[InlineData("D", 2, "D")]
+		[InlineData("D", 1, "Sonst")]
+		[InlineData("I", 2, "I")]
+		[InlineData("I", 1, "Sonst")]
+		[InlineData("G", 1, "G")]
+		[InlineData("M", 1, "M")]
+		[InlineData("L", 1, "L")]
+		public void ACompareBlockPicksTheBranchTheGameStateHolds(string gKind, int gValue, string gBranch)
+		{
+			LS glade = Enter();
+			switch (gKind)
+			{
+				case "D": States.SetRealTopicCount("D_10_1", gValue, "D_10"); break;
+				case "I": States.UpdateItemData("IT_790", ItemDataType.Got, gValue); break;
+				case "G": glade.SetActiveStateForHotspotWithID("GO_10.70", true); break;
+				case "M": case "L": States.SetDataSet(gKind + "_scSeen", "YES", "LSXX"); break;
+			}
+			Start(glade, "sc_state");
+			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() != ""));
+			Assert.Equal(gBranch, LocationScene.Bubble.text.Trim());
+		}
+
+		[Fact]
+		public void AScriptsLoopIdCyclesItsScripts()
+		{
+			ScriptHandler handler = Enter().ActScriptHandler;
+			List<Script> runs = Enumerable.Range(0, 6).Select(i => handler.GetScriptWithKey("LS10-sc_loop")).ToList();
+			Assert.Equal(3, runs.Distinct().Count());
+			Assert.Equal(new[] { runs[0], runs[1], runs[2], runs[1], runs[2], runs[1] }, runs);
+			Assert.Same(handler.GetScriptWithKey("LS10-sc_late"), handler.GetScriptWithKey("LS10-sc_late"));
+		}
+
+		[Fact]
+		public void AScriptRunsItsStepsInOrderAndEndsWithScriptFinished()
+		{
+			LS glade = Enter();
+			bool finished = false;
+			glade.ActScriptHandler.AddEventListener<ScriptEvent>("scriptFinished", e => finished = true);
+			List<string> order = new List<string>();
+			float codeTime = 0;
+			Start(glade, "sc_steps");
+			Assert.True(SeldevexContainer.GetTheSeldevex().SeqModeON);
+			Assert.False(glade.ActScriptHandler.CancelScript(), "a cut-scene is not cancelled");
+			Assert.True(RunUntil(() =>
+			{
+				foreach ((string step, bool done) in new[] { ("sentence", LocationScene.Bubble.text.Trim() == "Erst reden."),
+					("item", GameContainer.GetGC().ActInterface.RecieveItemCountForID(790) == 1), ("code", States.GetCustomDataSetEntry("lurchiDrown") == "1") })
+				{
+					if (done && !order.Contains(step))
+					{
+						order.Add(step);
+						codeTime = Time.time;
+					}
+				}
+				return finished;
+			}));
+			Assert.Equal(new[] { "sentence", "item", "code" }, order);
+			Assert.True(Time.time - codeTime >= 1, "the wait ran last");
+			Assert.False(SeldevexContainer.GetTheSeldevex().SeqModeON);
+		}
+
+		[Theory]
+		[InlineData("sc_enqueue", 1f, 1.1f)]
+		[InlineData("sc_rand", 0.5f, 0.8f)]
+		[InlineData("sc_enqueue sc_stop", 0f, 0f)]
+		public void AnEnqueuedScriptStartsAfterItsDelayUnlessStopped(string gBlocks, float gMin, float gMax)
+		{
+			LS glade = Enter();
+			float start = Time.time;
+			foreach (string block in gBlocks.Split(' '))
+			{
+				Start(glade, block);
+				Assert.False(glade.ActScriptHandler.HandlingScript);
+			}
+			bool ran = RunUntil(() => States.GetCustomDataSetEntry("fossilizedRobert") == "NO", 120);
+			Assert.Equal(gMax > 0, ran);
+			if (ran)
+			{
+				Assert.InRange(Time.time - start, gMin, gMax);
+			}
+		}
+
+		[Fact]
+		public void AnAsyncStopRunningScriptEndsTheScriptInFront()
+		{
+			LS glade = Enter();
+			float start = Time.time;
+			Start(glade, "sc_hold");
+			Assert.True(glade.ActScriptHandler.HandlingScript);
+			Assert.True(RunUntil(() => !glade.ActScriptHandler.HandlingScript));
+			Assert.InRange(Time.time - start, 0.2f, 1f);
+		}
+
+		[Theory]
+		[InlineData("LS10#EN_10.10")]
+		[InlineData("LS140#EN_140.30")]
+		[InlineData("LS30#EN_30.10")]
+		[InlineData("LS70#EN_70.10")]
+		[InlineData("LS190#EN_190.10")]
+		public void AnUnknownCustomCodeLetsTheScriptGoOn(string gCheatCode)
+		{
+			ScriptHandler handler = Enter(gCheatCode).ActScriptHandler;
+			Script script = Script.CreateAndAddScript(handler.gameObject, "unknownCode");
+			script.AddScriptStep(ScriptCustomCode.CreateAndAddScriptCustomCode(handler.gameObject, "noSuchCode"));
+			script.AddScriptStep(ScriptWait.Create(handler.gameObject, 0.1f));
+			handler.HandleScript(script);
+			Assert.True(RunUntil(() => !handler.HandlingScript, 30));
+		}
+
+		[Fact]
+		public void SaveGameSavesAndExitScreenChangesTheSceneWhenTheScriptEnds()
+		{
+			LS glade = Enter();
+			string save = Path.Combine(Application.persistentDataPath, "TheInnerWorld2", "savegames", "saveFile-1.tiw2");
+			File.Delete(save);
+			float start = Time.time;
+			Start(glade, "sc_leave");
+			Assert.True(File.Exists(save));
+			Assert.True(RunUntil(() => GameContainer.GetGC().IsLoading));
+			Assert.True(Time.time - start >= 0.5f, "the change waits for the script's end");
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS20"));
+			Assert.Equal("EN_20.10", GameContainer.GetGC().LastEntryPointID);
+		}
+
+		[Fact]
+		public void CameraStepsScrollAndComeBackBeforeTheScriptGoesOn()
+		{
+			LS glade = Enter();
+			float x = glade.gfxContainer.x, farthest = x;
+			Start(glade, "sc_camera");
+			Assert.True(RunUntil(() =>
+			{
+				farthest = Math.Min(farthest, glade.gfxContainer.x);
+				return !glade.ActScriptHandler.HandlingScript;
+			}));
+			Assert.Equal(-500, farthest, 0);
+			Assert.Equal(x, glade.gfxContainer.x, 0);
+		}
+	}
+}
