@@ -108,29 +108,29 @@ public class LS10Glade : RaltaVan.LocationScreen.LocationScreen, SetUpAble
 		SeldevexContainer.GetTheSeldevex().achievementManager.SetPresenceString(RichPresenceEnum.chapter1);
 		// Objects added with _generateColliderMask false get no collider mask; the z values after
 		// each add set their draw order against the characters.
-		AddGOObject("SingleGameObjects/LS10/GO_10.40", "GO_10.40", "MG", "startState");
+		AddGOObject("SingleGameObjects/LS10/GO_10.40", "GO_10.40", "MG", "startState", true);
 		GetObjectByID("GO_10.40").z = -10f;
-		AddGOObject("SingleGameObjects/LS10/GO_10.90", "GO_10.90", "MG", "startState");
+		AddGOObject("SingleGameObjects/LS10/GO_10.90", "GO_10.90", "MG", "startState", true);
 		GetObjectByID("GO_10.90").z = -10f;
-		AddGOObject("SingleGameObjects/LS10/GO_10.95", "GO_10.95", "MG", "startState");
+		AddGOObject("SingleGameObjects/LS10/GO_10.95", "GO_10.95", "MG", "startState", true);
 		GetObjectByID("GO_10.95").z = -10f;
-		AddGOObject("SingleGameObjects/LS10/GO_10.100", "GO_10.100", "MG", "startState", _generateColliderMask: false);
+		AddGOObject("SingleGameObjects/LS10/GO_10.100", "GO_10.100", "MG", "startState", true, _generateColliderMask: false);
 		GetObjectByID("GO_10.100").z = -10f;
-		AddGOObject("SingleGameObjects/LS10/GO_10.105", "GO_10.105", "MG", "startState", _generateColliderMask: false);
+		AddGOObject("SingleGameObjects/LS10/GO_10.105", "GO_10.105", "MG", "startState", true, _generateColliderMask: false);
 		GetObjectByID("GO_10.105").z = -10f;
-		AddGOObject("SingleGameObjects/LS10/GO_10.240", "GO_10.240", "MG", "startState", _generateColliderMask: false);
-		AddGOObject("SingleGameObjects/LS10/GO_10.280", "GO_10.280", "MG", "startState");
+		AddGOObject("SingleGameObjects/LS10/GO_10.240", "GO_10.240", "MG", "startState", true, _generateColliderMask: false);
+		AddGOObject("SingleGameObjects/LS10/GO_10.280", "GO_10.280", "MG", "startState", true);
 		GetObjectByID("GO_10.280").z = -10f;
-		AddGOObject("SingleGameObjects/LS10/GO_10.320", "GO_10.320", "MG", "startState");
+		AddGOObject("SingleGameObjects/LS10/GO_10.320", "GO_10.320", "MG", "startState", true);
 		GetObjectByID("GO_10.320").z = 25f;
-		AddGOObject("SingleGameObjects/LS10/GO_10.330", "GO_10.330", "MG", "startState", _generateColliderMask: false);
+		AddGOObject("SingleGameObjects/LS10/GO_10.330", "GO_10.330", "MG", "startState", true, _generateColliderMask: false);
 		GetObjectByID("GO_10.330").z = -10f;
-		AddGOObject("SingleGameObjects/LS10/GO_10.350", "GO_10.350", "MG", "startState", _generateColliderMask: false);
+		AddGOObject("SingleGameObjects/LS10/GO_10.350", "GO_10.350", "MG", "startState", true, _generateColliderMask: false);
 		GetObjectByID("GO_10.350").z = -15f;
-		AddGOObject("SingleGameObjects/LS10/GO_10.370", "GO_10.370", "MG", "startState", _generateColliderMask: false);
-		AddGOObject("SingleGameObjects/LS10/GO_10.380", "GO_10.380", "MG", "startState", _generateColliderMask: false);
-		AddGOObject("SingleGameObjects/LS10/GO_10.390", "GO_10.390", "MG", "startState");
-		AddGOObject("SingleGameObjects/LS10/GO_10.400", "GO_10.400", "MG", "startState");
+		AddGOObject("SingleGameObjects/LS10/GO_10.370", "GO_10.370", "MG", "startState", true, _generateColliderMask: false);
+		AddGOObject("SingleGameObjects/LS10/GO_10.380", "GO_10.380", "MG", "startState", true, _generateColliderMask: false);
+		AddGOObject("SingleGameObjects/LS10/GO_10.390", "GO_10.390", "MG", "startState", true);
+		AddGOObject("SingleGameObjects/LS10/GO_10.400", "GO_10.400", "MG", "startState", true);
 		// Each hotspot is set inactive here, with _checkVisitedTA set as well.
 		SetActiveStateForHotspotWithIDAndCheck("GO_10.02", _setStatus: false, _checkVisitedTA: true);
 		SetActiveStateForHotspotWithIDAndCheck("GO_10.05", _setStatus: false, _checkVisitedTA: true);

@@ -85,7 +85,7 @@ public class LS160WindFountain : LocationScreen, SetUpAble
         SeldevexContainer.GetTheSeldevex().achievementManager.SetPresenceString(RichPresenceEnum.chapter4);
 
         // init the GameObjects
-        AddGOObject("SingleGameObjects/LS160/GO_160.30", "GO_160.30", "MG", "startState");
+        AddGOObject("SingleGameObjects/LS160/GO_160.30", "GO_160.30", "MG", "startState", true);
 		// The z value has to be set after AddGOObject, because GetObjectByID only finds the object
 		// once it has been added.
 		GetObjectByID ("GO_160.30").z = 225f;
@@ -96,7 +96,7 @@ public class LS160WindFountain : LocationScreen, SetUpAble
         AddGOObject("SingleGameObjects/LS160/GO_160.120", "GO_160.120", "MG", "startState", false);
         AddGOObject("SingleGameObjects/LS160/GO_160.130", "GO_160.130", "MG", "startState", false);
 
-        AddGOObject("SingleGameObjects/LS160/GO_160.140", "GO_160.140", "MG", "startState");
+        AddGOObject("SingleGameObjects/LS160/GO_160.140", "GO_160.140", "MG", "startState", true);
 		GetObjectByID ("GO_160.140").z = -1f;
 
         AddGOObject("SingleGameObjects/LS160/GO_160.150", "GO_160.150", "MG", "startState", false);

@@ -79,11 +79,11 @@ public class LS170GorfRock : LocationScreen, SetUpAble
         SeldevexContainer.GetTheSeldevex().achievementManager.SetPresenceString(RichPresenceEnum.chapter5);
 
         // init the GameObjects
-        AddGOObject("SingleGameObjects/LS170/GO_170.60", "GO_170.60", "MG", "startState");
+        AddGOObject("SingleGameObjects/LS170/GO_170.60", "GO_170.60", "MG", "startState", true);
         // Both objects are lifted to z -5 after being added, the same layer as the singing
         // characters.
         GetObjectByID("GO_170.60").z = -5f;
-        AddGOObject("SingleGameObjects/LS170/GO_170.90", "GO_170.90", "MG", "startState");
+        AddGOObject("SingleGameObjects/LS170/GO_170.90", "GO_170.90", "MG", "startState", true);
         GetObjectByID("GO_170.90").z = -5f;
 
         AddGOObject("SingleGameObjects/LS170/GO_170.140", "GO_170.140", "MG", "startState", false);

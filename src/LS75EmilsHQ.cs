@@ -77,10 +77,10 @@ public class LS75EmilsHQ : LocationScreen, SetUpAble
         actInterfaceManager.InterfaceExtension.HotspotDetectionRangeX = 1500f;
 
         // Generate all HS dynamically
-        AddGOObject("SingleGameObjects/LS75/GO_75.170", "GO_75.170", "MG", "startState");
-        AddGOObject("SingleGameObjects/LS75/GO_75.180", "GO_75.180", "MG", "startState");
-        AddGOObject("SingleGameObjects/LS75/GO_75.190", "GO_75.190", "MG", "startState");
-        AddGOObject("SingleGameObjects/LS75/GO_75.200", "GO_75.200", "MG", "startState");
+        AddGOObject("SingleGameObjects/LS75/GO_75.170", "GO_75.170", "MG", "startState", true);
+        AddGOObject("SingleGameObjects/LS75/GO_75.180", "GO_75.180", "MG", "startState", true);
+        AddGOObject("SingleGameObjects/LS75/GO_75.190", "GO_75.190", "MG", "startState", true);
+        AddGOObject("SingleGameObjects/LS75/GO_75.200", "GO_75.200", "MG", "startState", true);
 
         // These hotspots are hidden here but not added here, so they must already exist in the
         // scene.

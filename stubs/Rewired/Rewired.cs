@@ -32,6 +32,7 @@ namespace Rewired
 			UnityPlayer.Resetting += () =>
 			{
 				controllers.joysticks.Clear();
+				ControllerConnectedEvent = ControllerDisconnectedEvent = null;
 				foreach (Player player in players.all.Values)
 				{
 					player.Clear();

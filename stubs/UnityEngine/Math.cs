@@ -130,7 +130,8 @@ namespace UnityEngine
 		static float Degrees(double gRadians)
 		{
 			double d = gRadians * 180.0 / Math.PI;
-			return (float)(d < 0 ? d + 360.0 : d);
+			float f = (float)(d < 0 ? d + 360.0 : d);
+			return f >= 360f ? 0f : f;
 		}
 
 		internal static Quaternion Mul(Quaternion a, Quaternion b)

@@ -134,5 +134,17 @@ namespace Seldevex.Tests
 			Slot(gItem).OnEndDrag();
 			SaysThen(glade, gText);
 		}
-	}
+			[Fact]
+		public void ProbeInvRace()
+		{
+			LS glade = EnterGlade();
+			for (int n = 0; n < 4; n++)
+			{
+				float t0 = Time.time;
+				Assert.True(glade.ActScriptHandler.StartScriptBlockWithID(n % 2 == 0 ? "LS10-inv_add" : "LS10-inv_rem"));
+				bool done = RunUntil(() => !glade.ActScriptHandler.HandlingScript, 600);
+				System.Console.WriteLine("PROBE step " + n + " start " + t0 + " end " + Time.time + " done " + done + " up " + GameContainer.GetGC().ActInterface.inventoryIsUp);
+			}
+		}
+}
 }

@@ -87,12 +87,12 @@ namespace RaltaVan.Interface
         }
 
         /// <summary>
-        /// Both the click and the controller paths end here; this only releases input and never
-        /// destroys the view.
+        /// Both the click and the controller paths end here; the screen leaves the close-up.
         /// </summary>
         private void ExitScreen(Event gEvent)
         {
             UnsubscribeInput();
+            actLocScreen.ExitCloseUp();
         }
 
         private void OnDestroy()

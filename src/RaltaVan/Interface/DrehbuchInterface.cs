@@ -61,7 +61,7 @@ namespace RaltaVan.Interface
         forwardButton.AddEventListener<RaltaVan.Events.Event>( "buttonTriggered", FFPage );
         // Not switchable, so the page buttons can be pressed again and again.
         forwardButton.switchable = false;
-        forwardButton.gameObject.SetActive( true );
+        backButton.gameObject.SetActive( true );
         backButton.AddEventListener<RaltaVan.Events.Event>( "buttonTriggered", RewindPage );
         backButton.switchable = false;
       }
@@ -127,9 +127,9 @@ namespace RaltaVan.Interface
 
     private void ExitScreen(RaltaVan.Events.Event gEvent)
     {
-      // Called on both paths; in mouse mode stack and extension are null, so this needs the
-      // gamepad path to have run.
-      UnsubscribeInput();
+      // Called on both paths; in mouse mode nothing was subscribed.
+      if (stack != null)
+        UnsubscribeInput();
       actLocScreen.StartScriptWithID("GO_05B.140");
     }
   }

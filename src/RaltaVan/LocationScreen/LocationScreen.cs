@@ -1815,7 +1815,7 @@ namespace RaltaVan.LocationScreen
 			}
 		}
 
-		public void AddGOObject(string descFile, string goID, string gLayer, string gState, bool gVisible = true, bool _generateColliderMask = true)
+		public void AddGOObject(string descFile, string goID, string gLayer, string gState, bool gVisible = false, bool _generateColliderMask = true)
 		{
 			LocationScreenObject locationScreenObject = null;
 			locationScreenObject = LocationScreenObject.CreateAndAddLocationScreenObject(new GameObject(goID), descFile, actAtlasMgr);

@@ -1,0 +1,148 @@
+using Rewired;
+using RaltaVan;
+using RaltaVan.GameState;
+using RaltaVan.Screen;
+using RewiredExtension;
+using UnityEngine;
+using Xunit;
+using A = RewiredExtension.RInput.PlayerAction;
+using LS = RaltaVan.LocationScreen.LocationScreen;
+
+namespace Seldevex.Tests
+{
+	/// <summary>
+	/// Issue 20: controller mode and the Rewired map stack. The joystick and its actions come from the Rewired stand-in;
+	/// the bare action ids (12, 14, 52) are the ones the context menu and the in-game menu listen for.
+	/// </summary>
+	public class ControllerTests : GameTest
+	{
+		static SeldevexContainer Seldevex => SeldevexContainer.GetTheSeldevex();
+
+		static LS EnterGlade()
+		{
+			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
+			LocationScene.Enter("LS10#EN_10.10");
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			return LocationScene.Screen;
+		}
+
+		static void PressJoystickButton()
+		{
+			Joystick pad = ReInput.controllers.AddJoystick("pad");
+			pad.SetAnyButton(true);
+			UnityPlayer.RunFrame();
+			pad.SetAnyButton(false);
+		}
+
+		static void Press(int gActionId)
+		{
+			ReInput.players.GetPlayer(0).SetButton(gActionId, true);
+			UnityPlayer.RunFrame();
+			ReInput.players.GetPlayer(0).SetButton(gActionId, false);
+			UnityPlayer.RunFrame();
+		}
+
+		static string Tag => LocationScene.Interface.tagsArray.Find(t => t.gameObject.activeSelf)?.actText;
+
+		[Fact]
+		public void AJoystickButtonSwitchesToControllerModeAndAMouseClickBack()
+		{
+			EnterGlade();
+			LocationScene.Click(new Vector2(1400, -1090));
+			Assert.NotNull(LocationScene.Interface.actCM);
+			PressJoystickButton();
+			Assert.True(Seldevex.IsControllerVersion);
+			Assert.False(Cursor.visible);
+			Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+			Assert.Null(LocationScene.Interface.actCM);
+
+			Input.PressMouseButton(0);
+			UnityPlayer.RunFrame();
+			Input.ReleaseMouseButton(0);
+			Assert.False(Seldevex.IsControllerVersion);
+			Assert.True(Cursor.visible);
+			Assert.Equal(CursorLockMode.None, Cursor.lockState);
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void AJoystickButtonSwitchesOnlyOnceASequenceOrATutorialHasEnded(bool gTutorial)
+		{
+			LS glade = EnterGlade();
+			if (gTutorial)
+			{
+				glade.ExecuteCustomCodeWithID("startCharacterSwitchTutorial");
+			}
+			else
+			{
+				Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("LS10-sc_steps"));
+			}
+			ReInput.controllers.AddJoystick("pad").SetAnyButton(true);
+			RunUntil(() => false, 10);
+			Assert.True(Seldevex.SeqModeON || Seldevex.actTutorialHandler.isScreenActive);
+			Assert.False(Seldevex.IsControllerVersion);
+			if (gTutorial)
+			{
+				Object.FindObjectOfType<TutorialScreen>().ButtonPressed();
+			}
+			Assert.True(RunUntil(() => Seldevex.IsControllerVersion, 600));
+			Assert.False(Seldevex.SeqModeON || Seldevex.actTutorialHandler.isScreenActive);
+		}
+
+		[Theory]
+		[InlineData(1f, true)]
+		[InlineData(0.5f, false)]
+		public void TheStickWalksThePlayerButAHalfTiltOnlyTurnsHim(float gTilt, bool gWalks)
+		{
+			LS glade = EnterGlade();
+			PressJoystickButton();
+			float x = glade.actPlayer.x;
+			ReInput.players.GetPlayer(0).SetAxis(0, gTilt);
+			Assert.Equal(gWalks, RunUntil(() => glade.actPlayer.x > x + 150, 120));
+			ReInput.players.GetPlayer(0).SetAxis(0, 0);
+			Assert.True(RunUntil(() => !glade.actWalkContainer.IsCharacterMoving("CH_00"), 10));
+		}
+
+		[Fact]
+		public void NextHotspotSelectsTheNextAreaAndTheActionButtonUsesIt()
+		{
+			LS glade = EnterGlade();
+			LocationScene.Click(new Vector2(1600, -844));
+			Assert.True(RunUntil(() => !glade.actWalkContainer.IsCharacterMoving("CH_00") && glade.robert.x > 1500));
+			PressJoystickButton();
+			Press((int)A.NextHotspot);
+			Assert.Equal("Marktplatz", Tag);
+			Press((int)A.CancelButton);
+			Assert.Null(Tag);
+			Press((int)A.NextHotspot);
+			Press((int)A.NextHotspot);
+			Assert.Equal("Ameisenhügel", Tag);
+			Press((int)A.ActionButton);
+			Assert.Equal("GO_10.60", LocationScene.Interface.actCM.ID);
+			Press(12);
+			Press(14);
+			Assert.True(RunUntil(() => glade.GetCharacterByID("ACT_10.60").ActAnimationHandler.GetCurrentPlayingAnim() == "ANI_10.270"));
+		}
+
+		[Theory]
+		[InlineData(A.ShowMenu, 52)]
+		[InlineData(A.ShowInventory, (int)A.ShowInventory)]
+		public void AMenuOrTheInventoryStopsTheStickUntilItsMapIsPopped(A gOpen, int gClose)
+		{
+			LS glade = EnterGlade();
+			PressJoystickButton();
+			RewiredStack stack = RewiredStack.GetStack();
+			Press((int)gOpen);
+			Assert.DoesNotContain("Walk", stack.GetCurrentElement().Maps);
+			float x = glade.actPlayer.x;
+			ReInput.players.GetPlayer(0).SetAxis(0, 1);
+			RunUntil(() => false, 60);
+			Assert.Equal(x, glade.actPlayer.x);
+
+			Press(gClose);
+			Assert.Contains("Walk", stack.GetCurrentElement().Maps);
+			Assert.True(RunUntil(() => glade.actPlayer.x > x + 150, 120));
+		}
+	}
+}

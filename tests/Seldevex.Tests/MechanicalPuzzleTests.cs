@@ -1,0 +1,165 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using RaltaVan;
+using RaltaVan.GameState;
+using RaltaVan.Interface;
+using Rewired;
+using RewiredExtension;
+using Xunit;
+using LS = RaltaVan.LocationScreen.LocationScreen;
+
+namespace Seldevex.Tests
+{
+	/// <summary>
+	/// Issue 21 (part): the cable-car panel LS70 with the close-up, book and mech-control interfaces (opened there by
+	/// script blocks), the knocking game in LS80 and the meal ordering in LS90 (dialogs D_800_LS80, D_890_LS90). Hotspot
+	/// uses go through LocationScreen.StartScriptWithID, buttons through what their pointer events call.
+	/// </summary>
+	public class MechanicalPuzzleTests : GameTest
+	{
+		static GameStates States => GameStates.GetSharedGameDataInstance();
+
+		static Transform DialogCanvas => GameObject.FindGameObjectWithTag("DialogCanvas").transform;
+
+		static LS Enter(string gCheatCode, string gBlock = null)
+		{
+			LocationScene.Enter(gCheatCode);
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			if (gBlock != null)
+			{
+				Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID(gBlock));
+			}
+			return LocationScene.Screen;
+		}
+
+		/// <summary>
+		/// Runs until the screen's script has ended and returns the bubble texts shown meanwhile.
+		/// </summary>
+		static List<string> Said(LS gScreen)
+		{
+			List<string> said = new List<string>();
+			Assert.True(RunUntil(() =>
+			{
+				said.Add(LocationScene.Bubble.text.Trim());
+				return !gScreen.ActScriptHandler.HandlingScript;
+			}));
+			return said;
+		}
+
+		static void Choose(string gOption)
+		{
+			Assert.True(RunUntil(() => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && DialogCanvas.GetComponentsInChildren<DialogInterfaceElement>().Any(e => e.descText == gOption)));
+			DialogInterfaceElement element = DialogCanvas.GetComponentsInChildren<DialogInterfaceElement>().Single(e => e.descText == gOption);
+			element.OnPointerEnter();
+			element.Pressed();
+		}
+
+		static void Press(int gAction)
+		{
+			Player player = ReInput.players.GetPlayer(0);
+			player.SetButton(gAction, true);
+			UnityPlayer.RunFrame();
+			player.SetButton(gAction, false);
+			UnityPlayer.RunFrame();
+		}
+
+		static bool Active(string gIA) => States.GetActiveStateForIA(gIA, "LS" + gIA.Split('_', '.')[1]);
+
+		[Theory]
+		[InlineData("GO_70.30 GO_70.40 GO_70.90", "Alles richtig eingestellt.")]
+		[InlineData("GO_70.100 GO_70.120 GO_70.140", "Die Seilbahn fährt wieder.")]
+		public void ThePanelRunsItsSuccessScriptOnlyOnceEverySettingIsMade(string gMoves, string gSolved)
+		{
+			LS panel = Enter("LS70#EN_70.10");
+			string[] moves = gMoves.Split(' ');
+			foreach (string move in moves)
+			{
+				panel.StartScriptWithID(move);
+				Assert.Equal(move == moves.Last(), Said(panel).Contains(gSolved));
+			}
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void TheCloseUpsExitLeavesThroughExitCloseUp(bool gByController)
+		{
+			Enter("LS70#EN_70.10");
+			CloseUpInterface closeUp = GameContainer.GetGC().ActInterface.actCloseUp;
+			Assert.True(closeUp.exitButton.gameObject.activeSelf);
+			Assert.True(LocationScene.Interface.InterfaceExtension.IsInCloseUp);
+			if (gByController)
+			{
+				Press((int)RInput.PlayerAction.A);
+			}
+			else
+			{
+				closeUp.exitButton.PointerUp();
+			}
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS40"));
+			Assert.Equal("EN_40.10", GameContainer.GetGC().LastEntryPointID);
+		}
+
+		[Fact]
+		public void TheBooksButtonsTurnItsPagesAndCloseIt()
+		{
+			LS panel = Enter("LS70#EN_70.10", "LS70-book");
+			UnityPlayer.RunFrame();
+			Transform book = GameContainer.GetGC().ActInterface.actBookInterface.transform;
+			foreach ((string button, string said) in new[] { ("Forward", "Eine Seite weiter."), ("Back", "Eine Seite zurück.") })
+			{
+				Assert.True(book.Find(button).gameObject.activeSelf, button);
+				book.Find(button).GetComponent<InterfaceButton>().PointerUp();
+				Assert.Contains(said, Said(panel));
+			}
+			book.Find("Exit").GetComponent<InterfaceButton>().PointerUp();
+			Assert.True(RunUntil(() => book == null));
+			Assert.Null(GameContainer.GetGC().ActInterface.actBookInterface);
+		}
+
+		[Fact]
+		public void TheMechControlsLeverMovesANotchAtATimeAndCancelRunsItsExitScript()
+		{
+			LS panel = Enter("LS70#EN_70.10", "LS70-mechControl");
+			MechControl mech = Object.FindObjectOfType<MechControl>();
+			Assert.False(panel.actPlayer.Visible);
+			Transform lever = mech.transform.Find("Lever");
+			foreach ((int action, float x) in new[] { (31, -344f), (32, -230f), (32, -230f) })
+			{
+				Press(action);
+				RunUntil(() => false, 30); // the lever's tween takes 0.1 s
+				Assert.Equal(x, lever.localPosition.x, 0);
+			}
+			Press(33);
+			Assert.True(RunUntil(() => mech == null));
+		}
+
+		[Fact]
+		public void KnockingBackAsOftenAsOboeKnockedSolvesTheKnockingGame()
+		{
+			Enter("LS80#EN_80.10", "LS80-talkOboe");
+			Choose("Lauschen");
+			int knocks = 0;
+			Assert.True(RunUntil(() => (knocks = Enumerable.Range(1, 5).FirstOrDefault(n => Active("GO_80.90" + n))) > 0));
+			string[] answers = { "Einmal", "Zweimal", "Dreimal", "Viermal", "Fünfmal", "Sechsmal" };
+			Choose(answers[knocks]);
+			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == "Falsch geklopft!"));
+			Assert.False(Active("GO_80.910"));
+			Choose(answers[knocks - 1]);
+			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == "Richtig geklopft!"));
+			Assert.True(RunUntil(() => Active("GO_80.910")));
+		}
+
+		[Fact]
+		public void AnOrderedMealReplacesTheOneAtTheHatch()
+		{
+			Enter("LS90#EN_90.10", "LS90-talkGuard");
+			Choose("Erbsen");
+			Assert.True(RunUntil(() => Active("GO_90.901")));
+			Choose("Obstsalat");
+			Assert.True(RunUntil(() => Active("GO_90.905")));
+			Assert.False(Active("GO_90.901"));
+		}
+	}
+}

@@ -1,0 +1,94 @@
+using System.Linq;
+using Spine.Unity;
+using Steamworks;
+using UnityEngine;
+using RaltaVan.GameState;
+using RaltaVan.Interface;
+using Xunit;
+
+namespace Seldevex.Tests
+{
+	/// <summary>
+	/// Issue 21: the puzzles played in dialogs, whose script sentences the screen turns into script blocks and game state:
+	/// LS160's bingo (activateBingoOptions1/2), LS200's word game (correctWord, incorrectWord, lastWordCorrect), LS220's
+	/// adventure (startAdventure, adventureFailure, adventureSuccess). Each talk starts from the partner's "talk" block.
+	/// </summary>
+	public class WordPuzzleTests : GameTest
+	{
+		static GameStates States => GameStates.GetSharedGameDataInstance();
+
+		static Transform Canvas => GameObject.FindGameObjectWithTag("DialogCanvas").transform;
+
+		static DialogInterfaceElement[] Elements => Canvas.Find("Elements").GetComponentsInChildren<DialogInterfaceElement>();
+
+		static void Talk(string gCheatCode, string gPartner)
+		{
+			LocationScene.Enter(gCheatCode);
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID(gPartner + "-talk"));
+		}
+
+		static string Options()
+		{
+			Assert.True(RunUntil(() => Canvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Elements.Length > 0));
+			return string.Join(",", Elements.Select(e => e.descText));
+		}
+
+		static void Choose(string gNames)
+		{
+			foreach (string name in gNames.Split(' '))
+			{
+				Options();
+				DialogInterfaceElement element = Elements.Single(e => e.descText == name);
+				element.OnPointerEnter();
+				element.Pressed();
+			}
+		}
+
+		[Fact]
+		public void TheBingoOpensItsOptionsInTwoStepsAndAWrongNumberOnlyGetsAQuote()
+		{
+			Talk("LS160#EN_160.10", "CH_300");
+			// The pony's skeleton asset holds the bone its bubble is placed at.
+			LocationScene.Screen.GetCharacterByID("CH_300").ActAnimationHandler.GetComponent<SkeletonAnimation>().Skeleton.Bones.Add(new Spine.Bone("rootroot"));
+			Assert.Equal("Play", Options());
+			Choose("Play");
+			Assert.Equal("Seven,Three", Options());
+			Choose("Three");
+			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == "Not on my card."));
+			Assert.Equal("Seven,Three", Options());
+			Choose("Seven");
+			Assert.Equal("Three,Bingo", Options());
+		}
+
+		[Fact]
+		public void TheLastWordRaisesTheTempleAndAWrongWordStartsTheRowAgain()
+		{
+			Talk("LS200#EN_200.10", "CH_310");
+			Choose("Words Wind Rain");
+			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == "Wrong word."));
+			Assert.Equal("Wind,Rain", Options());
+			Assert.NotEqual("YES", States.GetCustomDataSetEntry("templeUP"));
+			Choose("Wind Fountain");
+			Assert.Equal("Words", Options());
+			Assert.Equal("YES", States.GetCustomDataSetEntry("templeUP"));
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void TheAdventureWonWithoutAFailureUnlocksItsAchievement(bool gFailFirst)
+		{
+			Talk("LS220#EN_220.10", "CH_120");
+			if (gFailFirst)
+			{
+				Choose("Adventure Fight");
+				Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == "That went wrong."));
+				Assert.Equal("fail", States.GetCustomDataSetEntry("LS220_OboeAdventure"));
+			}
+			Choose("Adventure Sneak");
+			Assert.Equal("Adventure", Options());
+			Assert.Equal(!gFailFirst, SteamUserStats.Achievements.Contains("Achie_24"));
+		}
+	}
+}
