@@ -1,7 +1,6 @@
 using System.Linq;
 using RaltaVan;
 using RaltaVan.GameState;
-using RaltaVan.Interface.Inventory;
 using RaltaVan.LocationScreen;
 using UnityEngine;
 using Xunit;
@@ -35,12 +34,12 @@ namespace Seldevex.Tests
 			{
 				Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID(block), block);
 				Assert.True(RunUntil(() => !LocationScene.Screen.ActScriptHandler.HandlingScript), block);
-				Wait(ItemContainer.SHOW_TAG_TIME);
+				Wait(0.1f);
 			}
 		}
 
 		/// <summary>
-		/// The pause between two moves (an inventory change closes the inventory after SHOW_TAG_TIME).
+		/// The pause between two moves (a player's next move comes some frames after a script's end).
 		/// </summary>
 		static void Wait(float gSeconds)
 		{

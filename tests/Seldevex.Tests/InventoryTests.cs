@@ -134,17 +134,20 @@ namespace Seldevex.Tests
 			Slot(gItem).OnEndDrag();
 			SaysThen(glade, gText);
 		}
-			[Fact]
-		public void ProbeInvRace()
+
+		/// <summary>
+		/// A script-opened inventory closes SHOW_TAG_TIME after its latest opening, so an item added shortly after
+		/// another (its appear animation running past the first closing time) still ends its step.
+		/// </summary>
+		[Fact]
+		public void AnItemAddedShortlyAfterAnotherStillEndsItsStep()
 		{
 			LS glade = EnterGlade();
-			for (int n = 0; n < 4; n++)
-			{
-				float t0 = Time.time;
-				Assert.True(glade.ActScriptHandler.StartScriptBlockWithID(n % 2 == 0 ? "LS10-inv_add" : "LS10-inv_rem"));
-				bool done = RunUntil(() => !glade.ActScriptHandler.HandlingScript, 600);
-				System.Console.WriteLine("PROBE step " + n + " start " + t0 + " end " + Time.time + " done " + done + " up " + GameContainer.GetGC().ActInterface.inventoryIsUp);
-			}
+			float next = Time.time + ItemContainer.SHOW_TAG_TIME - 0.5f;
+			RunScript(glade, "LS10-inv_add");
+			RunUntil(() => Time.time >= next);
+			RunScript(glade, "LS10-inv_add");
+			Assert.Equal("IT_790 IT_790", Items);
 		}
-}
+	}
 }

@@ -64,6 +64,7 @@ namespace RaltaVan.Interface
 		/// </summary>
 		public bool interfaceJustOpened;
 		private int actDevice;
+		private int inventoryShows;
 
 		public void SetDevice(int gDevice)
 		{
@@ -178,12 +179,13 @@ namespace RaltaVan.Interface
 
 		/// <summary>
 		/// Hides an inventory that a script opened once a new item's tag has been shown, unless the
-		/// player has opened it meanwhile.
+		/// player has opened it or a script has opened it again meanwhile.
 		/// </summary>
 		public IEnumerator HideInventoryDelayed()
 		{
+			int lShow = ++inventoryShows;
 			yield return new WaitForSeconds(ItemContainer.SHOW_TAG_TIME);
-			if (!UserActivatedInverntory)
+			if (!UserActivatedInverntory && lShow == inventoryShows)
 			{
 				HideInterfaceWithID(InterfaceType.INVENTORY);
 			}
