@@ -34,14 +34,6 @@ namespace Seldevex.Tests
 			pad.SetAnyButton(false);
 		}
 
-		static void Press(int gActionId)
-		{
-			ReInput.players.GetPlayer(0).SetButton(gActionId, true);
-			UnityPlayer.RunFrame();
-			ReInput.players.GetPlayer(0).SetButton(gActionId, false);
-			UnityPlayer.RunFrame();
-		}
-
 		static string Tag => LocationScene.Interface.tagsArray.Find(t => t.gameObject.activeSelf)?.actText;
 
 		[Fact]

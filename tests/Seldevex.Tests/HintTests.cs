@@ -26,15 +26,6 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
 		}
 
-		static void Press(int gAction)
-		{
-			Player player = ReInput.players.GetPlayer(0);
-			player.SetButton(gAction, true);
-			UnityPlayer.RunFrame();
-			player.SetButton(gAction, false);
-			UnityPlayer.RunFrame();
-		}
-
 		/// <summary>
 		/// The rows in order: a hidden row as "-", a quest shown done with " (done)".
 		/// </summary>

@@ -55,15 +55,6 @@ namespace Seldevex.Tests
 			element.Pressed();
 		}
 
-		static void Press(int gAction)
-		{
-			Player player = ReInput.players.GetPlayer(0);
-			player.SetButton(gAction, true);
-			UnityPlayer.RunFrame();
-			player.SetButton(gAction, false);
-			UnityPlayer.RunFrame();
-		}
-
 		static bool Active(string gIA) => States.GetActiveStateForIA(gIA, "LS" + gIA.Split('_', '.')[1]);
 
 		[Theory]
