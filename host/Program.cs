@@ -8,12 +8,16 @@ using UnityEngine;
 using RaltaVan;
 using RaltaVan.Starling;
 using RaltaVan.Screen.Splash;
+using Seldevex;
 
 public static class Program
 {
 	public static int Main(string[] args)
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
+		StartUpScene.Add();
+		LocationScene.Add();
+		CreditsScene.Add();
 		CreateFirstScene();
 		Stopwatch clock = Stopwatch.StartNew();
 		for (int frame = 1; frame <= frames && !UnityPlayer.QuitRequested; frame++)

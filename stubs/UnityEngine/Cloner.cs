@@ -190,7 +190,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		static Type FindType(string gName)
+		internal static Type FindType(string gName)
 		{
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{

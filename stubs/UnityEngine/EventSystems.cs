@@ -1,12 +1,13 @@
-// Stand-in for Unity's UnityEngine.EventSystems (selection only), written from the project's calls.
+// Stand-in for Unity's UnityEngine.EventSystems (selection, event triggers), written from the project's calls.
 using System;
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
 	public class BaseEventData
 	{
-		internal BaseEventData()
+		public BaseEventData(EventSystem eventSystem)
 		{
 		}
 	}
@@ -30,8 +31,44 @@ namespace UnityEngine.EventSystems
 		public virtual bool IsActive() => isActiveAndEnabled;
 	}
 
+	public enum EventTriggerType
+	{
+		PointerEnter = 0,
+		PointerExit = 1,
+		PointerDown = 2,
+		PointerUp = 3,
+		PointerClick = 4,
+		Drop = 10,
+		BeginDrag = 13,
+		EndDrag = 14
+	}
+
+	/// <summary>
+	/// Keeps the entries that the inspector sets (event type and its persistent listeners) and calls those of an event
+	/// when the host sends it.
+	/// </summary>
 	public class EventTrigger : MonoBehaviour
 	{
+		[Serializable]
+		public class TriggerEvent : UnityEvent
+		{
+		}
+
+		[Serializable]
+		public class Entry
+		{
+			public EventTriggerType eventID;
+			public TriggerEvent callback = new TriggerEvent();
+		}
+
+		public List<Entry> triggers = new List<Entry>();
+
+		public void Send(EventTriggerType gType)
+		{
+			foreach (Entry entry in triggers.ToArray())
+				if (entry.eventID == gType)
+					entry.callback.Invoke();
+		}
 	}
 
 	public class EventSystem : UIBehaviour
@@ -55,7 +92,7 @@ namespace UnityEngine.EventSystems
 			selecting = true;
 			GameObject old = this.selected;
 			this.selected = selected;
-			var data = new BaseEventData();
+			var data = new BaseEventData(this);
 			try
 			{
 				foreach (IDeselectHandler h in Handlers<IDeselectHandler>(old))

@@ -82,16 +82,23 @@ namespace UnityEngine.UI
 
 	public class Button : Selectable
 	{
+		[Serializable]
 		public class ButtonClickedEvent : UnityEvent
 		{
 		}
 
-		[NonSerialized] ButtonClickedEvent clicked = new ButtonClickedEvent();
+		ButtonClickedEvent clicked = new ButtonClickedEvent();
 
 		public ButtonClickedEvent onClick
 		{
 			get { return clicked; }
 			set { clicked = value; }
+		}
+
+		public virtual void OnPointerClick(BaseEventData eventData)
+		{
+			if (IsActive() && interactable)
+				onClick.Invoke();
 		}
 	}
 

@@ -23,18 +23,9 @@ namespace Seldevex.Tests
 		/// </summary>
 		static CHFosFos EnterFountain()
 		{
-			CHFosFos fosfos = null;
 			LocationScene.Enter("LS160#EN_160.10");
-			SceneManager.sceneLoaded += (scene, mode) =>
-			{
-				GameObject go = Object.Instantiate(Resources.Load<GameObject>("Scenes/Location/Fosfos"));
-				LS screen = GameObject.FindGameObjectWithTag("LocationScreen").GetComponent<LS>();
-				go.transform.SetParent(screen.gfxContainer.transform, false);
-				fosfos = go.GetComponentInChildren<CHFosFos>();
-				screen.fosfosArray.Add(fosfos);
-			};
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			return fosfos;
+			return LocationScene.Screen.fosfosArray[0];
 		}
 
 		static void RunBlock(string gID)

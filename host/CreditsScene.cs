@@ -6,7 +6,7 @@ using RaltaVan;
 using RaltaVan.Screen;
 using RaltaVan.Starling;
 
-namespace Seldevex.Tests
+namespace Seldevex
 {
 	/// <summary>
 	/// Plays the host's part for the Credits scene: when it loads, adds its camera, the enter-frame dispatcher and the

@@ -8,7 +8,7 @@ using RaltaVan.Screen.Elements;
 using RaltaVan.Screen.StartScreen;
 using RaltaVan.SeldevexObject;
 
-namespace Seldevex.Tests
+namespace Seldevex
 {
 	/// <summary>
 	/// Plays the host's part for the StartUp scene: when it loads, adds its camera, the MenuContainer with the buttons,
@@ -83,7 +83,7 @@ namespace Seldevex.Tests
 
 		static FieldInfo Field(object gTarget, string gName) => gTarget.GetType().GetField(gName, BindingFlags.Instance | BindingFlags.NonPublic);
 
-		internal static object Get(object gTarget, string gName) => Field(gTarget, gName).GetValue(gTarget);
+		public static object Get(object gTarget, string gName) => Field(gTarget, gName).GetValue(gTarget);
 
 		static void Set(object gTarget, string gName, object gValue) => Field(gTarget, gName).SetValue(gTarget, gValue);
 	}
