@@ -1,7 +1,11 @@
 // The host: plays the Unity player's part. Scenes are not written, so it creates what the first scene holds
-// (the starter, the splash screen, the enter-frame dispatcher and the main camera), then runs the stand-in's
-// frame loop, paced at 60 frames a second, until Application.Quit or the number of frames given on the command line.
+// (the starter, the splash screen, the enter-frame dispatcher and the main camera) and registers the scene parts that
+// fill each later scene, then runs the stand-in's frame loop, paced at 60 frames a second, until Application.Quit or
+// the number of frames given on the command line. Lines on standard input are the player's input (PlayerInput).
+using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -19,10 +23,21 @@ public static class Program
 		LocationScene.Add();
 		CreditsScene.Add();
 		CreateFirstScene();
+		ConcurrentQueue<string> lines = ReadLines(Console.In);
+		int wait = 0;
 		Stopwatch clock = Stopwatch.StartNew();
 		for (int frame = 1; frame <= frames && !UnityPlayer.QuitRequested; frame++)
 		{
+			if (wait > 0)
+			{
+				wait--;
+			}
+			else if (lines.TryDequeue(out string line))
+			{
+				wait = PlayerInput.Apply(line, Console.Out);
+			}
 			UnityPlayer.RunFrame();
+			PlayerInput.EndFrame();
 			int ahead = (int)(frame * 1000 / 60 - clock.ElapsedMilliseconds);
 			if (ahead > 0)
 			{
@@ -30,6 +45,24 @@ public static class Program
 			}
 		}
 		return 0;
+	}
+
+	/// <summary>
+	/// The player's input lines, queued as they come in while the frames run.
+	/// </summary>
+	static ConcurrentQueue<string> ReadLines(TextReader gInput)
+	{
+		ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
+		Thread reader = new Thread(() =>
+		{
+			for (string line = gInput.ReadLine(); line != null; line = gInput.ReadLine())
+			{
+				lines.Enqueue(line);
+			}
+		});
+		reader.IsBackground = true;
+		reader.Start();
+		return lines;
 	}
 
 	/// <summary>

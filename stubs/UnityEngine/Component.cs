@@ -49,7 +49,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal bool isActiveAndEnabled => !disabled && gameObject.activeInHierarchy;
+		public bool isActiveAndEnabled => !disabled && gameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour

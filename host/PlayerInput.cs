@@ -1,0 +1,236 @@
+// The host's part of the player: input lines (README) applied at the start of a frame, and the screen as text.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Rewired;
+using RaltaVan;
+using RewiredExtension;
+using Object = UnityEngine.Object;
+
+namespace Seldevex
+{
+	public static class PlayerInput
+	{
+		static readonly List<Action> afterFrame = new List<Action>();
+
+		/// <summary>
+		/// Applies one input line before the frame it acts in (what happens inside the frame is sent from its
+		/// EarlyUpdate, where the EventSystem sends pointer events); returns the frames to wait after that frame.
+		/// </summary>
+		public static int Apply(string gLine, TextWriter gOut)
+		{
+			string[] words = gLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+			{
+				return 0;
+			}
+			string arg = words.Length > 1 ? words[1] : "";
+			switch (words[0])
+			{
+				case "click":
+					GameObject target = Find(arg);
+					if (target == null)
+					{
+						gOut.WriteLine("Nothing to click named " + arg);
+						return 0;
+					}
+					PressMouse();
+					InFrame(() => Click(target));
+					return 0;
+				case "drag":
+					GameObject dragged = Find(arg);
+					if (dragged == null || words.Length < 4)
+					{
+						gOut.WriteLine("Nothing to drag named " + arg);
+						return 0;
+					}
+					Vector2 dropAt = Point(words[2], words[3]);
+					PressMouse();
+					InFrame(() =>
+					{
+						Input.mousePosition = dragged.transform.position;
+						Send(dragged, EventTriggerType.PointerDown, EventTriggerType.BeginDrag);
+						Input.mousePosition = MiddleLayer().TransformPoint(dropAt);
+					});
+					afterFrame.Add(() => InFrame(() =>
+					{
+						GameObject drop = Triggers().FirstOrDefault(t => t.gameObject != dragged && t.name != "TouchCatcher" && Has(t, EventTriggerType.Drop) && Contains(t.transform, Input.mousePosition))?.gameObject;
+						Send(drop ?? Catcher(), EventTriggerType.Drop);
+						Send(dragged, EventTriggerType.PointerUp, EventTriggerType.EndDrag);
+					}));
+					return 1;
+				case "point":
+				case "tap":
+					Vector2 point = Point(arg, words.Length > 2 ? words[2] : "0");
+					Input.mousePosition = MiddleLayer().TransformPoint(point);
+					if (words[0] == "tap")
+					{
+						afterFrame.Add(() =>
+						{
+							PressMouse();
+							InFrame(() => Send(Catcher(), EventTriggerType.PointerDown, EventTriggerType.PointerUp));
+						});
+						return 1;
+					}
+					return 0;
+				case "key":
+					KeyCode key = Enum.Parse<KeyCode>(arg, true);
+					Input.PressKey(key);
+					afterFrame.Add(() => Input.ReleaseKey(key));
+					return 0;
+				case "action":
+					Player player = ReInput.players.GetPlayer(0);
+					int id = int.TryParse(arg, out int number) ? number : (int)Enum.Parse<RInput.PlayerAction>(arg, true);
+					player.SetButton(id, true);
+					afterFrame.Add(() => player.SetButton(id, false));
+					return 0;
+				case "wait":
+					return Math.Max(0, int.Parse(arg, CultureInfo.InvariantCulture) - 1);
+				case "look":
+					Look(gOut);
+					return 0;
+				default:
+					gOut.WriteLine("Unknown input: " + gLine);
+					return 0;
+			}
+		}
+
+		/// <summary>
+		/// What the host does after each frame: releases what a line pressed for one frame.
+		/// </summary>
+		public static void EndFrame()
+		{
+			Action[] actions = afterFrame.ToArray();
+			afterFrame.Clear();
+			foreach (Action action in actions)
+			{
+				action();
+			}
+		}
+
+		/// <summary>
+		/// Plays one line as the host does: applies it, runs its frame and the frames it waits.
+		/// </summary>
+		public static void Run(string gLine, TextWriter gOut = null)
+		{
+			int wait = Apply(gLine, gOut ?? Console.Out);
+			for (int i = 0; i <= wait || afterFrame.Count > 0; i++)
+			{
+				UnityPlayer.RunFrame();
+				EndFrame();
+			}
+		}
+
+		/// <summary>
+		/// A mouse click on an object, as the EventSystem sends it inside a frame: the mouse moves onto it, then its
+		/// event trigger gets pointer enter, down, up and click, and its button its click.
+		/// </summary>
+		public static void Click(GameObject gTarget)
+		{
+			Input.mousePosition = gTarget.transform.position;
+			Send(gTarget, EventTriggerType.PointerEnter, EventTriggerType.PointerDown, EventTriggerType.PointerUp, EventTriggerType.PointerClick);
+			Button button = gTarget.GetComponent<Button>();
+			if (button != null)
+			{
+				button.OnPointerClick(new BaseEventData(EventSystem.current));
+			}
+		}
+
+		/// <summary>
+		/// What the screen shows: each active, non-empty text with its object's name, then the active buttons and
+		/// event triggers.
+		/// </summary>
+		public static void Look(TextWriter gOut)
+		{
+			foreach (Text text in Object.FindObjectsOfType<Text>())
+			{
+				if (text.isActiveAndEnabled && text.text.Trim() != "")
+				{
+					gOut.WriteLine(text.name + ": " + text.text.Trim().Replace("\n", " / "));
+				}
+			}
+			IEnumerable<string> buttons = Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled && b.interactable).Select(b => b.gameObject)
+				.Concat(Triggers().Select(t => t.gameObject)).Distinct().Select(go => "[" + go.name + "]");
+			gOut.WriteLine("buttons: " + string.Join(" ", buttons));
+		}
+
+		static void InFrame(Action gAction)
+		{
+			Action once = null;
+			once = () =>
+			{
+				UnityPlayer.EarlyUpdate -= once;
+				gAction();
+			};
+			UnityPlayer.EarlyUpdate += once;
+		}
+
+		static void PressMouse()
+		{
+			Input.PressMouseButton(0);
+			afterFrame.Add(() => Input.ReleaseMouseButton(0));
+		}
+
+		static Vector2 Point(string gX, string gY)
+		{
+			return new Vector2(float.Parse(gX, CultureInfo.InvariantCulture), float.Parse(gY, CultureInfo.InvariantCulture));
+		}
+
+		static Transform MiddleLayer()
+		{
+			return GameContainer.GetGC().ActLS.gfxContainer.transform;
+		}
+
+		static GameObject Catcher()
+		{
+			return GameContainer.GetGC().ActLS.actInterfaceManager.transform.Find("Container/TouchCatcher").gameObject;
+		}
+
+		static IEnumerable<EventTrigger> Triggers()
+		{
+			return Object.FindObjectsOfType<EventTrigger>().Where(t => t.isActiveAndEnabled);
+		}
+
+		static bool Has(EventTrigger gTrigger, EventTriggerType gType)
+		{
+			return gTrigger.triggers.Any(e => e.eventID == gType);
+		}
+
+		static bool Contains(Transform gTransform, Vector3 gPoint)
+		{
+			if (!(gTransform is RectTransform rect))
+			{
+				return false;
+			}
+			Vector3[] corners = new Vector3[4];
+			rect.GetWorldCorners(corners);
+			return gPoint.x >= corners[0].x && gPoint.x <= corners[2].x && gPoint.y >= corners[0].y && gPoint.y <= corners[2].y;
+		}
+
+		static void Send(GameObject gTarget, params EventTriggerType[] gTypes)
+		{
+			EventTrigger trigger = gTarget == null ? null : gTarget.GetComponent<EventTrigger>();
+			foreach (EventTriggerType type in gTypes)
+			{
+				if (trigger != null)
+				{
+					trigger.Send(type);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The active button or event trigger whose object has the name given.
+		/// </summary>
+		static GameObject Find(string gName)
+		{
+			return Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled).Select(b => b.gameObject)
+				.Concat(Triggers().Select(t => t.gameObject)).FirstOrDefault(go => go.name == gName);
+		}
+	}
+}
