@@ -64,6 +64,16 @@ namespace Seldevex
 				character.ActAnimationHandler.transform.SetParent(character.transform);
 				Set(startScreen, name, character);
 			}
+
+			if (Debug.isDebugBuild)
+			{
+				// A development build's StartUp also holds the debug start menu, a button for each of its fields.
+				DebugStartMenuInit debugMenu = new GameObject("DebugStartMenu").AddComponent<DebugStartMenuInit>();
+				foreach (FieldInfo field in typeof(DebugStartMenuInit).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					field.SetValue(debugMenu, Add<Button>(field.Name, debugMenu.transform));
+				}
+			}
 		}
 
 		static T Add<T>(string gName, Transform gParent) where T : Component

@@ -22,7 +22,10 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild => false;
+		/// <summary>
+		/// A development build when the host is started with SELDEVEX_DEBUG_BUILD=1.
+		/// </summary>
+		public static bool isDebugBuild => Environment.GetEnvironmentVariable("SELDEVEX_DEBUG_BUILD") == "1";
 
 		public static void Log(object message) => Write("", message);
 		public static void Log(object message, Object context) => Write("", message);

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using RaltaVan;
@@ -29,6 +31,33 @@ namespace Seldevex.Tests
 			Assert.Equal("Commencer", seldevex.LocalizationHandler.GetLocalizedTextForMenu("start_game"));
 			Assert.True(((SteamAchievementManager)seldevex.achievementManager).Initialized);
 			Assert.True(Time.time >= 2f);
+		}
+
+		/// <summary>
+		/// Issue 24: the program started with the player's lines on standard input shows the main menu on "look" and
+		/// starts a new game from a slot clicked by name.
+		/// </summary>
+		[Fact]
+		public void ThePlayersLinesOnStandardInputStartANewGameFromTheMainMenu()
+		{
+			TextReader input = Console.In;
+			TextWriter output = Console.Out;
+			StringWriter screen = new StringWriter();
+			Console.SetIn(new StringReader("wait 300\nlook\nclick newGameButton\nwait 5\nlook\nclick Slot2\n"));
+			Console.SetOut(screen);
+			try
+			{
+				Program.Main(new[] { "400" });
+			}
+			finally
+			{
+				Console.SetIn(input);
+				Console.SetOut(output);
+			}
+			string[] lines = screen.ToString().Split(Environment.NewLine);
+			Assert.Contains("newGameButton: Start game", lines);
+			Assert.Contains("buttons: [Slot1] [Slot2] [Slot3]", lines);
+			Assert.Contains("Scene LS00 loaded (Single)", lines);
 		}
 	}
 }

@@ -179,20 +179,46 @@ namespace Seldevex.Tests
 			Assert.Equal(gSkip, top < CreditsScene.End);
 		}
 
+		/// <summary>
+		/// Issue 28: a development build's StartUp holds the debug start menu, whose buttons start the game at their
+		/// location and entry point.
+		/// </summary>
 		[Fact]
 		public void ADebugStartButtonLoadsItsLocationAtItsEntryPoint()
 		{
+			Environment.SetEnvironmentVariable("SELDEVEX_DEBUG_BUILD", "1");
+			StartUpScene.Add();
 			LocationScene.Add();
-			DebugStartMenuInit menu = new GameObject("DebugStart").AddComponent<DebugStartMenuInit>();
-			foreach (FieldInfo field in typeof(DebugStartMenuInit).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				field.SetValue(menu, new GameObject(field.Name).AddComponent<Button>());
-			}
+			Program.CreateFirstScene();
+			Assert.True(RunUntil(() => GameObject.Find("ls10") != null));
 			UnityPlayer.RunFrame();
 			Click(GameObject.Find("ls10").GetComponent<Button>());
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
 			Assert.IsType<LS10Glade>(LocationScene.Screen);
 			Assert.Equal(new Vector2(375, -844), (Vector2)LocationScene.Screen.hack.transform.localPosition);
+		}
+
+		/// <summary>
+		/// Issue 28: in a development build the in-game menu's cheat sheet puts an item into the active hero's
+		/// inventory and starts the game at a location's entry point.
+		/// </summary>
+		[Fact]
+		public void TheCheatSheetGivesAnItemAndLoadsALocationAtItsEntryPoint()
+		{
+			Environment.SetEnvironmentVariable("SELDEVEX_DEBUG_BUILD", "1");
+			EnterGlade();
+			PressEscape();
+			Click(MenuButton("Cheat"));
+			UnityPlayer.RunFrame();
+			Transform sheet = Object.FindObjectOfType<CheatSheet>().transform;
+			Click(sheet.Find("Canvas/IT_790").GetComponent<Button>());
+			Assert.NotNull(Interface.actItemCont.GetSlotByID("IT_790"));
+			Assert.Equal(1, GameStates.GetSharedGameDataInstance().GetItemData("IT_790", ItemDataType.Got));
+
+			Click(sheet.Find("Canvas/LS20").GetComponent<Button>());
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS20", 600));
+			Assert.Equal("EN_20.10", GameContainer.GetGC().LastEntryPointID);
+			Assert.False(Seldevex.isPaused);
 		}
 	}
 }

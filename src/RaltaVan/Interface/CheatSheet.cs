@@ -53,9 +53,7 @@ namespace RaltaVan.Interface
             locationScreens.Add("LS75", "LS75-EN_75.10");
             locationScreens.Add("LS80", "LS80-EN_80.10");
             locationScreens.Add("LS90", "LS90-EN_90.10");
-            // Key and value numbers differ here, unlike the other entries; this pressed screen
-            // name is what gets dispatched.
-            locationScreens.Add("LS100", "LS100-EN_110.10");
+            locationScreens.Add("LS100", "LS100-EN_100.10");
             locationScreens.Add("LS110", "LS110-EN_110.10");
             locationScreens.Add("LS120", "LS120-EN_120.10");
             locationScreens.Add("LS130", "LS130-EN_130.10");

@@ -15,6 +15,7 @@ namespace RaltaVan.Screen
 		[SerializeField]
 		private CheatSheet cheatSheetPrefab;
 		private SettingsMenuContainer actOptionMenu;
+		private CheatSheet actCheatSheet;
 
 		private void Awake()
 		{
@@ -70,7 +71,26 @@ namespace RaltaVan.Screen
 		/// </summary>
 		private void RcvCheat(Event gEvent)
 		{
-			Instantiate(cheatSheetPrefab).transform.SetParent(transform, false);
+			actCheatSheet = Instantiate(cheatSheetPrefab);
+			actCheatSheet.transform.SetParent(transform, false);
+			actCheatSheet.AddEventListener<Event>(CheatSheet.EVENT_TYPE_CHEAT_SHEET, RcvCheatSelected);
+		}
+
+		/// <summary>
+		/// A location ("LS20-EN_20.10") starts the game there, as the debug start does; an item ("IT-IT_120") goes into
+		/// the active hero's inventory.
+		/// </summary>
+		private void RcvCheatSelected(Event gEvent)
+		{
+			string pressed = actCheatSheet.pressedThing;
+			if (pressed.StartsWith("IT-"))
+			{
+				GameContainer.GetGC().ActInterface.AddItemToInvByItemID(pressed.Substring(3));
+				return;
+			}
+			SeldevexContainer.GetTheSeldevex().TriggerUnpause();
+			Destroy(GameContainer.GetGC().gameObject);
+			SeldevexContainer.GetTheSeldevex().CheatGameWithGivenID(pressed.Replace('-', '#'));
 		}
 	}
 }
