@@ -25,8 +25,7 @@ public class LS240Kuschel : CharacterObject {
 	public void SetupAnimations()
 	{
 		this.ActAnimationHandler.AddGeneralAnimationInfo(IDLE01, IDLE01, true, string.Empty);
-		// Both keys map to IDLE01's clip, so IDLE02 plays the same animation as IDLE01.
-		this.ActAnimationHandler.AddGeneralAnimationInfo(IDLE02, IDLE01, true, string.Empty);
+		this.ActAnimationHandler.AddGeneralAnimationInfo(IDLE02, IDLE02, true, string.Empty);
 	}
 
 }

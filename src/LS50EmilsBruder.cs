@@ -121,9 +121,10 @@ public class LS50EmilsBruder : CharacterObject
 		
 		default:
 			// The flag also counts, because while TALK01_POS2_LOOP plays the current clip is not
-			// TALK01_POS2.
+			// TALK01_POS2. Leaving position 2 clears it.
 			if(ActAnimationHandler.GetCurrentPlayingAnim() == TALK01_POS2 || playEnthusiasticLoop)
 			{
+				playEnthusiasticLoop = false;
 				ActAnimationHandler.PlayAnimationWithKey(TRANS_POS2_POS1);
 			} 
 			break;
@@ -172,8 +173,7 @@ public class LS50EmilsBruder : CharacterObject
 			break;
 		
 		case TRANS_POS1_POS2:
-			// Chooses the loop clip only when the loop pose was requested; playEnthusiasticLoop is
-			// never reset here.
+			// Chooses the loop clip only when the loop pose was requested.
 			if(playEnthusiasticLoop)
 			{
 				ActAnimationHandler.PlayAnimationWithKey(TALK01_POS2_LOOP);

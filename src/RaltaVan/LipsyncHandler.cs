@@ -163,8 +163,7 @@ namespace RaltaVan
 		}
 
 		/// <summary>
-		/// Resets the step counters but not time. AdvanceTime can therefore go on reading after a
-		/// stop until time itself is reset.
+		/// Resets the step counters and time, so the next line starts reading from its beginning.
 		/// </summary>
 		public void StopLipSync()
 		{
@@ -174,6 +173,7 @@ namespace RaltaVan
 			DispatchEvent (evt);
 
 			dataPointer = 0;
+			time = 0;
 			ll = 0;
 			oldLL = 0;
 		}

@@ -1,6 +1,7 @@
 // Stand-in for the Spine runtime (Spine, Spine.Unity), written from the project's calls; it is not the library.
 // No skeleton files are read: a host or test may fill SkeletonData (Animations, Skins) and Skeleton.Bones. An animation
 // missing from the data lasts DEFAULT_DURATION; every animation carries one event at its end, fired just before Complete.
+// A bone missing from the skeleton is made when it is looked up by name, as the skeleton file would hold it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -119,7 +120,13 @@ namespace Spine
 
 		public Bone FindBone(string boneName)
 		{
-			return Bones.Find((b) => b.Name == boneName);
+			Bone bone = Bones.Find((b) => b.Name == boneName);
+			if (bone == null)
+			{
+				bone = new Bone(boneName);
+				Bones.Add(bone);
+			}
+			return bone;
 		}
 
 		public void SetSkin(Skin newSkin)

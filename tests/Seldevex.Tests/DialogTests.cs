@@ -97,7 +97,7 @@ namespace Seldevex.Tests
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]
-		public void AUsedUpOptionIsGoneWhenTheDialogIsStartedAgainOrLoaded(bool gLoad)
+		public void AUsedUpOptionIsGoneAndTheGreetingCountedWhenTheDialogIsStartedAgainOrLoaded(bool gLoad)
 		{
 			LS glade = EnterGladeAndTalk();
 			Options();
@@ -116,6 +116,7 @@ namespace Seldevex.Tests
 			}
 			StartDialog();
 			Assert.Equal("Trees,Moss", Options());
+			Assert.Equal(2, GameStates.GetSharedGameDataInstance().GetTalkedCountForTopic("G1", "D_900"));
 		}
 
 		[Fact]

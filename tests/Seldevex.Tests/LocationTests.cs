@@ -71,7 +71,7 @@ namespace Seldevex.Tests
 			LS glade = EnterGlade(true);
 			LocationScene.Click(new Vector2(1180, -830));
 			Assert.True(RunUntil(() => !glade.actWalkContainer.IsCharacterMoving("CH_00") && glade.robert.x > 400));
-			Assert.InRange(glade.robert.x, 1202, 1209);
+			Assert.InRange(glade.robert.x, 1219, 1226);
 			Assert.Equal(-830, glade.robert.y, 0);
 		}
 

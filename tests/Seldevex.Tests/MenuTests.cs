@@ -137,7 +137,7 @@ namespace Seldevex.Tests
 		}
 
 		[Fact]
-		public void DeletingASlotEmptiesIt()
+		public void DeletingASlotEmptiesItAndCancellingKeepsIt()
 		{
 			WriteSave("1", "LS10");
 			Boot();
@@ -146,6 +146,10 @@ namespace Seldevex.Tests
 			Assert.True(slot.deleteButton.gameObject.activeSelf);
 
 			SaveMenuContainer saveMenu = Object.FindObjectOfType<SaveMenuContainer>();
+			saveMenu.RcvDeleteEvent("1");
+			saveMenu.RcvDeleteCancelEvent();
+			Assert.Same(RewiredExtension.InputMaps.SAVEGAME_CONTROLS, RewiredExtension.RewiredStack.GetStack().GetCurrentElement());
+			Assert.True(File.Exists(SaveFileSerializer.SavegamePath + "saveFile-1.tiw2"));
 			saveMenu.RcvDeleteEvent("1");
 			saveMenu.RcvDeleteConfirmationEvent();
 			Assert.False(File.Exists(SaveFileSerializer.SavegamePath + "saveFile-1.tiw2"));

@@ -118,6 +118,17 @@ namespace Seldevex.Tests
 		}
 
 		[Fact]
+		public void StoppingAnEnqueuedScriptLeavesTheOthersQueued()
+		{
+			LS glade = Enter();
+			glade.ActScriptHandler.EnqueueScript("LS10-media_drown", 0.5f);
+			Start(glade, "sc_enqueue");
+			Start(glade, "sc_stop");
+			Assert.True(RunUntil(() => States.GetCustomDataSetEntry("lurchiDrown") == "1", 120));
+			Assert.False(RunUntil(() => States.GetCustomDataSetEntry("fossilizedRobert") == "NO", 60));
+		}
+
+		[Fact]
 		public void AnAsyncStopRunningScriptEndsTheScriptInFront()
 		{
 			LS glade = Enter();

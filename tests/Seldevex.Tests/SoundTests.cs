@@ -48,29 +48,32 @@ namespace Seldevex.Tests
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
-		public void ASentenceShowsItsLinePlaysItsSpeechMovesTheMouthAndEndsWithTheClip(bool gSubtitles)
+		public void ASentenceShowsItsLinePlaysItsSpeechMovesTheMouthAndEndsWithTheClipEachTime(bool gSubtitles)
 		{
 			GlobalSettings.GetSharedSettings().SpeechVol = 0.4f;
 			GlobalSettings.GetSharedSettings().ShowText = gSubtitles;
 			LS glade = EnterGlade();
-			LookAtTheAnthill();
-			AudioSource speech = Source("L10_0601");
-			Assert.Equal(0.4f, speech.volume);
-			Assert.Equal(gSubtitles ? LINE : "", Bubble);
-			string mouth = "";
-			for (float next = 0.15f; speech.isPlaying; UnityPlayer.RunFrame())
+			for (int look = 0; look < 2; look++)
 			{
-				if (speech.time >= next)
+				LookAtTheAnthill();
+				AudioSource speech = Source("L10_0601");
+				Assert.Equal(0.4f, speech.volume);
+				Assert.Equal(gSubtitles ? LINE : "", Bubble);
+				string mouth = "";
+				for (float next = 0.15f; speech.isPlaying; UnityPlayer.RunFrame())
 				{
-					mouth += Talking(glade) ? "1" : "0";
-					next += 0.1f;
+					if (speech.time >= next)
+					{
+						mouth += Talking(glade) ? "1" : "0";
+						next += 0.1f;
+					}
 				}
+				Assert.Equal("001101100", mouth);
+				Assert.True(glade.ActScriptHandler.HandlingScript);
+				UnityPlayer.RunFrame();
+				Assert.False(glade.ActScriptHandler.HandlingScript, "the step ends with the clip, not with the bubble's 2 s timer");
+				Assert.Equal("", Bubble);
 			}
-			Assert.Equal("001101100", mouth);
-			Assert.True(glade.ActScriptHandler.HandlingScript);
-			UnityPlayer.RunFrame();
-			Assert.False(glade.ActScriptHandler.HandlingScript, "the step ends with the clip, not with the bubble's 2 s timer");
-			Assert.Equal("", Bubble);
 		}
 
 		[Fact]

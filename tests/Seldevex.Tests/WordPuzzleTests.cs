@@ -1,5 +1,4 @@
 using System.Linq;
-using Spine.Unity;
 using Steamworks;
 using UnityEngine;
 using RaltaVan.GameState;
@@ -49,8 +48,6 @@ namespace Seldevex.Tests
 		public void TheBingoOpensItsOptionsInTwoStepsAndAWrongNumberOnlyGetsAQuote()
 		{
 			Talk("LS160#EN_160.10", "CH_300");
-			// The pony's skeleton asset holds the bone its bubble is placed at.
-			LocationScene.Screen.GetCharacterByID("CH_300").ActAnimationHandler.GetComponent<SkeletonAnimation>().Skeleton.Bones.Add(new Spine.Bone("rootroot"));
 			Assert.Equal("Play", Options());
 			Choose("Play");
 			Assert.Equal("Seven,Three", Options());

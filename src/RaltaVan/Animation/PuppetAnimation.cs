@@ -153,8 +153,7 @@ namespace RaltaVan.Animation
         {
             AnimReachedEndCount++;
 
-            // Fires once when every layer is done; if not looping the counter is not reset, so
-            // later completions fire again.
+            // Fires once when every layer is done; the counter is then reset for the next run.
             if (AnimReachedEndCount < AnimationLayers.Count)
             {
                 return;
@@ -163,11 +162,8 @@ namespace RaltaVan.Animation
             //Neues Event Dispatchen
             var newEvent = new AnimationControlEvent("animationReachedEnd");
             DispatchEvent(newEvent);
-            if (Loop)
-            {
-                //Immer zurücksetzen
-                AnimReachedEndCount = 0;
-            }
+            //Immer zurücksetzen
+            AnimReachedEndCount = 0;
         }
         
         /// <summary>

@@ -62,8 +62,8 @@ namespace RaltaVan.Dialog
         }
 
         /// <summary>
-        /// Only the first greeting with a matching UID is returned, and reading it also writes its
-        /// talked count back into the store under the domain "D_" plus DialogID.
+        /// Only the first greeting with a matching UID is returned, and reading it also counts it: its
+        /// talked count in the domain "D_" plus DialogID rises by one.
         /// </summary>
         public DialogGreeting GetDialogGreetingWithID(int gID)
         {
@@ -71,10 +71,8 @@ namespace RaltaVan.Dialog
             {
                 if (this.GreetingsArray[i].UID == gID)
                 {
-                    // String concatenation runs left to right, so the domain here is "D_", then
-                    // the ID, then a literal "1": for DialogID 3 that is "D_31", not "D_4".
-                    int triggeredCount = GameStates.GetSharedGameDataInstance().GetTalkedCountForTopic("G" + this.GreetingsArray[i].UID, "D_" + this.DialogID +1);
-                    GameStates.GetSharedGameDataInstance().SetTopicCount("G" + this.GreetingsArray[i].UID, triggeredCount, "D_" + this.DialogID);
+                    int triggeredCount = GameStates.GetSharedGameDataInstance().GetTalkedCountForTopic("G" + this.GreetingsArray[i].UID, "D_" + this.DialogID);
+                    GameStates.GetSharedGameDataInstance().SetTopicCount("G" + this.GreetingsArray[i].UID, triggeredCount + 1, "D_" + this.DialogID);
                     return this.GreetingsArray[i];
                 }
             }

@@ -556,9 +556,6 @@ namespace RaltaVan.Dialog
 			SetActDialogElement(actDialogBlock.GetExitOptionWithId(exitId));
 			if (actDialogElement != null)
 			{
-				// The sentence is advanced twice before it is shown, so the text sent is the
-				// second sentence of the exit.
-				actDialogElement.ShowNextSentence();
 				actDialogElement.ShowNextSentence();
 				DialogHandlerEvent ev = new DialogHandlerEvent("showTextOnScreen", false);
 				

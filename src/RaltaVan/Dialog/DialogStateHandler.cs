@@ -79,15 +79,14 @@ namespace RaltaVan.Dialog
 		
 
         /// <summary>
-        /// This searches and removes from the deactivated list, not the count list, and returns
-        /// whether an entry was removed.
+        /// Removes the topic's entry from the count list and returns whether one was removed.
         /// </summary>
         public bool RemoveActualCountStateForTopic(int blockId, int topicId)
-		{	for(int i=0; i< DeactivatedStatesArray.Count; i++)
-			{	DialogStateDeactivated tempState = (DialogStateDeactivated)DeactivatedStatesArray[i];
+		{	for(int i=0; i< CountStatesArray.Count; i++)
+			{	DialogStateCount tempState = (DialogStateCount)CountStatesArray[i];
 				if(tempState.BlockId == blockId && tempState.TopicId == topicId)
 				{
-                    DeactivatedStatesArray.RemoveAt(i);
+                    CountStatesArray.RemoveAt(i);
 					return true;
 				}
 			}

@@ -57,6 +57,7 @@ namespace RaltaVan.LocationScreen
 		public Juggler lsJuggler;
 		public LipsyncHandler actLipsyncHandler;
 		private bool lipsyncIsOnEnterFrame;
+		private Coroutine joystickPolling;
 		private string letters;
 		private GameStates sharedGameStateInstance;
 		private int device;
@@ -371,13 +372,9 @@ namespace RaltaVan.LocationScreen
 		public void FadeoutScriptFinished(Event e)
 		{
 			Debug.Log("FadeoutScriptFinished ");
-			if (SeldevexContainer.GetTheSeldevex().IsControllerVersion)
+			if (SeldevexContainer.GetTheSeldevex().IsControllerVersion && joystickPolling != null)
 			{
-				// StopCoroutine is given a fresh enumerator here, not the one started in
-				// HandleFadeInScriptBefore or ToggleController. The polling loop is left to end
-				// through its own IsControllerVersion check or through StopAllCoroutines in
-				// Dispose.
-				StopCoroutine(CheckForJoystickMovement());
+				StopCoroutine(joystickPolling);
 			}
 			ActScriptHandler.RemoveListener<ScriptEvent>("scriptFinished", FadeoutScriptFinished);
 			GameContainer.GetGC().SwitchScene();
@@ -404,7 +401,7 @@ namespace RaltaVan.LocationScreen
 				// An EmptyPlayerSprite cannot walk, so no stick polling is started for it.
 				if (actPlayer.GetType() != typeof(EmptyPlayerSprite))
 				{
-					StartCoroutine(CheckForJoystickMovement());
+					joystickPolling = StartCoroutine(CheckForJoystickMovement());
 				}
 			}
 		}
@@ -434,12 +431,12 @@ namespace RaltaVan.LocationScreen
 				actScrollHandler.SendScrollingEvent(null);
 				if (actPlayer.GetType() != typeof(EmptyPlayerSprite))
 				{
-					StartCoroutine(CheckForJoystickMovement());
+					joystickPolling = StartCoroutine(CheckForJoystickMovement());
 				}
 			}
-			else
+			else if (joystickPolling != null)
 			{
-				StopCoroutine(CheckForJoystickMovement());
+				StopCoroutine(joystickPolling);
 			}
 		}
 

@@ -203,12 +203,11 @@ namespace RaltaVan.LocationScreen
 			string tFrameNrString;
 			string tFrameNameToProcess;
 			
-			// from >= 0 builds numbered frames: suffix "walk" with from 3 to 5 loads "walk0003",
-			// "walk0004", "walk0005". The prefix is always "000", so 12 gives "walk00012", not a
-			// four-digit name.
+			// from >= 0 builds numbered frames of four digits: suffix "walk" with from 3 to 5 loads
+			// "walk0003", "walk0004", "walk0005"; 12 gives "walk0012".
 			if(tFromInt >=0)
 			{
-				tFrameNrString = "000"+tFromInt;
+				tFrameNrString = tFromInt.ToString("0000");
 				tFrameNameToProcess = tFrameSuffixString+tFrameNrString;
 				
 				tMovieClip = MovieClip.CreateAndAddMovieClip (new GameObject("MovieClip"),actTextureAtlas.GetTextures(tFrameNameToProcess),1*12);
@@ -216,7 +215,7 @@ namespace RaltaVan.LocationScreen
 				for (int i = tFromInt+1; i <= tToInt; i++)
 				{
 					
-					tFrameNrString = "000"+i;
+					tFrameNrString = i.ToString("0000");
 					
 					tFrameNameToProcess = tFrameSuffixString+tFrameNrString;
 					
@@ -256,7 +255,7 @@ namespace RaltaVan.LocationScreen
 						
 						if(tFromInt >=0)
 						{
-							tFrameNrString = "000"+tFromInt;
+							tFrameNrString = tFromInt.ToString("0000");
 							tFrameNameToProcess = tFrameSuffixString+tFrameNrString;
 							
 							tMovieClip = MovieClip.CreateAndAddMovieClip (new GameObject("MovieClip"),actTextureAtlas.GetTextures(tFrameNameToProcess),1*12);
@@ -264,7 +263,7 @@ namespace RaltaVan.LocationScreen
 							for (int i = tFromInt+1; i <= tToInt; i++)
 							{
 								
-								tFrameNrString = "000"+i;
+								tFrameNrString = i.ToString("0000");
 								
 								tFrameNameToProcess = tFrameSuffixString+tFrameNrString;
 								

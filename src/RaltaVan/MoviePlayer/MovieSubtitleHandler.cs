@@ -84,6 +84,7 @@ namespace RaltaVan.MoviePlayer {
             this._pause = false;
             this._text.text = string.Empty;
             this.shown = false;
+            this.currentSubIndex = -1;
             while ( index < this.subTitleArray.Count ) {
                 yield return null;
 
@@ -91,8 +92,6 @@ namespace RaltaVan.MoviePlayer {
                     continue;
                 }
 
-                // currentSubIndex is not reset between runs, so when a second movie starts, cue 0
-                // is not prepared again if index 0 was the last one prepared.
                 if ( this.currentSubIndex != index ) {
                     this.PrepareNextSubtitle(index);
                 }

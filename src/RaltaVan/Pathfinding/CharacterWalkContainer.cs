@@ -116,10 +116,8 @@ namespace RaltaVan.Pathfinding
 				for (int j = 0; j < CharWalkContainerData.InnerHoles[k].vertices.Count; j++) {
 					float xVal;
 					float yVal;
-					// Hole vertices are scaled by a fixed 1.85 rather than DeviceMultiplier, so
-					// holes line up with outer polygons only when the multiplier equals 1.85.
-					xVal = Mathf.RoundToInt (CharWalkContainerData.InnerHoles[k].vertices[j].x * 1.85f);
-					yVal = Mathf.RoundToInt (CharWalkContainerData.InnerHoles[k].vertices[j].y * 1.85f);
+					xVal = Mathf.RoundToInt (CharWalkContainerData.InnerHoles[k].vertices[j].x * SeldevexContainer.GetTheSeldevex().DeviceMultiplier);
+					yVal = Mathf.RoundToInt (CharWalkContainerData.InnerHoles[k].vertices[j].y * SeldevexContainer.GetTheSeldevex().DeviceMultiplier);
 					bool concave = CharWalkContainerData.InnerHoles[k].vertices [j].IsConcave;
 					vertex = new PolyVertex (xVal, yVal, false);
 					vertex.IsConcave = concave;

@@ -132,16 +132,14 @@ namespace RaltaVan.Screen
 								// Russisch kleiner
 								if (loc.CurrentLanguage == Localization.Language.RUSSIAN)
 								{
-									// For Russian, 30-point text becomes 25 and every other size
-									// loses 25, e.g. 40 becomes 15; sizes under 25 would go
-									// negative.
+									// For Russian, every size loses 5, e.g. 30 becomes 25.
 									if (txt.fontSize == 30)
 									{
 										txt.fontSize = 25;
 									}
 									else
 									{
-										txt.fontSize -= 25;
+										txt.fontSize -= 5;
 									}
 								}
 							}

@@ -210,9 +210,6 @@ namespace RaltaVan.Screen {
 		}
 
 		private void OnDeleteSaveslotCancel(Rewired.InputActionEventData data) {
-			// Pops the prompt map pushed by RcvDeleteEvent before the cancel handler runs; the
-			// touch path through RcvDeleteCancelEvent does not pop it.
-			this.stack.Pop();
 			this.RcvDeleteCancelEvent();
 		}
 
@@ -282,6 +279,8 @@ namespace RaltaVan.Screen {
 
 		public void RcvDeleteCancelEvent()
 		{
+			this.stack.Pop();
+
 			this.canvasGroup.alpha = 1;
 			this.canvasGroup.interactable = true;
 			this.canvasGroup.blocksRaycasts = true;

@@ -137,9 +137,7 @@ namespace RaltaVan.Screen
 
 								// Throws if the TextField has no "text" child element.
 								texttofield.text = textField.Element("text").Value;
-								// Russian texts are shrunk: size 30 becomes 25; any other size
-								// loses 25, e.g. 40 becomes 15. A size at or below 25 would end up
-								// zero or negative.
+								// Russian texts are shrunk by 5, e.g. size 30 becomes 25.
 								if (localizationHandler.CurrentLanguage == Language.RUSSIAN)
 								{
 									if (texttofield.fontSize == 30)
@@ -148,7 +146,7 @@ namespace RaltaVan.Screen
 									}
 									else
 									{
-										texttofield.fontSize -= 25;
+										texttofield.fontSize -= 5;
 									}
 									
 								}

@@ -849,9 +849,8 @@ namespace RaltaVan.Script
                 StartWorkingQueue();
         }
 		public void StopEnqueueScript(string gScriptBlockID) {
-			// The whole queue is cleared, whatever ID is passed.
-			scriptQueue.Clear();
-			if (WorkingQueue) {
+			scriptQueue.RemoveAll(e => e.ScriptID == gScriptBlockID);
+			if (scriptQueue.Count <= 0) {
 				StopWorkingQueue();
 			}
 		}

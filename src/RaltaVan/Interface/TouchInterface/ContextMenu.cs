@@ -145,8 +145,7 @@ namespace RaltaVan.Interface.TouchInterface
 			leftInteractionType.InitPreviewWithID(Feedback.LOOK_FEEDBACK);
 			rightInteractionType.InitPreviewWithID(gInterActionType);
 
-			// Exit menus show only the left circle, relabelled as exit. The isExit flag stays set,
-			// and UpdateContextMenu never clears it.
+			// Exit menus show only the left circle, relabelled as exit.
 			if (gInterActionType == Feedback.EXIT_FEEDBACK)
 			{
 				leftInteractionType.InitPreviewWithID(Feedback.EXIT_FEEDBACK);
@@ -157,6 +156,7 @@ namespace RaltaVan.Interface.TouchInterface
 			else
 			{
 				topCircle.gameObject.SetActive(true);
+				isExit = false;
 			}
 
 			// The fast-forward exit shares the exit hotspot but keeps the normal three-circle
@@ -201,6 +201,7 @@ namespace RaltaVan.Interface.TouchInterface
 			else
 			{
 				topCircle.gameObject.SetActive(true);
+				isExit = false;
 			}
 
 			if (gInterActionType == Feedback.EXIT_FEEDBACK || gInterActionType == Feedback.EXIT_FF_FEEDBACK)

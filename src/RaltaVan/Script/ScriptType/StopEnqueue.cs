@@ -3,7 +3,7 @@ using UnityEngine;
 namespace RaltaVan.Script.ScriptType
 {
 	/// <summary>
-	/// Stops enqueued scripts; the script handler clears its whole queue, whatever scriptID names.
+	/// Stops the enqueued runs of scriptID; other queued scripts stay queued.
 	/// </summary>
 	public class StopEnqueue : ScriptStep
 	{
