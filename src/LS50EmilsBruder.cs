@@ -154,8 +154,10 @@ public class LS50EmilsBruder : CharacterObject
 	
 	public override void StopTalk()
 	{
-		// Cleared first so the next StartTalk plays the idle transition again.
+		// Cleared first so the next StartTalk plays the idle transition again; he leaves position 2
+		// too.
 		InTalkingPos = false;
+		playEnthusiasticLoop = false;
 		ActAnimationHandler.PlayAnimationWithKey(TRANS_POS1_IDLE);
 		RemoveDynamicsCounter();
 	}
