@@ -10,8 +10,9 @@ using Xunit;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// The hint screen over the glade (chapter CH1: Resources/Data/HelpSystemData/HSData_CH1_EN), driven by the Rewired
-	/// actions the screen listens to: 34 opens the selected quest, 35 exits, 36 reveals the next hint, 37 goes back.
+	/// The hint screen over the glade (chapter CH1: Resources/Data/HelpSystemData/HSData_CH1_EN) and in a chapter-2
+	/// location, driven by the Rewired actions the screen listens to: 34 opens the selected quest, 35 exits, 36 reveals the
+	/// next hint, 37 goes back.
 	/// </summary>
 	public class HintTests : GameTest
 	{
@@ -90,6 +91,16 @@ namespace Seldevex.Tests
 			Assert.Equal(new[] { "Explore the glade" }, OpenHelp());
 			Press(OPEN);
 			Assert.Equal(new[] { gHint }, Rows());
+		}
+
+		[Fact]
+		public void InAChapterTwoLocationTheHintScreenShowsThatChaptersQuestsAndCloses()
+		{
+			LocationScene.Enter("LS90#EN_90.10");
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			Assert.Equal(new[] { "Answer Oboe's knocking", "Order a meal", "Talk to Emil" }, OpenHelp());
+			Press(EXIT);
+			Assert.True(Help == null);
 		}
 
 		[Fact]

@@ -9,6 +9,7 @@ using RaltaVan.GameState;
 using RaltaVan.Interface;
 using RaltaVan.SaveSystem;
 using RaltaVan.Screen;
+using RewiredExtension;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -147,6 +148,22 @@ namespace Seldevex.Tests
 			UnityPlayer.RunFrame();
 			Assert.Null(Object.FindObjectOfType<TutorialScreen>());
 			Assert.False(Seldevex.actTutorialHandler.isScreenActive);
+			PressEscape();
+			Assert.NotNull(Interface.actIngameMenuContainer);
+		}
+
+		[Fact]
+		public void TheFirstDialogueShowsTheDialogTutorialAndTheMenuOpensAgainAfterIt()
+		{
+			EnterGlade();
+			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("LS10-dlg_start"));
+			RunUntil(() => false, 40);
+			TutorialScreen tutorial = Object.FindObjectOfType<TutorialScreen>();
+			Assert.Equal("Choose from the options what to say.", tutorial.transform.Find("dialog_text").GetComponent<Text>().text);
+			Press((int)RInput.PlayerAction.Interact);
+			Assert.Null(Object.FindObjectOfType<TutorialScreen>());
+			LocationScene.Screen.DialogManager.ExitPressed();
+			Assert.True(RunUntil(() => !LocationScene.Screen.CheckIfDialogueIsRunning()));
 			PressEscape();
 			Assert.NotNull(Interface.actIngameMenuContainer);
 		}

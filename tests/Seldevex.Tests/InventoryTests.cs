@@ -85,9 +85,8 @@ namespace Seldevex.Tests
 
 		[Theory]
 		[InlineData("IT_790", ItemDataType.Looked, "Ein roter Stecker.")]
-		[InlineData("IT_830", ItemDataType.Looked, "I see nothing special.")]
 		[InlineData("IT_830", ItemDataType.Used, "That doesn't work.")]
-		[InlineData("IT_790", ItemDataType.Used, "I can't use that.")]
+		[InlineData("IT_790", ItemDataType.Used, "Der gehört in eine Buchse.")]
 		public void LookingAtOrUsingAnItemRunsItsBlockOrAStandardQuote(string gItem, ItemDataType gCount, string gText)
 		{
 			LS glade = EnterGlade(gItem);

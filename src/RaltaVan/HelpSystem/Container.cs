@@ -277,8 +277,8 @@ namespace RaltaVan.HelpSystem {
 		}
 
 		/// <summary>
-		/// The file is looked up as Resources/&lt;name&gt;&lt;locale suffix&gt;. A missing file is
-		/// logged and leaves the container empty.
+		/// The file is looked up as Resources/&lt;name&gt;&lt;locale suffix&gt;, else without the
+		/// suffix. A missing file is logged and leaves the container empty.
 		/// </summary>
 		private void ParseDescriptionFile(string gDescFileName){
 			if( string.IsNullOrEmpty( gDescFileName ) ){
@@ -288,6 +288,9 @@ namespace RaltaVan.HelpSystem {
 			string localeSuffix = SeldevexContainer.GetTheSeldevex().LocalizationHandler.GetLocalizationFileSuffix();
 			string fileName = gDescFileName + localeSuffix;
 			TextAsset HelpXMLfile = Resources.Load<TextAsset>( fileName );
+			if( !HelpXMLfile ){ // no language -> try the file without suffix
+				HelpXMLfile = Resources.Load<TextAsset>( gDescFileName );
+			}
 
 			if( !HelpXMLfile ){
 				Debug.LogError("Could not find HelpXML under {0}".F(fileName));
