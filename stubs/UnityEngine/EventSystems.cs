@@ -38,16 +38,19 @@ namespace UnityEngine.EventSystems
 		PointerDown = 2,
 		PointerUp = 3,
 		PointerClick = 4,
-		Drop = 10,
+		Drag = 5,
+		Drop = 6,
+		Select = 9,
+		Deselect = 10,
 		BeginDrag = 13,
 		EndDrag = 14
 	}
 
 	/// <summary>
 	/// Keeps the entries that the inspector sets (event type and its persistent listeners) and calls those of an event
-	/// when the host sends it.
+	/// when the host sends it, or when the EventSystem selects or deselects its object.
 	/// </summary>
-	public class EventTrigger : MonoBehaviour
+	public class EventTrigger : MonoBehaviour, ISelectHandler, IDeselectHandler
 	{
 		[Serializable]
 		public class TriggerEvent : UnityEvent
@@ -68,6 +71,16 @@ namespace UnityEngine.EventSystems
 			foreach (Entry entry in triggers.ToArray())
 				if (entry.eventID == gType)
 					entry.callback.Invoke();
+		}
+
+		public void OnSelect(BaseEventData eventData)
+		{
+			Send(EventTriggerType.Select);
+		}
+
+		public void OnDeselect(BaseEventData eventData)
+		{
+			Send(EventTriggerType.Deselect);
 		}
 	}
 

@@ -104,7 +104,35 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		public float value { get; set; }
+		[Serializable]
+		public class SliderEvent : UnityEvent<float>
+		{
+		}
+
+		float current;
+		SliderEvent changed = new SliderEvent();
+
+		/// <summary>
+		/// A new value (a drag, or code setting it) is sent to onValueChanged.
+		/// </summary>
+		public float value
+		{
+			get { return current; }
+			set
+			{
+				if (current != value)
+				{
+					current = value;
+					changed.Invoke(value);
+				}
+			}
+		}
+
+		public SliderEvent onValueChanged
+		{
+			get { return changed; }
+			set { changed = value; }
+		}
 	}
 
 	public class GraphicRaycaster : UIBehaviour

@@ -3,7 +3,6 @@ using UnityEngine;
 using RaltaVan;
 using RaltaVan.GameState;
 using RaltaVan.Interface;
-using RaltaVan.Interface.Dialog;
 using Rewired;
 using RewiredExtension;
 using Xunit;
@@ -12,13 +11,10 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 12: the dialog D_900_LS10 (Resources/Data/DialogData), started by the script block LS10-dlg_start. The option
-	/// buttons, exit and go-up are pressed by calling what their pointer events call in the scene.
+	/// Issue 12: the dialog D_900_LS10 (Resources/Data/DialogData), started by the script block LS10-dlg_start.
 	/// </summary>
 	public class DialogTests : GameTest
 	{
-		static DialogManager Manager => LocationScene.Screen.DialogManager;
-
 		static Transform Canvas => GameObject.FindGameObjectWithTag("DialogCanvas").transform;
 
 		static DialogInterfaceElement[] Elements => Canvas.Find("Elements").GetComponentsInChildren<DialogInterfaceElement>();
@@ -35,8 +31,7 @@ namespace Seldevex.Tests
 		static void Choose(string gName)
 		{
 			DialogInterfaceElement element = Elements.Single(e => e.descText == gName);
-			element.OnPointerEnter();
-			element.Pressed();
+			PlayerInput.Click(element.gameObject);
 		}
 
 		static void Say(string gText)
@@ -105,7 +100,7 @@ namespace Seldevex.Tests
 			Say("Stones are grey.");
 			Say("And heavy.");
 			Assert.Equal("Trees,Moss", Options());
-			Manager.ExitPressed();
+			PlayerInput.Click(Canvas.Find("Exit").gameObject);
 			Assert.True(RunUntil(() => !glade.CheckIfDialogueIsRunning()));
 			if (gLoad)
 			{
@@ -156,7 +151,7 @@ namespace Seldevex.Tests
 			}
 			else
 			{
-				Manager.ExitPressed();
+				PlayerInput.Click(Canvas.Find("Exit").gameObject);
 			}
 			Say("Bye, glade.");
 			Assert.True(RunUntil(() => !glade.CheckIfDialogueIsRunning()));

@@ -53,7 +53,7 @@ namespace Seldevex.Tests
 			Assert.NotEqual(0f, up.GetComponent<UnityEngine.UI.Image>().color.a);
 			Assert.False(Flute.transform.Find("Down").gameObject.activeSelf);
 
-			Flute.PlaySong(FluteNoseInterface.UPSONG);
+			PlayerInput.Click(up.gameObject);
 			Assert.Equal(CHFosFos.DANCE, fosfos.ActAnimationHandler.GetCurrentPlayingAnim());
 			Assert.True(RunUntil(() => LocationScene.Screen.GetCharacterByID("ACT_160.20").z == 110));
 		}

@@ -54,11 +54,11 @@ namespace Seldevex.Tests
 			LocationScene.Click(new Vector2(1400, -1090));
 			if (gLook)
 			{
-				LocationScene.Interface.actCM.LeftOptionTaken();
+				LocationScene.ClickOption("Left");
 			}
 			else
 			{
-				LocationScene.Interface.actCM.RightOptionTaken();
+				LocationScene.ClickOption("Right");
 			}
 			Assert.True(RunUntil(() => !LocationScene.Screen.ActScriptHandler.HandlingScript));
 		}

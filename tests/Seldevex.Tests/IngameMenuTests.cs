@@ -15,8 +15,7 @@ using Object = UnityEngine.Object;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 15: the in-game menu, tutorials and the explain screen, credits and the debug start. Buttons that the prefabs
-	/// wire in Unity's inspector are pressed by calling the method they name.
+	/// Issue 15: the in-game menu, tutorials and the explain screen, credits and the debug start.
 	/// </summary>
 	public class IngameMenuTests : GameTest
 	{
@@ -115,8 +114,7 @@ namespace Seldevex.Tests
 			GameObject menu = MenuButton("Options").transform.parent.parent.gameObject;
 			Click(MenuButton("Options"));
 			Assert.False(menu.activeSelf);
-			Object.FindObjectOfType<SettingsMenuContainer>().BackPressed();
-			UnityPlayer.RunFrame();
+			Click(Object.FindObjectOfType<SettingsMenuContainer>().transform.Find("Back").GetComponent<Button>());
 			Assert.True(menu.activeSelf);
 			Assert.Null(Object.FindObjectOfType<SettingsMenuContainer>());
 

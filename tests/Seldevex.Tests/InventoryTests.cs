@@ -4,6 +4,7 @@ using RaltaVan.GameState;
 using RaltaVan.Interface.Inventory;
 using RaltaVan.SeldevexObject;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using LS = RaltaVan.LocationScreen.LocationScreen;
 
@@ -64,7 +65,7 @@ namespace Seldevex.Tests
 			Assert.Equal("", Items);
 			RunScript(glade, "LS10-inv_add");
 			LocationScene.Click(new Vector2(1830, -630));
-			LocationScene.Interface.actCM.LeftOptionTaken();
+			LocationScene.ClickOption("Left");
 			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS20"));
 			Assert.Equal("IT_790", Items);
 
@@ -91,15 +92,8 @@ namespace Seldevex.Tests
 		public void LookingAtOrUsingAnItemRunsItsBlockOrAStandardQuote(string gItem, ItemDataType gCount, string gText)
 		{
 			LS glade = EnterGlade(gItem);
-			Slot(gItem).ButtonUp();
-			if (gCount == ItemDataType.Looked)
-			{
-				Slot(gItem).contextMenu.LeftOptionTaken();
-			}
-			else
-			{
-				Slot(gItem).contextMenu.RightOptionTaken();
-			}
+			PlayerInput.Click(Slot(gItem).gameObject);
+			LocationScene.ClickOption(gCount == ItemDataType.Looked ? "Left" : "Right");
 			SaysThen(glade, gText);
 			Assert.Equal(1, States.GetItemData(gItem, gCount));
 		}
@@ -111,9 +105,12 @@ namespace Seldevex.Tests
 		public void DroppingAnItemOnAnotherCombinesThemOrGivesAStandardQuote(string gDragged, string gTarget, string gItems, string gQuote)
 		{
 			LS glade = EnterGlade("IT_790", "IT_800", "IT_830");
-			Slot(gDragged).OnBeginDrag();
-			Slot(gTarget).OnDrop();
-			Slot(gDragged).OnEndDrag();
+			EventTrigger dragged = Slot(gDragged).GetComponent<EventTrigger>();
+			dragged.Send(EventTriggerType.PointerDown);
+			dragged.Send(EventTriggerType.BeginDrag);
+			Slot(gTarget).GetComponent<EventTrigger>().Send(EventTriggerType.Drop);
+			dragged.Send(EventTriggerType.PointerUp);
+			dragged.Send(EventTriggerType.EndDrag);
 			if (gQuote != null)
 			{
 				SaysThen(glade, gQuote);
@@ -128,10 +125,7 @@ namespace Seldevex.Tests
 		public void AnItemDroppedOnAnAreaRunsTheAreasItemBlockOrAStandardQuote(string gItem, string gText)
 		{
 			LS glade = EnterGlade(gItem);
-			Slot(gItem).OnBeginDrag();
-			LocationScene.Point(new Vector2(1400, -1090));
-			LocationScene.Interface.OnDrop();
-			Slot(gItem).OnEndDrag();
+			PlayerInput.Run("drag " + gItem + " 1400 -1090");
 			SaysThen(glade, gText);
 		}
 

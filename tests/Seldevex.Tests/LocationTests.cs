@@ -83,14 +83,14 @@ namespace Seldevex.Tests
 			Assert.Equal("Ameisenhügel", LocationScene.Interface.tagsArray.Find(t => t.gameObject.activeSelf)?.actText);
 			LocationScene.Click(new Vector2(1400, -1090));
 			Assert.Equal("GO_10.60", LocationScene.Interface.actCM.ID);
-			LocationScene.Interface.actCM.LeftOptionTaken();
+			LocationScene.ClickOption("Left");
 			Text bubble = LocationScene.Bubble;
 			Assert.True(RunUntil(() => bubble.text.Trim() == "Da wohnen Ameisen."));
 			Assert.True(RunUntil(() => !glade.ActScriptHandler.HandlingScript));
 			Assert.Equal("ANI_10.220", glade.GetCharacterByID("ACT_10.60").ActAnimationHandler.GetCurrentPlayingAnim());
 
 			LocationScene.Click(new Vector2(1400, -1090));
-			LocationScene.Interface.actCM.RightOptionTaken();
+			LocationScene.ClickOption("Right");
 			Assert.Equal("ANI_10.270", glade.GetCharacterByID("ACT_10.60").ActAnimationHandler.GetCurrentPlayingAnim());
 		}
 
@@ -99,7 +99,7 @@ namespace Seldevex.Tests
 		{
 			EnterGlade(true);
 			LocationScene.Click(new Vector2(1830, -630));
-			LocationScene.Interface.actCM.LeftOptionTaken();
+			LocationScene.ClickOption("Left");
 			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS20"));
 			Assert.IsType<LS20Marketplace>(LocationScene.Screen);
 			Assert.Equal("LS10", GameContainer.GetGC().LastLSID);
@@ -111,7 +111,7 @@ namespace Seldevex.Tests
 		public void SwitchingToHackParksRobert()
 		{
 			LS glade = EnterGlade(true);
-			LocationScene.Interface.changeCharacterButton.ChangePlayerCharacter("CH_20");
+			PlayerInput.Click(LocationScene.Interface.changeCharacterButton.transform.Find("Hack").gameObject);
 			Assert.Same(glade.hack, glade.actPlayer);
 			Assert.Equal("CH_00", GameContainer.GetGC().ActInterface.actItemCont.Owner);
 			Assert.True(RunUntil(() => Vector2.Distance(new Vector2(1781, -656), glade.robert.transform.localPosition) <= 7 && !SeldevexContainer.GetTheSeldevex().SeqModeON));
@@ -123,7 +123,7 @@ namespace Seldevex.Tests
 		public void ALockedCharacterIsNotSwitchedTo()
 		{
 			LS glade = EnterGlade(false);
-			LocationScene.Interface.changeCharacterButton.ChangePlayerCharacter("CH_00");
+			PlayerInput.Click(LocationScene.Interface.changeCharacterButton.transform.Find("Robert").gameObject);
 			Assert.Same(glade.hack, glade.actPlayer);
 			Assert.False(glade.pauseControllerUpdate);
 		}

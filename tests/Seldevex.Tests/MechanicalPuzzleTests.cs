@@ -14,7 +14,7 @@ namespace Seldevex.Tests
 	/// <summary>
 	/// Issue 21 (part): the cable-car panel LS70 with the close-up, book and mech-control interfaces (opened there by
 	/// script blocks), the knocking game in LS80 and the meal ordering in LS90 (dialogs D_800_LS80, D_890_LS90). Hotspot
-	/// uses go through LocationScreen.StartScriptWithID, buttons through what their pointer events call.
+	/// uses go through LocationScreen.StartScriptWithID, buttons are clicked.
 	/// </summary>
 	public class MechanicalPuzzleTests : GameTest
 	{
@@ -51,8 +51,7 @@ namespace Seldevex.Tests
 		{
 			Assert.True(RunUntil(() => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && DialogCanvas.GetComponentsInChildren<DialogInterfaceElement>().Any(e => e.descText == gOption)));
 			DialogInterfaceElement element = DialogCanvas.GetComponentsInChildren<DialogInterfaceElement>().Single(e => e.descText == gOption);
-			element.OnPointerEnter();
-			element.Pressed();
+			PlayerInput.Click(element.gameObject);
 		}
 
 		static bool Active(string gIA) => States.GetActiveStateForIA(gIA, "LS" + gIA.Split('_', '.')[1]);
@@ -86,7 +85,7 @@ namespace Seldevex.Tests
 			}
 			else
 			{
-				closeUp.exitButton.PointerUp();
+				PlayerInput.Click(closeUp.exitButton.gameObject);
 			}
 			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS40"));
 			Assert.Equal("EN_40.10", GameContainer.GetGC().LastEntryPointID);
@@ -101,10 +100,10 @@ namespace Seldevex.Tests
 			foreach ((string button, string said) in new[] { ("Forward", "Eine Seite weiter."), ("Back", "Eine Seite zurück.") })
 			{
 				Assert.True(book.Find(button).gameObject.activeSelf, button);
-				book.Find(button).GetComponent<InterfaceButton>().PointerUp();
+				PlayerInput.Click(book.Find(button).gameObject);
 				Assert.Contains(said, Said(panel));
 			}
-			book.Find("Exit").GetComponent<InterfaceButton>().PointerUp();
+			PlayerInput.Click(book.Find("Exit").gameObject);
 			Assert.True(RunUntil(() => book == null));
 			Assert.Null(GameContainer.GetGC().ActInterface.actBookInterface);
 		}

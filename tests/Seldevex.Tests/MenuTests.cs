@@ -16,8 +16,7 @@ using Xunit;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issues 8 and 9. A button that the prefabs wire in Unity's inspector (no code adds those listeners) is pressed by
-	/// calling the method it names.
+	/// Issues 8 and 9.
 	/// </summary>
 	public class MenuTests : GameTest
 	{
@@ -99,7 +98,7 @@ namespace Seldevex.Tests
 			Assert.Equal(3, slots.Length);
 			Assert.Equal("New game", SlotText(slots[1], "Name"));
 
-			slots[1].StartGameOnTouch();
+			PlayerInput.Click(slots[1].gameObject);
 			Assert.True(RunUntil(() => loaded == "LS00"));
 			GameContainer gc = GameContainer.GetGC();
 			Assert.Equal("EN_00.10", gc.LastEntryPointID);
@@ -117,7 +116,7 @@ namespace Seldevex.Tests
 		public void AGameSavedInASlotLoadsFromItWithItsDataAtTheSavedPlace(int gX, int gY, string gEntryPoint)
 		{
 			Boot();
-			OpenSaveSlots()[0].StartGameOnTouch();
+			PlayerInput.Click(OpenSaveSlots()[0].gameObject);
 			SceneManager.sceneLoaded += (scene, mode) => AddLocationForSave(new Vector2(gX, gY));
 			Assert.True(RunUntil(() => GameContainer.GetGC() != null && GameContainer.GetGC().ActLS != null));
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("metFosfos", "yes");
@@ -128,7 +127,7 @@ namespace Seldevex.Tests
 			SaveMenuObject slot = OpenSaveSlots()[0];
 			Assert.Equal("Save 1", SlotText(slot, "Name"));
 			Assert.Equal("Prologue", SlotText(slot, "Desc"));
-			slot.StartGameOnTouch();
+			PlayerInput.Click(slot.gameObject);
 			Assert.True(RunUntil(() => loaded == "LS00"));
 			Assert.Equal(gEntryPoint, GameContainer.GetGC().LastEntryPointID);
 			GameStates states = GameStates.GetSharedGameDataInstance();
@@ -145,9 +144,8 @@ namespace Seldevex.Tests
 			Assert.Equal("The glade", SlotText(slot, "Desc"));
 			Assert.True(slot.deleteButton.gameObject.activeSelf);
 
-			SaveMenuContainer saveMenu = Object.FindObjectOfType<SaveMenuContainer>();
-			saveMenu.RcvDeleteEvent("1");
-			saveMenu.RcvDeleteConfirmationEvent();
+			PlayerInput.Click(slot.deleteButton.gameObject);
+			PlayerInput.Click(Object.FindObjectOfType<SaveMenuContainer>().transform.Find("Popup/Yes").gameObject);
 			Assert.False(File.Exists(SaveFileSerializer.SavegamePath + "saveFile-1.tiw2"));
 			Assert.Equal("New game", SlotText(slot, "Name"));
 			Assert.Equal("", SlotText(slot, "Desc"));
@@ -166,7 +164,7 @@ namespace Seldevex.Tests
 			SaveMenuObject slot = OpenSaveSlots()[2];
 			Assert.Equal("New game", SlotText(slot, "Name"));
 
-			slot.StartGameOnTouch();
+			PlayerInput.Click(slot.gameObject);
 			Assert.True(RunUntil(() => loaded == "LS00"));
 			Assert.Equal("EN_00.10", GameContainer.GetGC().LastEntryPointID);
 		}
@@ -189,18 +187,17 @@ namespace Seldevex.Tests
 			StartUpScene.MenuButton("optionsButton").onClick.Invoke();
 			UnityPlayer.RunFrame();
 			SettingsMenuContainer settings = Object.FindObjectOfType<SettingsMenuContainer>();
+			void Click(string gName) => PlayerInput.Click(settings.transform.Find(gName).gameObject);
 			Assert.False(StartUpScene.Menu.gameObject.activeSelf);
 			settings.transform.Find("MusicSlider").GetComponent<Slider>().value = 0.2f;
-			settings.MusicVolChanged();
 			settings.transform.Find("SfxSlider").GetComponent<Slider>().value = 0.3f;
-			settings.SfxVolChanged();
-			settings.ToggleBubble();
-			settings.LowerResPressed();
-			settings.NextLanguagePressed();
+			Click("ShowSpeechCheck");
+			Click("LowerRes");
+			Click("NextLanguage");
 			Assert.Equal("Español", settings.transform.Find("LanguageText").GetComponent<Text>().text);
 			Assert.Equal(0.2f, Music.volume);
 
-			settings.BackPressed();
+			Click("Back");
 			Assert.True(StartUpScene.Menu.gameObject.activeSelf);
 			Assert.Equal("Empezar partida", Label("newGameButton"));
 

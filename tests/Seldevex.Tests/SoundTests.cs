@@ -41,7 +41,7 @@ namespace Seldevex.Tests
 		static void LookAtTheAnthill()
 		{
 			LocationScene.Click(new Vector2(1400, -1090));
-			LocationScene.Interface.actCM.LeftOptionTaken();
+			LocationScene.ClickOption("Left");
 			Assert.True(RunUntil(() => Playing("L10_0601"), 300));
 		}
 
@@ -97,7 +97,7 @@ namespace Seldevex.Tests
 			Assert.True(Playing("LS10_BGM") && Playing("ATMO_10.10"));
 			Assert.True(RunUntil(() => Source("LS10_BGM").time > 0.9f) && RunUntil(() => Source("LS10_BGM").time < 0.1f), "the music loops");
 			LocationScene.Click(new Vector2(1830, -630));
-			LocationScene.Interface.actCM.LeftOptionTaken();
+			LocationScene.ClickOption("Left");
 			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS20"));
 			Assert.True(Playing("LS20_70_BGM") && Playing("ATMO_20.10"));
 			Assert.False(Playing("LS10_BGM") || Playing("ATMO_10.10"));
@@ -147,8 +147,7 @@ namespace Seldevex.Tests
 			Assert.Equal(LINE, Bubble);
 			SettingsMenuContainer settings = Object.FindObjectOfType<SettingsMenuContainer>();
 			settings.transform.Find("MusicSlider").GetComponent<Slider>().value = 0;
-			settings.MusicVolChanged();
-			settings.BackPressed();
+			PlayerInput.Click(settings.transform.Find("Back").gameObject);
 			MenuButton("Continue").onClick.Invoke();
 			Assert.True(Playing("L10_0601") && Playing("LS10_BGM") && Playing("ATMO_10.10"));
 			Assert.Equal((0f, 0f, 1f), (Source("LS10_BGM").volume, Source("ATMO_10.10").volume, Source("L10_0601").volume));
@@ -161,7 +160,7 @@ namespace Seldevex.Tests
 			GlobalSettings.GetSharedSettings().SfxVol = 0.3f;
 			EnterGlade();
 			LocationScene.Click(new Vector2(1400, -1090));
-			LocationScene.Interface.actCM.RightOptionTaken();
+			LocationScene.ClickOption("Right");
 			Assert.True(RunUntil(() => Playing("SFX_ANI_10.270-EN"), 60));
 			Assert.Equal(0.3f, Source("SFX_ANI_10.270-EN").volume);
 		}

@@ -40,8 +40,7 @@ namespace Seldevex.Tests
 			{
 				Options();
 				DialogInterfaceElement element = Elements.Single(e => e.descText == name);
-				element.OnPointerEnter();
-				element.Pressed();
+				PlayerInput.Click(element.gameObject);
 			}
 		}
 
