@@ -1,13 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using RaltaVan;
 using RaltaVan.GameState;
 using RaltaVan.Interface;
+using RaltaVan.LocationScreen;
 using RaltaVan.Pathfinding;
+using RaltaVan.Screen;
+using RaltaVan.Sound;
 using UnityEngine.UI;
 using Xunit;
 using LS = RaltaVan.LocationScreen.LocationScreen;
+using Object = UnityEngine.Object;
 
 namespace Seldevex.Tests
 {
@@ -130,6 +136,28 @@ namespace Seldevex.Tests
 
 		public static TheoryData<string> Screens => new TheoryData<string>("LS00#EN_220.40 LS10#EN_10.10 LS20#EN_20.10 LS30#EN_30.10 LS40#EN_40.10 LS50#EN_50.10 LS60#EN_60.10 LS70#EN_70.10 LS75#EN_75.01 LS80#EN_80.10 LS90#EN_90.10 LS100#EN_100.10 LS110#EN_110.10 LS120#EN_120.10 LS130#EN_130.10 LS140#EN_140.30 LS150#EN_150.10 LS160#EN_160.10 LS170#EN_170.10 LS175#EN_175.10 LS180#EN_180.10 LS190#EN_190.10 LS195#EN_195.10 LS200#EN_200.10 LS205#EN_205.10 LS210#EN_210.10 LS220#EN_220.10 LS230#EN_230.10 LS240#EN_220.40".Split(' '));
 
+		/// <summary>
+		/// The close-ups, whose code loads no walk area.
+		/// </summary>
+		static readonly string[] CloseUps = { "LS70", "LS100", "LS130", "LS175", "LS195", "LS205" };
+
+		/// <summary>
+		/// The active player stands at the entry point of its walk data (scaled as the screen places it), inside the walk
+		/// polygon the game built from that data.
+		/// </summary>
+		static void AssertAtEntryPointInsideTheWalkArea(string gEntryPoint)
+		{
+			LS screen = LocationScene.Screen;
+			string player = screen.actPlayer.objectID;
+			LSEntryPoint entry = screen.actWalkContainer.GetEntryPointWithID(gEntryPoint, player);
+			Assert.True(entry != null, screen.lsID + ": no " + gEntryPoint + " in the walk area of " + player);
+			Vector2 at = screen.actPlayer.transform.localPosition;
+			float scale = SeldevexContainer.GetTheSeldevex().DeviceMultiplier;
+			Assert.Equal(new Vector2(Mathf.Round(entry.pointA.x * scale), Mathf.Round(entry.pointA.y * scale)), at);
+			var walkAreas = (Dictionary<string, CharacterWalkContainer>)typeof(WalkContainer).GetField("containers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen.actWalkContainer);
+			Assert.True(walkAreas[player].ComplexPolygon.PointInComplexPolygon(at), screen.lsID + ": " + gEntryPoint + " lies outside the walk area");
+		}
+
 		[Theory]
 		[MemberData(nameof(Screens))]
 		public void EveryScreenIsSetUpToItsFadeIn(string gCheatCode)
@@ -137,6 +165,39 @@ namespace Seldevex.Tests
 			LocationScene.Enter(gCheatCode);
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
 			Assert.Equal(gCheatCode.Split('#')[0], LocationScene.Screen.lsID);
+			if (Array.IndexOf(CloseUps, LocationScene.Screen.lsID) < 0)
+			{
+				AssertAtEntryPointInsideTheWalkArea(gCheatCode.Split('#')[1]);
+			}
+		}
+
+		[Fact]
+		public void ANewGamePlaysTheIntroAndGoesOnToTheGlade()
+		{
+			StartUpScene.Add();
+			LocationScene.Add();
+			Program.CreateFirstScene();
+			Assert.True(RunUntil(() => SeldevexContainer.theSeldevex != null && SeldevexContainer.theSeldevex.actStartScreen != null));
+			UnityPlayer.RunFrame();
+			StartUpScene.MenuButton("newGameButton").onClick.Invoke();
+			UnityPlayer.RunFrame();
+			Object.FindObjectOfType<SaveMenuContainer>().GetComponentsInChildren<SaveMenuObject>()[0].StartGameOnTouch();
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS00"));
+			List<string> music = new List<string>();
+			Assert.True(RunUntil(() =>
+			{
+				foreach (AudioSource source in SoundManager.GetSharedSoundManager().GetComponentsInChildren<AudioSource>())
+				{
+					if (source.isPlaying && source.clip.name.StartsWith("intro10b_") && !music.Contains(source.clip.name))
+					{
+						music.Add(source.clip.name);
+					}
+				}
+				return LocationScene.InputOn && LocationScene.Screen.lsID == "LS10";
+			}));
+			Assert.Equal(new[] { "intro10b_part1", "intro10b_part2", "intro10b_part3", "intro10b_part4", "intro10b_part5" }, music);
+			Assert.Equal("EN_10.10", GameContainer.GetGC().LastEntryPointID);
+			AssertAtEntryPointInsideTheWalkArea("EN_10.10");
 		}
 	}
 }
