@@ -86,12 +86,12 @@ namespace Seldevex.Tests
 		{
 			LS glade = EnterGlade(true);
 			LocationScene.Point(new Vector2(1400, -1090));
-			Assert.Equal("Ameisenhügel", LocationScene.Interface.tagsArray.Find(t => t.gameObject.activeSelf)?.actText);
+			Assert.Equal("Anthill", LocationScene.Interface.tagsArray.Find(t => t.gameObject.activeSelf)?.actText);
 			LocationScene.Click(new Vector2(1400, -1090));
 			Assert.Equal("GO_10.60", LocationScene.Interface.actCM.ID);
 			LocationScene.Interface.actCM.LeftOptionTaken();
 			Text bubble = LocationScene.Bubble;
-			Assert.True(RunUntil(() => bubble.text.Trim() == "Da wohnen Ameisen."));
+			Assert.True(RunUntil(() => bubble.text.Trim() == "Ants live there."));
 			Assert.True(RunUntil(() => !glade.ActScriptHandler.HandlingScript));
 			Assert.Equal("ANI_10.220", glade.GetCharacterByID("ACT_10.60").ActAnimationHandler.GetCurrentPlayingAnim());
 
