@@ -104,12 +104,12 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => !glade.actWalkContainer.IsCharacterMoving("CH_00") && glade.robert.x > 1500));
 			PressJoystickButton();
 			Press((int)A.NextHotspot);
-			Assert.Equal("Marktplatz", Tag);
+			Assert.Equal("Marketplace", Tag);
 			Press((int)A.CancelButton);
 			Assert.Null(Tag);
 			Press((int)A.NextHotspot);
 			Press((int)A.NextHotspot);
-			Assert.Equal("Ameisenhügel", Tag);
+			Assert.Equal("Anthill", Tag);
 			Press((int)A.ActionButton);
 			Assert.Equal("GO_10.60", LocationScene.Interface.actCM.ID);
 			Press(12);

@@ -119,7 +119,7 @@ namespace Seldevex.Tests
 		}
 
 		[Theory]
-		[InlineData("IT_790", "Die Ameisen wollen keinen Stecker.")]
+		[InlineData("IT_790", "The ants don't want a plug.")]
 		[InlineData("IT_800", "Those don't go together.")]
 		public void AnItemDroppedOnAnAreaRunsTheAreasItemBlockOrAStandardQuote(string gItem, string gText)
 		{

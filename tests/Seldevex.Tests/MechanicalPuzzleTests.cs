@@ -4,6 +4,7 @@ using UnityEngine;
 using RaltaVan;
 using RaltaVan.GameState;
 using RaltaVan.Interface;
+using RaltaVan.Localization;
 using Rewired;
 using RewiredExtension;
 using Xunit;
@@ -24,6 +25,8 @@ namespace Seldevex.Tests
 
 		static LS Enter(string gCheatCode, string gBlock = null)
 		{
+			// The lines below are the German ones: the game starts in the system's language, English.
+			SeldevexContainer.GetTheSeldevex().LocalizationHandler.Init(Language.GERMAN);
 			LocationScene.Enter(gCheatCode);
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
 			if (gBlock != null)

@@ -34,11 +34,11 @@ namespace Seldevex.Tests
 		}
 
 		[Theory]
-		[InlineData("", 0, "Sonst")]
+		[InlineData("", 0, "Otherwise")]
 		[InlineData("D", 2, "D")]
-		[InlineData("D", 1, "Sonst")]
+		[InlineData("D", 1, "Otherwise")]
 		[InlineData("I", 2, "I")]
-		[InlineData("I", 1, "Sonst")]
+		[InlineData("I", 1, "Otherwise")]
 		[InlineData("G", 1, "G")]
 		[InlineData("M", 1, "M")]
 		[InlineData("L", 1, "L")]
@@ -80,7 +80,7 @@ namespace Seldevex.Tests
 			Assert.False(glade.ActScriptHandler.CancelScript(), "a cut-scene is not cancelled");
 			Assert.True(RunUntil(() =>
 			{
-				foreach ((string step, bool done) in new[] { ("sentence", LocationScene.Bubble.text.Trim() == "Erst reden."),
+				foreach ((string step, bool done) in new[] { ("sentence", LocationScene.Bubble.text.Trim() == "Talk first."),
 					("item", GameContainer.GetGC().ActInterface.RecieveItemCountForID(790) == 1), ("code", States.GetCustomDataSetEntry("lurchiDrown") == "1") })
 				{
 					if (done && !order.Contains(step))

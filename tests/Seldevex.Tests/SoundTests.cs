@@ -18,7 +18,7 @@ namespace Seldevex.Tests
 	/// </summary>
 	public class SoundTests : GameTest
 	{
-		const string LINE = "Da wohnen Ameisen.";
+		const string LINE = "Ants live there.";
 
 		static AudioSource Source(string gClip) => SoundManager.GetSharedSoundManager().GetComponentsInChildren<AudioSource>().FirstOrDefault(a => a.clip != null && a.clip.name == gClip);
 
@@ -86,7 +86,7 @@ namespace Seldevex.Tests
 			Assert.False(Playing("L10_0601"));
 			Assert.True(Playing("L10_0602"));
 			UnityPlayer.RunFrame();
-			Assert.Equal("Brumm!", Bubble);
+			Assert.Equal("Buzz!", Bubble);
 			Assert.False(Talking(glade));
 			Assert.True(RunUntil(() => !glade.ActScriptHandler.HandlingScript, 90));
 			Assert.False(Playing("L10_0602"));
