@@ -84,9 +84,9 @@ namespace Seldevex.Tests
 		}
 
 		[Theory]
-		[InlineData("IT_790", ItemDataType.Looked, "Ein roter Stecker.")]
+		[InlineData("IT_790", ItemDataType.Looked, "A red plug.")]
 		[InlineData("IT_830", ItemDataType.Used, "That doesn't work.")]
-		[InlineData("IT_790", ItemDataType.Used, "Der gehört in eine Buchse.")]
+		[InlineData("IT_790", ItemDataType.Used, "That goes in a socket.")]
 		public void LookingAtOrUsingAnItemRunsItsBlockOrAStandardQuote(string gItem, ItemDataType gCount, string gText)
 		{
 			LS glade = EnterGlade(gItem);
