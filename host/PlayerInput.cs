@@ -60,8 +60,9 @@ namespace Seldevex
 					afterFrame.Add(() => InFrame(() =>
 					{
 						GameObject drop = Triggers().FirstOrDefault(t => t.gameObject != dragged && t.name != "TouchCatcher" && Has(t, EventTriggerType.Drop) && Contains(t.transform, Input.mousePosition))?.gameObject;
+						Send(dragged, EventTriggerType.PointerUp);
 						Send(drop ?? Catcher(), EventTriggerType.Drop);
-						Send(dragged, EventTriggerType.PointerUp, EventTriggerType.EndDrag);
+						Send(dragged, EventTriggerType.EndDrag);
 					}));
 					return 1;
 				case "point":
@@ -143,7 +144,7 @@ namespace Seldevex
 
 		/// <summary>
 		/// What the screen shows: each active, non-empty text with its object's name, then the active buttons and
-		/// event triggers.
+		/// the event triggers a pointer reaches.
 		/// </summary>
 		public static void Look(TextWriter gOut)
 		{
@@ -193,7 +194,7 @@ namespace Seldevex
 
 		static IEnumerable<EventTrigger> Triggers()
 		{
-			return Object.FindObjectsOfType<EventTrigger>().Where(t => t.isActiveAndEnabled);
+			return Object.FindObjectsOfType<EventTrigger>().Where(t => t.isActiveAndEnabled && t.triggers.Any(e => e.eventID != EventTriggerType.Select && e.eventID != EventTriggerType.Deselect));
 		}
 
 		static bool Has(EventTrigger gTrigger, EventTriggerType gType)

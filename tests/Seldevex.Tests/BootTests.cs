@@ -56,7 +56,7 @@ namespace Seldevex.Tests
 			}
 			string[] lines = screen.ToString().Split(Environment.NewLine);
 			Assert.Contains("newGameButton: Start game", lines);
-			Assert.Contains("buttons: [Slot1] [Slot2] [Slot3]", lines);
+			Assert.Contains("buttons: [Slot1] [Slot2] [Slot3] [Back]", lines);
 			Assert.Contains("Scene LS00 loaded (Single)", lines);
 		}
 	}
