@@ -76,7 +76,7 @@ namespace Seldevex.Tests
 			Assert.False(Seldevex.IsControllerVersion);
 			if (gTutorial)
 			{
-				Object.FindObjectOfType<TutorialScreen>().ButtonPressed();
+				PlayerInput.Click(Object.FindObjectOfType<TutorialScreen>().transform.Find("Button").gameObject);
 			}
 			Assert.True(RunUntil(() => Seldevex.IsControllerVersion, 600));
 			Assert.False(Seldevex.SeqModeON || Seldevex.actTutorialHandler.isScreenActive);

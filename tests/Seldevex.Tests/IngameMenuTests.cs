@@ -124,7 +124,7 @@ namespace Seldevex.Tests
 			HelpScreen help = Object.FindObjectOfType<HelpScreen>();
 			Assert.StartsWith("Click on the scene", help.transform.Find("Page/help_text").GetComponent<Text>().text);
 			Assert.True(Seldevex.actTutorialHandler.isScreenActive);
-			help.ExitButtonPressed();
+			PlayerInput.Click(help.transform.Find("Exit").gameObject);
 			UnityPlayer.RunFrame();
 			Assert.Null(Object.FindObjectOfType<HelpScreen>());
 			Assert.False(Seldevex.actTutorialHandler.isScreenActive);
@@ -142,7 +142,7 @@ namespace Seldevex.Tests
 			Assert.Equal(1f, tutorial.canvasGroup.alpha);
 			PressEscape();
 			Assert.Null(Interface.actIngameMenuContainer);
-			tutorial.ButtonPressed();
+			PlayerInput.Click(tutorial.transform.Find("Button").gameObject);
 			UnityPlayer.RunFrame();
 			Assert.Null(Object.FindObjectOfType<TutorialScreen>());
 			Assert.False(Seldevex.actTutorialHandler.isScreenActive);
