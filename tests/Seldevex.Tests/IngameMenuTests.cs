@@ -160,7 +160,7 @@ namespace Seldevex.Tests
 			Assert.Equal("Choose from the options what to say.", tutorial.transform.Find("dialog_text").GetComponent<Text>().text);
 			Press((int)RInput.PlayerAction.Interact);
 			Assert.Null(Object.FindObjectOfType<TutorialScreen>());
-			LocationScene.Screen.DialogManager.ExitPressed();
+			PlayerInput.Click(GameObject.FindGameObjectWithTag("DialogCanvas").transform.Find("Exit").gameObject);
 			Assert.True(RunUntil(() => !LocationScene.Screen.CheckIfDialogueIsRunning()));
 			PressEscape();
 			Assert.NotNull(Interface.actIngameMenuContainer);

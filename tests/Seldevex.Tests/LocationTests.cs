@@ -181,7 +181,7 @@ namespace Seldevex.Tests
 			UnityPlayer.RunFrame();
 			StartUpScene.MenuButton("newGameButton").onClick.Invoke();
 			UnityPlayer.RunFrame();
-			Object.FindObjectOfType<SaveMenuContainer>().GetComponentsInChildren<SaveMenuObject>()[0].StartGameOnTouch();
+			PlayerInput.Click(Object.FindObjectOfType<SaveMenuContainer>().GetComponentsInChildren<SaveMenuObject>()[0].gameObject);
 			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS00"));
 			List<string> music = new List<string>();
 			Assert.True(RunUntil(() =>
