@@ -150,14 +150,30 @@ namespace Seldevex
 		{
 			foreach (Text text in Object.FindObjectsOfType<Text>())
 			{
-				if (text.isActiveAndEnabled && text.text.Trim() != "")
+				if (text.isActiveAndEnabled && text.text.Trim() != "" && Shown(text.transform))
 				{
 					gOut.WriteLine(text.name + ": " + text.text.Trim().Replace("\n", " / "));
 				}
 			}
 			IEnumerable<string> buttons = Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled && b.interactable).Select(b => b.gameObject)
-				.Concat(Triggers().Select(t => t.gameObject)).Distinct().Select(go => "[" + go.name + "]");
+				.Concat(Triggers().Select(t => t.gameObject)).Distinct().Where(go => Shown(go.transform)).Select(go => "[" + go.name + "]");
 			gOut.WriteLine("buttons: " + string.Join(" ", buttons));
+		}
+
+		/// <summary>
+		/// False when the object or one above it is scaled to nothing or faded out.
+		/// </summary>
+		static bool Shown(Transform gTransform)
+		{
+			for (Transform t = gTransform; t != null; t = t.parent)
+			{
+				CanvasGroup group = t.GetComponent<CanvasGroup>();
+				if (t.localScale.x == 0 || t.localScale.y == 0 || (group != null && group.alpha == 0))
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		static void InFrame(Action gAction)
