@@ -34,7 +34,14 @@ public static class Program
 			}
 			else if (lines.TryDequeue(out string line))
 			{
-				wait = PlayerInput.Apply(line, Console.Out);
+				try
+				{
+					wait = PlayerInput.Apply(line, Console.Out);
+				}
+				catch (Exception e) when (e is FormatException || e is ArgumentException || e is NullReferenceException)
+				{
+					Console.WriteLine("Can't apply \"" + line + "\" here: " + e.Message);
+				}
 			}
 			UnityPlayer.RunFrame();
 			PlayerInput.EndFrame();
