@@ -126,6 +126,29 @@ namespace Seldevex.Tests
 			Assert.Equal("SEQ_20.40", glade.GetCharacterByID("CH_40.10").ActAnimationHandler.GetCurrentPlayingAnim());
 		}
 
+		/// <summary>
+		/// Issue 25: "Acorns" has two variants and no loop; the second line of "Oaks" enables it again.
+		/// </summary>
+		[Fact]
+		public void AUsedUpTopicEnabledAgainInTheSameTalkStartsAgainAtItsFirstVariant()
+		{
+			void Talk(string gOption, string gLine)
+			{
+				Options();
+				Choose(gOption);
+				Say(gLine);
+			}
+			EnterGladeAndTalk();
+			Talk("Trees", "About the trees.");
+			Talk("Oaks", "Acorns grow on them.");
+			Talk("Acorns", "Acorns are small.");
+			Talk("Acorns", "Squirrels eat them.");
+			Assert.Equal("Oaks", Options());
+			Talk("Oaks", "Acorns grow on them.");
+			Assert.Equal("Oaks,Acorns", Options());
+			Talk("Acorns", "Acorns are small.");
+		}
+
 		[Fact]
 		public void ADialogQuitByAScriptInASubBlockStartsAgainAtItsFirstBlock()
 		{
@@ -139,6 +162,9 @@ namespace Seldevex.Tests
 			Assert.Equal("Trees,Stones", Options());
 		}
 
+		/// <summary>
+		/// The exit has two lines; the Exit button and a script's ExitDialog both start with its first (issue 25).
+		/// </summary>
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]

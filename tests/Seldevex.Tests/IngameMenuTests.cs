@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 using RaltaVan;
 using RaltaVan.GameState;
 using RaltaVan.Interface;
+using RaltaVan.Localization;
 using RaltaVan.SaveSystem;
 using RaltaVan.Screen;
 using RewiredExtension;
@@ -148,6 +149,28 @@ namespace Seldevex.Tests
 			Assert.False(Seldevex.actTutorialHandler.isScreenActive);
 			PressEscape();
 			Assert.NotNull(Interface.actIngameMenuContainer);
+		}
+
+		/// <summary>
+		/// Issue 25: in Russian the tutorial and help texts are 5 points smaller than the prefabs' (Unity's default, 14).
+		/// </summary>
+		[Fact]
+		public void RussianTutorialAndHelpTextsAreFivePointsSmaller()
+		{
+			Seldevex.LocalizationHandler.Init(Language.RUSSIAN);
+			EnterGlade();
+			LocationScene.Screen.ExecuteCustomCodeWithID("startCharacterSwitchTutorial");
+			RunUntil(() => false, 40);
+			Transform tutorial = Object.FindObjectOfType<TutorialScreen>().transform;
+			Assert.Equal(9, tutorial.Find("switch_text").GetComponent<Text>().fontSize);
+			PlayerInput.Click(tutorial.Find("Button").gameObject);
+			UnityPlayer.RunFrame();
+			PressEscape();
+			Click(MenuButton("Help"));
+			RunUntil(() => false, 20);
+			Text help = Object.FindObjectOfType<HelpScreen>().transform.Find("Page/help_text").GetComponent<Text>();
+			Assert.StartsWith("Нажмите на сцену", help.text);
+			Assert.Equal(9, help.fontSize);
 		}
 
 		[Fact]

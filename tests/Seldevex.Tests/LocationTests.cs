@@ -11,6 +11,7 @@ using RaltaVan.Pathfinding;
 using RaltaVan.Screen;
 using RaltaVan.Sound;
 using UnityEngine.UI;
+using Spine.Unity;
 using Xunit;
 using LS = RaltaVan.LocationScreen.LocationScreen;
 using Object = UnityEngine.Object;
@@ -198,6 +199,19 @@ namespace Seldevex.Tests
 			Assert.Equal(new[] { "intro10b_part1", "intro10b_part2", "intro10b_part3", "intro10b_part4", "intro10b_part5" }, music);
 			Assert.Equal("EN_10.10", GameContainer.GetGC().LastEntryPointID);
 			AssertAtEntryPointInsideTheWalkArea("EN_10.10");
+		}
+
+		/// <summary>
+		/// Issue 25: Kuschel's second idle (ANI_220.6130, played by LS240's block "kuschel_idle02") shows its own clip.
+		/// </summary>
+		[Fact]
+		public void KuschelsSecondIdleShowsItsOwnClip()
+		{
+			LocationScene.Enter("LS240#EN_220.40");
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("LS240-kuschel_idle02"));
+			UnityPlayer.RunFrame();
+			Assert.Equal("ANI_220.6130", LocationScene.Screen.GetCharacterByID("CH_170B").GetComponentInChildren<SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
 		}
 	}
 }

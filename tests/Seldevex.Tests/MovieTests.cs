@@ -71,7 +71,7 @@ namespace Seldevex.Tests
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
-		public void TheFirstSkipPressShowsTheMessageAndTheSecondEndsTheMovieAtOnce(bool gPad)
+		public void TheFirstSkipPressShowsTheMessageAndTheSecondEndsTheMovieAtOnceAndTheNextMovieStartsAtItsFirstCue(bool gPad)
 		{
 			LS glade = StartMovie();
 			Assert.True(RunUntil(() => Subtitle.text != ""));
@@ -88,6 +88,11 @@ namespace Seldevex.Tests
 			Assert.False(glade.ActScriptHandler.HandlingScript);
 			Assert.Equal("", Subtitle.text + message.text);
 			Assert.False(Hider.activeSelf || Canvas.Find("VideoImage").gameObject.activeSelf);
+
+			// Issue 25: the movie was skipped during its first cue; the next one (MOV_11) starts at its own first cue.
+			Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("LS10-media_movie2"));
+			Assert.True(RunUntil(() => Subtitle.text != "", 200));
+			Assert.Equal("The lake at noon.\n", Subtitle.text);
 		}
 
 		static void Press(bool gPad, bool gDown)

@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using RaltaVan;
+using RaltaVan.Animation;
 using RaltaVan.GameState;
 using RaltaVan.SaveSystem;
 using RaltaVan.Screen;
@@ -166,6 +168,34 @@ namespace Seldevex.Tests
 			LocationScene.ClickOption("Right");
 			Assert.True(RunUntil(() => Playing("SFX_ANI_10.270-EN"), 60));
 			Assert.Equal(0.3f, Source("SFX_ANI_10.270-EN").volume);
+		}
+
+		/// <summary>
+		/// Issue 25: Emil's brother (CH_100) speaks LS50's block "talk_ebro" twice; each transition into talk pose 2 ends
+		/// in the pose for its line: "Good." (enthusiastic) in talk_pos2, "Great!" (enthusiastic_loop) in its loop.
+		/// </summary>
+		[Fact]
+		public void EmilsBrotherPlaysThePoseLoopOnlyForItsLoopLines()
+		{
+			LocationScene.Enter("LS50#EN_50.10");
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			LS store = LocationScene.Screen;
+			AnimationHandler brother = store.GetCharacterByID("CH_100").ActAnimationHandler;
+			List<string> poses = new List<string>();
+			brother.AddEventListener<AnimationHandlerEvent>("animHandlerAnimREnd", e =>
+			{
+				if (e.AnimName == "trans_talk_pos1_pos2")
+				{
+					poses.Add(brother.GetCurrentPlayingAnim());
+				}
+			});
+			for (int talk = 0; talk < 2; talk++)
+			{
+				Assert.True(store.ActScriptHandler.StartScriptBlockWithID("LS50-talk_ebro"));
+				Assert.True(RunUntil(() => !store.ActScriptHandler.HandlingScript));
+			}
+			string[] each = { "talk_pos2", "talk_pos2_loop", "talk_pos2", "talk_pos2_loop" };
+			Assert.Equal(each.Concat(each), poses);
 		}
 	}
 }
