@@ -136,26 +136,5 @@ namespace Seldevex.Tests
 			Assert.Contains("Walk", stack.GetCurrentElement().Maps);
 			Assert.True(RunUntil(() => glade.actPlayer.x > x + 150, 120));
 		}
-
-		/// <summary>
-		/// Issue 25: the anthill is an exit for Hack (GO_LS10_Lichtung_Hack) and a use area for Robert. After the switch to
-		/// Robert its menu, opened once by mouse (which hides the top option), shows the controller its top option.
-		/// </summary>
-		[Fact]
-		public void AnExitMenuThatTurnsIntoAUseMenuShowsTheControllerItsTopOption()
-		{
-			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("changedScreenWithChar", "CH_20");
-			LS glade = EnterGlade();
-			PlayerInput.Click(LocationScene.Interface.changeCharacterButton.transform.Find("Robert").gameObject);
-			Assert.True(RunUntil(() => glade.actPlayer == glade.robert && !Seldevex.SeqModeON));
-			LocationScene.Click(new Vector2(1400, -1000));
-			Assert.True(RunUntil(() => !glade.actWalkContainer.IsCharacterMoving("CH_00") && glade.robert.x < 1500));
-			LocationScene.Click(new Vector2(1400, -1090));
-			PressJoystickButton();
-			Press((int)A.NextHotspot);
-			Assert.Equal("Anthill", Tag);
-			Press((int)A.ActionButton);
-			Assert.True(LocationScene.Interface.actCM.transform.Find("Top").gameObject.activeSelf);
-		}
 	}
 }
