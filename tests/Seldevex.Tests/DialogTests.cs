@@ -67,8 +67,8 @@ namespace Seldevex.Tests
 			Assert.False(glade.ActScriptHandler.HandlingScript);
 			Assert.True(GameContainer.GetGC().ActInterface.dialogeModeOn);
 			Assert.Equal("Trees,Stones", Options());
-			Assert.True(Canvas.Find("Exit").gameObject.activeSelf);
-			Assert.False(Canvas.Find("GoUp").gameObject.activeSelf);
+			Assert.True(Canvas.Find("Background/Exit").gameObject.activeSelf);
+			Assert.False(Canvas.Find("Background/GoUp").gameObject.activeSelf);
 		}
 
 		[Fact]
@@ -79,8 +79,8 @@ namespace Seldevex.Tests
 			Choose("Trees");
 			Say("About the trees.");
 			Assert.Equal("Oaks", Options());
-			Assert.False(Canvas.Find("Exit").gameObject.activeSelf);
-			Assert.True(Canvas.Find("GoUp").gameObject.activeSelf);
+			Assert.False(Canvas.Find("Background/Exit").gameObject.activeSelf);
+			Assert.True(Canvas.Find("Background/GoUp").gameObject.activeSelf);
 			Player player = ReInput.players.GetPlayer(0);
 			player.SetButton((int)RInput.PlayerAction.Back, true);
 			UnityPlayer.RunFrame();
@@ -100,7 +100,7 @@ namespace Seldevex.Tests
 			Say("Stones are grey.");
 			Say("And heavy.");
 			Assert.Equal("Trees,Moss", Options());
-			PlayerInput.Click(Canvas.Find("Exit").gameObject);
+			PlayerInput.Click(Canvas.Find("Background/Exit").gameObject);
 			Assert.True(RunUntil(() => !glade.CheckIfDialogueIsRunning()));
 			if (gLoad)
 			{
@@ -178,7 +178,7 @@ namespace Seldevex.Tests
 			}
 			else
 			{
-				PlayerInput.Click(Canvas.Find("Exit").gameObject);
+				PlayerInput.Click(Canvas.Find("Background/Exit").gameObject);
 			}
 			Say("Bye, glade.");
 			Assert.True(RunUntil(() => !glade.CheckIfDialogueIsRunning()));

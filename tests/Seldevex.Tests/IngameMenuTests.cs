@@ -183,7 +183,7 @@ namespace Seldevex.Tests
 			Assert.Equal("Choose from the options what to say.", tutorial.transform.Find("dialog_text").GetComponent<Text>().text);
 			Press((int)RInput.PlayerAction.Interact);
 			Assert.Null(Object.FindObjectOfType<TutorialScreen>());
-			PlayerInput.Click(GameObject.FindGameObjectWithTag("DialogCanvas").transform.Find("Exit").gameObject);
+			PlayerInput.Click(GameObject.FindGameObjectWithTag("DialogCanvas").transform.Find("Background/Exit").gameObject);
 			Assert.True(RunUntil(() => !LocationScene.Screen.CheckIfDialogueIsRunning()));
 			PressEscape();
 			Assert.NotNull(Interface.actIngameMenuContainer);
