@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Rewired;
-using RaltaVan;
 using RewiredExtension;
 using Object = UnityEngine.Object;
 
@@ -55,26 +54,26 @@ namespace Seldevex
 					{
 						Input.mousePosition = dragged.transform.position;
 						Send(dragged, EventTriggerType.PointerDown, EventTriggerType.BeginDrag);
-						Input.mousePosition = MiddleLayer().TransformPoint(dropAt);
+						Input.mousePosition = LocationScene.Screen.gfxContainer.transform.TransformPoint(dropAt);
 					});
 					afterFrame.Add(() => InFrame(() =>
 					{
 						GameObject drop = Triggers().FirstOrDefault(t => t.gameObject != dragged && t.name != "TouchCatcher" && Has(t, EventTriggerType.Drop) && Contains(t.transform, Input.mousePosition))?.gameObject;
 						Send(dragged, EventTriggerType.PointerUp);
-						Send(drop ?? Catcher(), EventTriggerType.Drop);
+						Send(drop ?? LocationScene.TouchCatcher.gameObject, EventTriggerType.Drop);
 						Send(dragged, EventTriggerType.EndDrag);
 					}));
 					return 1;
 				case "point":
 				case "tap":
 					Vector2 point = Point(arg, words.Length > 2 ? words[2] : "0");
-					Input.mousePosition = MiddleLayer().TransformPoint(point);
+					Input.mousePosition = LocationScene.Screen.gfxContainer.transform.TransformPoint(point);
 					if (words[0] == "tap")
 					{
 						afterFrame.Add(() =>
 						{
 							PressMouse();
-							InFrame(() => Send(Catcher(), EventTriggerType.PointerDown, EventTriggerType.PointerUp));
+							InFrame(() => Send(LocationScene.TouchCatcher.gameObject, EventTriggerType.PointerDown, EventTriggerType.PointerUp));
 						});
 						return 1;
 					}
@@ -176,7 +175,10 @@ namespace Seldevex
 			return true;
 		}
 
-		static void InFrame(Action gAction)
+		/// <summary>
+		/// Runs an action once, inside the next frame (from its EarlyUpdate), as the EventSystem sends a click.
+		/// </summary>
+		public static void InFrame(Action gAction)
 		{
 			Action once = null;
 			once = () =>
@@ -196,16 +198,6 @@ namespace Seldevex
 		static Vector2 Point(string gX, string gY)
 		{
 			return new Vector2(float.Parse(gX, CultureInfo.InvariantCulture), float.Parse(gY, CultureInfo.InvariantCulture));
-		}
-
-		static Transform MiddleLayer()
-		{
-			return GameContainer.GetGC().ActLS.gfxContainer.transform;
-		}
-
-		static GameObject Catcher()
-		{
-			return GameContainer.GetGC().ActLS.actInterfaceManager.transform.Find("Container/TouchCatcher").gameObject;
 		}
 
 		static IEnumerable<EventTrigger> Triggers()

@@ -49,13 +49,7 @@ namespace Seldevex.Tests
 		/// </summary>
 		static void Click(Button gButton)
 		{
-			Action click = null;
-			click = () =>
-			{
-				UnityPlayer.EarlyUpdate -= click;
-				gButton.onClick.Invoke();
-			};
-			UnityPlayer.EarlyUpdate += click;
+			PlayerInput.InFrame(gButton.onClick.Invoke);
 			UnityPlayer.RunFrame();
 		}
 
