@@ -15,12 +15,13 @@ namespace Seldevex.Tests
 		{
 			LocationScene.Enter("LS10#EN_10.10");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			AddTestBlocks();
 			return LocationScene.Screen.ActScriptHandler;
 		}
 
 		static void Run(ScriptHandler gHandler, string gBlock)
 		{
-			Assert.True(gHandler.StartScriptBlockWithID("LS10-" + gBlock));
+			Assert.True(gHandler.StartScriptBlockWithID("TEST-" + gBlock));
 			Assert.True(RunUntil(() => !gHandler.HandlingScript, 60));
 		}
 

@@ -23,6 +23,7 @@ namespace Seldevex.Tests
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
 			LocationScene.Enter("LS10#EN_10.10");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			AddTestBlocks();
 			return LocationScene.Screen;
 		}
 
@@ -68,7 +69,7 @@ namespace Seldevex.Tests
 			}
 			else
 			{
-				Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("LS10-sc_steps"));
+				Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("TEST-sc_steps"));
 			}
 			ReInput.controllers.AddJoystick("pad").SetAnyButton(true);
 			RunUntil(() => false, 10);

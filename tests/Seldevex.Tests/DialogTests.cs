@@ -42,7 +42,7 @@ namespace Seldevex.Tests
 		static LS StartDialog()
 		{
 			LS glade = LocationScene.Screen;
-			Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("LS10-dlg_start"));
+			Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("TEST-dlg_start"));
 			Say("Hello, glade.");
 			return glade;
 		}
@@ -52,6 +52,7 @@ namespace Seldevex.Tests
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
 			LocationScene.Enter("LS10#EN_10.10");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			AddTestBlocks();
 			if (gFirstBlock != null)
 			{
 				LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID(gFirstBlock);
@@ -108,6 +109,7 @@ namespace Seldevex.Tests
 				LocationScene.Add();
 				SeldevexContainer.GetTheSeldevex().LoadGameWithGivenFile("1");
 				Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+				AddTestBlocks();
 			}
 			StartDialog();
 			Assert.Equal("Trees,Moss", Options());
@@ -117,7 +119,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void ATopicEnabledByTheModDialogueStepRunsItsSentenceAndScript()
 		{
-			LS glade = EnterGladeAndTalk("LS10-dlg_moss");
+			LS glade = EnterGladeAndTalk("TEST-dlg_moss");
 			Assert.Equal("Trees,Stones,Moss", Options());
 			Choose("Moss");
 			Say("Moss is soft.");
@@ -156,7 +158,7 @@ namespace Seldevex.Tests
 			Options();
 			Choose("Trees");
 			Assert.Equal("Oaks", Options());
-			LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("LS10-dlg_quit");
+			LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("TEST-dlg_quit");
 			Assert.True(RunUntil(() => !LocationScene.Screen.CheckIfDialogueIsRunning()));
 			StartDialog();
 			Assert.Equal("Trees,Stones", Options());
@@ -174,7 +176,7 @@ namespace Seldevex.Tests
 			Options();
 			if (gByScript)
 			{
-				glade.ActScriptHandler.StartScriptBlockWithID("LS10-dlg_quit");
+				glade.ActScriptHandler.StartScriptBlockWithID("TEST-dlg_quit");
 			}
 			else
 			{

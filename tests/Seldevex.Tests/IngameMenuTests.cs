@@ -32,6 +32,7 @@ namespace Seldevex.Tests
 			SceneManager.sceneLoaded += (scene, mode) => loaded = scene.name;
 			LocationScene.Enter("LS10#EN_10.10");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			AddTestBlocks();
 		}
 
 		static void PressEscape()
@@ -171,7 +172,7 @@ namespace Seldevex.Tests
 		public void TheFirstDialogueShowsTheDialogTutorialAndTheMenuOpensAgainAfterIt()
 		{
 			EnterGlade();
-			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("LS10-dlg_start"));
+			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("TEST-dlg_start"));
 			RunUntil(() => false, 40);
 			TutorialScreen tutorial = Object.FindObjectOfType<TutorialScreen>();
 			Assert.Equal("Choose from the options what to say.", tutorial.transform.Find("dialog_text").GetComponent<Text>().text);

@@ -31,6 +31,7 @@ namespace Seldevex.Tests
 			}
 			LocationScene.Enter("LS10#EN_10.10");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			AddTestBlocks();
 			return LocationScene.Screen;
 		}
 
@@ -44,13 +45,13 @@ namespace Seldevex.Tests
 		public void AnItemAddedByAScriptShowsInTheInventoryAndIsGoneAfterARemove()
 		{
 			LS glade = EnterGlade();
-			RunScript(glade, "LS10-inv_add");
+			RunScript(glade, "TEST-inv_add");
 			Assert.Equal("IT_790", Items);
 			Assert.Equal(1, States.GetItemData("IT_790", ItemDataType.Got));
 			Assert.Equal(1, States.GetItemData("IT_790", ItemDataType.InInventory));
 			Assert.Equal("CH_00", States.InventorySpecDataSets["IT_790"].owner);
 
-			RunScript(glade, "LS10-inv_rem");
+			RunScript(glade, "TEST-inv_rem");
 			Assert.True(RunUntil(() => Items == ""));
 			Assert.Equal(1, States.GetItemData("IT_790", ItemDataType.Spent));
 			Assert.Equal(0, States.GetItemData("IT_790", ItemDataType.InInventory));
@@ -63,7 +64,7 @@ namespace Seldevex.Tests
 			States.SetItemInInventoryStatFor("IT_800", true);
 			LS glade = EnterGlade();
 			Assert.Equal("", Items);
-			RunScript(glade, "LS10-inv_add");
+			RunScript(glade, "TEST-inv_add");
 			LocationScene.Click(new Vector2(1830, -630));
 			LocationScene.ClickOption("Left");
 			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS20"));
@@ -137,9 +138,9 @@ namespace Seldevex.Tests
 		{
 			LS glade = EnterGlade();
 			float next = Time.time + ItemContainer.SHOW_TAG_TIME - 0.5f;
-			RunScript(glade, "LS10-inv_add");
+			RunScript(glade, "TEST-inv_add");
 			RunUntil(() => Time.time >= next);
-			RunScript(glade, "LS10-inv_add");
+			RunScript(glade, "TEST-inv_add");
 			Assert.Equal("IT_790 IT_790", Items);
 		}
 	}

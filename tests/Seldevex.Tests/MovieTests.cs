@@ -30,7 +30,8 @@ namespace Seldevex.Tests
 		{
 			LocationScene.Enter("LS10#EN_10.10");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("LS10-media_movie"));
+			AddTestBlocks();
+			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("TEST-media_movie"));
 			return LocationScene.Screen;
 		}
 
@@ -90,7 +91,7 @@ namespace Seldevex.Tests
 			Assert.False(Hider.activeSelf || Canvas.Find("VideoImage").gameObject.activeSelf);
 
 			// Issue 25: the movie was skipped during its first cue; the next one (MOV_11) starts at its own first cue.
-			Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("LS10-media_movie2"));
+			Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("TEST-media_movie2"));
 			Assert.True(RunUntil(() => Subtitle.text != "", 200));
 			Assert.Equal("The lake at noon.\n", Subtitle.text);
 		}

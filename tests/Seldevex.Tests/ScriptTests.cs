@@ -13,7 +13,7 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Script blocks of the glade (the "sc_" blocks on LS10 in GO_LS10_Lichtung_General.xml), run through the screen's
+	/// The tests' own "sc_" blocks (TestData/GO_Tests.xml, goID TEST), run on the glade through the screen's
 	/// ScriptHandler as the screens and hotspots start them.
 	/// </summary>
 	public class ScriptTests : GameTest
@@ -25,12 +25,13 @@ namespace Seldevex.Tests
 			States.SetCustomDataSetEntry("characterSwitchEnabled", "YES");
 			LocationScene.Enter(gCheatCode);
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			AddTestBlocks();
 			return LocationScene.Screen;
 		}
 
 		static void Start(LS gScreen, string gBlock)
 		{
-			Assert.True(gScreen.ActScriptHandler.StartScriptBlockWithID("LS10-" + gBlock));
+			Assert.True(gScreen.ActScriptHandler.StartScriptBlockWithID("TEST-" + gBlock));
 		}
 
 		[Theory]
@@ -61,10 +62,10 @@ namespace Seldevex.Tests
 		public void AScriptsLoopIdCyclesItsScripts()
 		{
 			ScriptHandler handler = Enter().ActScriptHandler;
-			List<Script> runs = Enumerable.Range(0, 6).Select(i => handler.GetScriptWithKey("LS10-sc_loop")).ToList();
+			List<Script> runs = Enumerable.Range(0, 6).Select(i => handler.GetScriptWithKey("TEST-sc_loop")).ToList();
 			Assert.Equal(3, runs.Distinct().Count());
 			Assert.Equal(new[] { runs[0], runs[1], runs[2], runs[1], runs[2], runs[1] }, runs);
-			Assert.Same(handler.GetScriptWithKey("LS10-sc_late"), handler.GetScriptWithKey("LS10-sc_late"));
+			Assert.Same(handler.GetScriptWithKey("TEST-sc_late"), handler.GetScriptWithKey("TEST-sc_late"));
 		}
 
 		[Fact]
@@ -121,7 +122,7 @@ namespace Seldevex.Tests
 		public void StoppingAnEnqueuedScriptLeavesTheOthersQueued()
 		{
 			LS glade = Enter();
-			glade.ActScriptHandler.EnqueueScript("LS10-media_drown", 0.5f);
+			glade.ActScriptHandler.EnqueueScript("TEST-media_drown", 0.5f);
 			Start(glade, "sc_enqueue");
 			Start(glade, "sc_stop");
 			Assert.True(RunUntil(() => States.GetCustomDataSetEntry("lurchiDrown") == "1", 120));

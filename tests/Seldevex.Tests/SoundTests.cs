@@ -37,6 +37,7 @@ namespace Seldevex.Tests
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
 			LocationScene.Enter("LS10#EN_10.10");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			AddTestBlocks();
 			return LocationScene.Screen;
 		}
 
@@ -82,7 +83,7 @@ namespace Seldevex.Tests
 		public void ASkippedSentenceStopsItsSpeechAndTheScriptGoesOnToTheSoundBubble()
 		{
 			LS glade = EnterGlade();
-			Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("LS10-snd_talk"));
+			Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("TEST-snd_talk"));
 			Assert.True(RunUntil(() => Playing("L10_0601") && Bubble == LINE, 300));
 			GameContainer.GetGC().ActInterface.skipButton.onClick.Invoke();
 			Assert.False(Playing("L10_0601"));
@@ -113,7 +114,7 @@ namespace Seldevex.Tests
 		public void APlaySfxStepWaitsForItsEffectAndAPlaySoundStepPlaysSequenceMusicInPlaceOfTheLocationsMusic()
 		{
 			LS glade = EnterGlade();
-			Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("LS10-snd_steps"));
+			Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("TEST-snd_steps"));
 			Assert.True(Playing("SFX_10.10-EN") && !Playing("SEQ_10.10"));
 			Assert.True(RunUntil(() => Playing("SEQ_10.10"), 62));
 			Assert.Null(Source("SFX_10.10-EN"));
