@@ -86,8 +86,38 @@ namespace Seldevex
 				case "action":
 					Player player = ReInput.players.GetPlayer(0);
 					int id = int.TryParse(arg, out int number) ? number : (int)Enum.Parse<RInput.PlayerAction>(arg, true);
+					if (ReInput.controllers.joystickCount == 0)
+					{
+						ReInput.controllers.AddJoystick("Gamepad");
+					}
+					Joystick pad = ReInput.controllers.Joysticks[0];
 					player.SetButton(id, true);
-					afterFrame.Add(() => player.SetButton(id, false));
+					pad.SetAnyButton(true);
+					if (id == (int)RInput.PlayerAction.UISubmit && player.controllers.maps.GetMapsEnabled(ControllerType.Joystick, InputMaps.STANDALONE_MAP))
+					{
+						InFrame(Submit);
+					}
+					afterFrame.Add(() =>
+					{
+						player.SetButton(id, false);
+						pad.SetAnyButton(false);
+					});
+					return 0;
+				case "stick":
+					Vector2 tilt = Point(arg, words.Length > 2 ? words[2] : "0");
+					ReInput.players.GetPlayer(0).SetAxis(0, tilt.x);
+					ReInput.players.GetPlayer(0).SetAxis(1, tilt.y);
+					return 0;
+				case "slide":
+					Slider slider = Object.FindObjectsOfType<Slider>().FirstOrDefault(s => s.isActiveAndEnabled && s.name == arg);
+					if (slider == null || words.Length < 3)
+					{
+						gOut.WriteLine("Nothing to slide named " + arg);
+						return 0;
+					}
+					float value = float.Parse(words[2], CultureInfo.InvariantCulture);
+					PressMouse();
+					InFrame(() => slider.value = value);
 					return 0;
 				case "wait":
 					return Math.Max(0, int.Parse(arg, CultureInfo.InvariantCulture) - 1);
@@ -135,6 +165,19 @@ namespace Seldevex
 			Input.mousePosition = gTarget.transform.position;
 			Send(gTarget, EventTriggerType.PointerEnter, EventTriggerType.PointerDown, EventTriggerType.PointerUp, EventTriggerType.PointerClick);
 			Button button = gTarget.GetComponent<Button>();
+			if (button != null)
+			{
+				button.OnPointerClick(new BaseEventData(EventSystem.current));
+			}
+		}
+
+		/// <summary>
+		/// What the UI input module does on the pad's submit while its map is on: the selected button is pressed.
+		/// </summary>
+		static void Submit()
+		{
+			GameObject selected = EventSystem.current == null ? null : EventSystem.current.currentSelectedGameObject;
+			Button button = selected == null ? null : selected.GetComponent<Button>();
 			if (button != null)
 			{
 				button.OnPointerClick(new BaseEventData(EventSystem.current));

@@ -59,5 +59,31 @@ namespace Seldevex.Tests
 			Assert.Contains("buttons: [Slot1] [Slot2] [Slot3] [Back]", lines);
 			Assert.Contains("Scene LS00 loaded (Single)", lines);
 		}
+
+		/// <summary>
+		/// Issue 32: the program's "action" lines are pressed on a pad plugged in at the first of them, which switches
+		/// the game to controller mode; "stick" holds the left stick, and the pad picks a hero from the portraits.
+		/// </summary>
+		[Fact]
+		public void ThePlayersStickLineWalksAndActionLinesSwitchTheHero()
+		{
+			Environment.SetEnvironmentVariable("SELDEVEX_DEBUG_BUILD", "1");
+			TextReader input = Console.In;
+			TextWriter output = Console.Out;
+			Console.SetIn(new StringReader("wait 250\nclick ls20\nwait 150\naction CancelButton\nstick 1 0\nwait 60\nstick 0 0\naction ChangeCharacter\nwait 5\naction UISubmit\n"));
+			Console.SetOut(new StringWriter());
+			try
+			{
+				Program.Main(new[] { "500" });
+			}
+			finally
+			{
+				Console.SetIn(input);
+				Console.SetOut(output);
+			}
+			Assert.True(SeldevexContainer.GetTheSeldevex().IsControllerVersion);
+			Assert.True(LocationScene.Screen.robert.x > 375 + 150);
+			Assert.Equal("CH_10", LocationScene.Screen.actPlayer.objectID);
+		}
 	}
 }

@@ -194,8 +194,8 @@ namespace Seldevex.Tests
 			SettingsMenuContainer settings = Object.FindObjectOfType<SettingsMenuContainer>();
 			void Click(string gName) => PlayerInput.Click(settings.transform.Find(gName).gameObject);
 			Assert.False(StartUpScene.Menu.gameObject.activeSelf);
-			settings.transform.Find("MusicSlider").GetComponent<Slider>().value = 0.2f;
-			settings.transform.Find("SfxSlider").GetComponent<Slider>().value = 0.3f;
+			PlayerInput.Run("slide MusicSlider 0.2");
+			PlayerInput.Run("slide SfxSlider 0.3");
 			Click("ShowSpeechCheck");
 			Click("LowerRes");
 			Click("NextLanguage");
