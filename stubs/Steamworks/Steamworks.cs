@@ -1,5 +1,6 @@
 // Stand-in for Steamworks.NET (Steamworks), written from the project's calls; it is not the library.
-// The Steam client counts as running. Host-facing: SteamUserStats.Achievements (ids set), SteamAPI.IsShutDown.
+// The Steam client counts as running; an achievement set is recorded and printed. Host-facing: SteamUserStats.Achievements
+// (ids set), SteamAPI.IsShutDown.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -85,6 +86,7 @@ namespace Steamworks
 		public static bool SetAchievement(string pchName)
 		{
 			Achievements.Add(pchName);
+			Debug.Log("SteamUserStats.SetAchievement: " + pchName);
 			return true;
 		}
 
