@@ -233,7 +233,8 @@ namespace Seldevex.Tests
 
 		/// <summary>
 		/// Issue 28: in a development build the in-game menu's cheat sheet puts an item into the active hero's
-		/// inventory and starts the game at a location's entry point.
+		/// inventory and starts the game at a location's entry point. Issue 32: its flute buttons teach what their
+		/// argument says and repeat no item; the location loads with no exception logged.
 		/// </summary>
 		[Fact]
 		public void TheCheatSheetGivesAnItemAndLoadsALocationAtItsEntryPoint()
@@ -248,8 +249,27 @@ namespace Seldevex.Tests
 			Assert.NotNull(Interface.actItemCont.GetSlotByID("IT_790"));
 			Assert.Equal(1, GameStates.GetSharedGameDataInstance().GetItemData("IT_790", ItemDataType.Got));
 
-			Click(sheet.Find("Canvas/LS20").GetComponent<Button>());
-			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS20", 600));
+			Click(sheet.Find("Canvas/Flute").GetComponent<Button>());
+			Click(sheet.Find("Canvas/UpSong").GetComponent<Button>());
+			Assert.Equal("YES", GameStates.GetSharedGameDataInstance().GetCustomDataSetEntry("fluteNoseEnabled"));
+			Assert.True(Interface.transform.Find("FluteNoseButton").gameObject.activeSelf);
+			Assert.Equal("YES", GameStates.GetSharedGameDataInstance().GetCustomDataSetEntry("upsong"));
+			Assert.Equal("EMPTY", GameStates.GetSharedGameDataInstance().GetCustomDataSetEntry("downsong"));
+			Assert.Equal(1, GameStates.GetSharedGameDataInstance().GetItemData("IT_790", ItemDataType.Got));
+
+			TextWriter output = Console.Out;
+			StringWriter log = new StringWriter();
+			Console.SetOut(log);
+			try
+			{
+				Click(sheet.Find("Canvas/LS20").GetComponent<Button>());
+				Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS20", 600));
+			}
+			finally
+			{
+				Console.SetOut(output);
+			}
+			Assert.DoesNotContain(log.ToString().Split(Environment.NewLine), l => l.StartsWith("Exception:"));
 			Assert.Equal("EN_20.10", GameContainer.GetGC().LastEntryPointID);
 			Assert.False(Seldevex.isPaused);
 		}

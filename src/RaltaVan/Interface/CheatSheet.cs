@@ -154,7 +154,9 @@ namespace RaltaVan.Interface
                     GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("rotatesong", "YES");
                     break;
             }
-            // Listeners receive the event without a payload and read the result from this object.
+            // Listeners receive the event without a payload and read the result from this object:
+            // a song is no pressed thing.
+            pressedThing = null;
             Event gEvent = new Event(EVENT_TYPE_CHEAT_SHEET, false, null);
             DispatchEvent(gEvent);
         }

@@ -78,17 +78,23 @@ namespace RaltaVan.Screen
 
 		/// <summary>
 		/// A location ("LS20-EN_20.10") starts the game there, as the debug start does; an item ("IT-IT_120") goes into
-		/// the active hero's inventory.
+		/// the active hero's inventory; a flute song (no pressed thing) has done its part already. The location left
+		/// takes no input while the new one loads, as on a scene change.
 		/// </summary>
 		private void RcvCheatSelected(Event gEvent)
 		{
 			string pressed = actCheatSheet.pressedThing;
+			if (pressed == null)
+			{
+				return;
+			}
 			if (pressed.StartsWith("IT-"))
 			{
 				GameContainer.GetGC().ActInterface.AddItemToInvByItemID(pressed.Substring(3));
 				return;
 			}
 			SeldevexContainer.GetTheSeldevex().TriggerUnpause();
+			GameContainer.GetGC().IsLoading = true;
 			Destroy(GameContainer.GetGC().gameObject);
 			SeldevexContainer.GetTheSeldevex().CheatGameWithGivenID(pressed.Replace('-', '#'));
 		}
