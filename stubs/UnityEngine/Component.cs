@@ -17,9 +17,9 @@ namespace UnityEngine
 			return gameObject.GetComponent<T>();
 		}
 
-		public T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			return gameObject.GetComponentInChildren<T>();
+			return gameObject.GetComponentInChildren<T>(includeInactive);
 		}
 
 		public T GetComponentInParent<T>()

@@ -107,28 +107,29 @@ namespace UnityEngine
 			return default;
 		}
 
-		public T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			T[] found = GetComponentsInChildren<T>();
-			return found.Length > 0 ? found[0] : default;
+			var found = new List<T>();
+			Collect(found, includeInactive);
+			return found.Count > 0 ? found[0] : default;
 		}
 
 		public T[] GetComponentsInChildren<T>()
 		{
 			var found = new List<T>();
-			Collect(found);
+			Collect(found, false);
 			return found.ToArray();
 		}
 
-		void Collect<T>(List<T> gFound)
+		void Collect<T>(List<T> gFound, bool gInactive)
 		{
-			if (!ActiveChain)
+			if (!gInactive && !ActiveChain)
 				return;
 			foreach (Component c in components)
 				if (c is T t)
 					gFound.Add(t);
 			foreach (Transform child in transformField.children)
-				child.gameObject.Collect(gFound);
+				child.gameObject.Collect(gFound, gInactive);
 		}
 
 		internal T GetComponentInParent<T>()

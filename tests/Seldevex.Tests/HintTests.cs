@@ -69,12 +69,15 @@ namespace Seldevex.Tests
 		{
 			EnterGlade();
 			Assert.Equal(new[] { "Explore the glade" }, OpenHelp());
+			Assert.False(Help.transform.Find("Scroll/Rows/Back").gameObject.activeSelf);
 			Press(OPEN);
 			Assert.Equal(new[] { "Have a look around the glade.", "-", "-" }, Rows());
+			Assert.True(Help.transform.Find("Scroll/Rows/Back").gameObject.activeSelf);
 			Press(REVEAL);
 			Assert.Equal(new[] { "Have a look around the glade.", "Something lives in the ant hill.", "-" }, Rows());
 			Press(BACK);
 			Assert.Equal(new[] { "Explore the glade" }, Rows());
+			Assert.False(Help.transform.Find("Scroll/Rows/Back").gameObject.activeSelf);
 			Press(OPEN);
 			Assert.Equal(new[] { "Have a look around the glade.", "Something lives in the ant hill.", "-" }, Rows());
 			Press(EXIT);

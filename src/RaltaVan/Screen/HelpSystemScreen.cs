@@ -158,7 +158,7 @@ namespace RaltaVan.Screen
             }
             else
             {
-                var button = backRowButton.GetComponentInChildren<UnityEngine.UI.Text>();
+                var button = backRowButton.GetComponentInChildren<UnityEngine.UI.Text>(true);
                 button.text = localizationHandler.GetLocalizedTextForMenu("save_back");
                 button.font = localizationHandler.CurrentMenuFont;
             }
