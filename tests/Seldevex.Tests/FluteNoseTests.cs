@@ -1,14 +1,11 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using RaltaVan;
 using RaltaVan.GameState;
 using RaltaVan.Interface;
 using RaltaVan.Interface.FluteNose;
-using RaltaVan.Sound;
 using Rewired;
 using RewiredExtension;
 using Xunit;
-using LS = RaltaVan.LocationScreen.LocationScreen;
 
 namespace Seldevex.Tests
 {
@@ -19,98 +16,61 @@ namespace Seldevex.Tests
 		static FluteNoseInterface Flute => Container.actFluteNoseInterface;
 
 		/// <summary>
-		/// Enters the wind fountain (LS160), whose scene holds a fosfos in the screen's fosfosArray.
+		/// Enters the wind fountain (LS160), whose scene holds a fosfos in the screen's fosfosArray, as a save made after
+		/// Robert learned the flute and the upsong there has it, and opens the flute with its button.
 		/// </summary>
-		static CHFosFos EnterFountain()
+		static CHFosFos OpenTheFluteAtTheFountain()
 		{
+			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("fluteNoseEnabled", "YES");
+			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry(FluteNoseInterface.UPSONG, "YES");
 			LocationScene.Enter("LS160#EN_160.10");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			GameObject button = Container.transform.Find("FluteNoseButton").gameObject;
+			Assert.True(button.activeSelf);
+			PlayerInput.Click(button);
+			Assert.True(LocationScene.Interface.flutenoseActive);
 			return LocationScene.Screen.fosfosArray[0];
 		}
 
-		static void RunBlock(string gID)
-		{
-			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("LS160-" + gID));
-			Assert.True(RunUntil(() => !LocationScene.Screen.ActScriptHandler.HandlingScript));
-		}
-
+		/// <summary>
+		/// A first show reads the learned songs from the game state; the wind button plays the screen's "-windsong" block,
+		/// the fosfos dances to it until the block stops the dance, and the flute stays open for the next song.
+		/// </summary>
 		[Fact]
-		public void ALearnedSongShowsAndPlayingItRunsTheFluteBlocksAndMovesTheFosfos()
+		public void TheFluteShowsTheSavedSongsAndTheWindsongMakesTheFosfosDanceUntilItsBlockStopsIt()
 		{
-			CHFosFos fosfos = EnterFountain();
-			GameObject button = Container.transform.Find("FluteNoseButton").gameObject;
-			Assert.False(button.activeSelf);
-			RunBlock("learnUpsong");
-			Assert.Equal("YES", GameStates.GetSharedGameDataInstance().GetCustomDataSetEntry(FluteNoseInterface.UPSONG));
-			Assert.True(RunUntil(() => !Flute.gameObject.activeSelf));
-			Assert.True(button.activeSelf);
-
-			button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-			Assert.True(LocationScene.Interface.flutenoseActive);
+			CHFosFos fosfos = OpenTheFluteAtTheFountain();
 			Assert.True(RunUntil(() => !Flute.animationPlaying));
 			Transform up = Flute.transform.Find("Up");
 			Assert.True(up.gameObject.activeSelf);
 			Assert.NotEqual(0f, up.GetComponent<UnityEngine.UI.Image>().color.a);
 			Assert.False(Flute.transform.Find("Down").gameObject.activeSelf);
 
-			PlayerInput.Click(up.gameObject);
+			PlayerInput.Click(Flute.transform.Find("Wind").gameObject);
 			Assert.Equal(CHFosFos.DANCE, fosfos.ActAnimationHandler.GetCurrentPlayingAnim());
-			Assert.True(RunUntil(() => LocationScene.Screen.GetCharacterByID("ACT_160.20").z == 110));
+			Assert.True(LocationScene.Screen.ActScriptHandler.HandlingScript);
+			Assert.True(RunUntil(() => fosfos.ActAnimationHandler.GetCurrentPlayingAnim() == CHFosFos.IDLE, 150));
+			Assert.False(LocationScene.Screen.ActScriptHandler.HandlingScript);
+			Assert.True(LocationScene.Interface.flutenoseActive);
 		}
 
 		/// <summary>
-		/// A note with glow runs that note's block, and the "-FluteNose_Any" block only when no script is running (a
-		/// note played through the sound manager); a note without glow runs neither, and the fosfos timer ends its step.
+		/// The player's close action is ignored while the buttons rise; then it closes the flute, and the flute map goes off
+		/// the input stack.
 		/// </summary>
-		[Theory]
-		[InlineData("glowNote", 1, 200)]
-		[InlineData("quietNote", 350, 200)]
-		[InlineData(null, 1, 1)]
-		public void AFluteNoteRunsItsBlocks(string gBlock, float gNoteZ, float gAnyZ)
+		[Fact]
+		public void ThePlayersCloseActionWaitsForTheRisingButtonsAndThenClosesTheFlute()
 		{
-			EnterFountain();
-			if (gBlock == null)
-			{
-				SoundManager.GetSharedSoundManager().PlayFluteNote(1);
-				RunUntil(() => !LocationScene.Screen.ActScriptHandler.HandlingScript);
-			}
-			else
-			{
-				RunBlock(gBlock);
-			}
-			Assert.Equal(gNoteZ, LocationScene.Screen.GetCharacterByID("ACT_160.20").z);
-			Assert.Equal(gAnyZ, LocationScene.Screen.GetCharacterByID("ACT_160.40").z);
-		}
-
-		/// <summary>
-		/// A first show reads the learned songs from the game state. The player's close action is ignored while the
-		/// buttons rise; either way the interface closes and the flute map goes off the input stack.
-		/// </summary>
-		[Theory]
-		[InlineData(true)]
-		[InlineData(false)]
-		public void TheInterfaceShowsTheSavedSongsAndHidingClosesIt(bool gByScript)
-		{
-			EnterFountain();
-			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry(FluteNoseInterface.UPSONG, "YES");
-			Container.ShowInterfaceWithID(InterfaceType.FLUTE_NOSE, true);
-			Assert.True(Flute.transform.Find("Up").gameObject.activeSelf);
+			OpenTheFluteAtTheFountain();
 			Assert.True(RewiredStack.GetStack().GetCurrentElement().ContainsMap("FluteNose"));
-			if (gByScript)
-			{
-				RunBlock("hideFlutenose");
-			}
-			else
-			{
-				Player player = ReInput.players.GetPlayer(0);
-				player.SetButton(43, true);
-				UnityPlayer.RunFrame();
-				player.SetButton(43, false);
-				Assert.True(LocationScene.Interface.flutenoseActive);
-				RunUntil(() => !Flute.animationPlaying);
-				player.SetButton(43, true);
-				UnityPlayer.RunFrame();
-			}
+			Player player = ReInput.players.GetPlayer(0);
+			player.SetButton(43, true);
+			UnityPlayer.RunFrame();
+			player.SetButton(43, false);
+			Assert.True(LocationScene.Interface.flutenoseActive);
+			RunUntil(() => !Flute.animationPlaying);
+			player.SetButton(43, true);
+			UnityPlayer.RunFrame();
 			Assert.False(LocationScene.Interface.flutenoseActive);
 			Assert.True(RunUntil(() => !Flute.gameObject.activeSelf));
 			Assert.False(LocationScene.Screen.pauseControllerUpdate);

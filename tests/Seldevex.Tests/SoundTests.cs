@@ -122,17 +122,23 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => Playing("LS10_BGM"), 62));
 		}
 
+		/// <summary>
+		/// Robert calls the sleeper at the city gate (LS140's CH_270 "use"): the block fades the music out for the call and
+		/// in again at its end.
+		/// </summary>
 		[Fact]
 		public void TheCityGateFadesItsMusicOutAndBackIn()
 		{
 			LocationScene.Enter("LS140#EN_140.30");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
 			AudioSource music = Source("LS140_160_BGM");
-			LocationScene.Screen.ExecuteCustomCodeWithID("fadeOutMusic");
+			LocationScene.Click(new Vector2(1460, -285));
+			LocationScene.ClickOption("Right");
 			RunUntil(() => false, 30);
 			Assert.InRange(music.volume, 0.2f, 0.3f);
 			Assert.True(RunUntil(() => music.volume == 0, 32) && music.isPlaying);
-			LocationScene.Screen.ExecuteCustomCodeWithID("fadeInMusic");
+			Assert.True(LocationScene.Screen.ActScriptHandler.HandlingScript);
+			Assert.True(RunUntil(() => !LocationScene.Screen.ActScriptHandler.HandlingScript));
 			Assert.True(RunUntil(() => music.volume == 0.5f, 62));
 		}
 

@@ -46,7 +46,10 @@ namespace Seldevex.Tests
 		[Fact]
 		public void TheBingoOpensItsOptionsInTwoStepsAndAWrongNumberOnlyGetsAQuote()
 		{
-			Talk("LS160#EN_160.10", "CH_300");
+			LocationScene.Enter("LS160#EN_160.10");
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			LocationScene.Click(new Vector2(1025, -135));
+			LocationScene.ClickOption("Right");
 			Assert.Equal("Play", Options());
 			Choose("Play");
 			Assert.Equal("Seven,Three", Options());
