@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using RaltaVan;
+using RaltaVan.GameState;
+using Xunit;
+using LS = RaltaVan.LocationScreen.LocationScreen;
+using Object = UnityEngine.Object;
+
+namespace Seldevex.Tests
+{
+	/// <summary>
+	/// Issue 31 (chapter 1, LS20-LS70): the market's postcards, Robert's cart ride to the scissory (robertActive), the roof's
+	/// scrolls and hidden Molly, and the join into chapter 2 from a save made at the cable car's last lever.
+	/// </summary>
+	public class Chapter1Tests : GameTest
+	{
+		static GameStates States => GameStates.GetSharedGameDataInstance();
+
+		/// <summary>
+		/// Enters a screen after the chapter's switch tutorial, with the given hotspots of the screens already active (as
+		/// a saved game holds them).
+		/// </summary>
+		static LS Enter(string gCheatCode, params string[] gActive)
+		{
+			States.SetCustomDataSetEntry("characterSwitchEnabled", "YES");
+			foreach (string area in gActive)
+			{
+				// Written twice: a visited screen's areas are written states, which its first-visit set-up keeps.
+				GameStateLSSet areas = States.GetLSSetForID("LS" + area.Split('_', '.')[1]);
+				areas.SetIAWithID(area, false);
+				areas.SetIAWithID(area, true);
+			}
+			LocationScene.Enter(gCheatCode);
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			return LocationScene.Screen;
+		}
+
+		/// <summary>
+		/// A hotspot's menu, then one of its options.
+		/// </summary>
+		static void Use(Vector2 gHotspot, string gOption = "Right")
+		{
+			LocationScene.Click(gHotspot);
+			LocationScene.ClickOption(gOption);
+		}
+
+		static void Switch(string gButton)
+		{
+			PlayerInput.Click(LocationScene.Interface.changeCharacterButton.transform.Find(gButton).gameObject);
+		}
+
+		/// <summary>
+		/// The heroes the character buttons offer.
+		/// </summary>
+		static string Offered()
+		{
+			Transform buttons = LocationScene.Interface.changeCharacterButton.transform;
+			return string.Join(" ", Enumerable.Range(0, buttons.childCount).Select(buttons.GetChild).Where(b => b.GetComponent<Image>().enabled).Select(b => b.name));
+		}
+
+		static bool Idle(LS gScreen) => LocationScene.InputOn && !gScreen.ActScriptHandler.HandlingScript && !SeldevexContainer.GetTheSeldevex().SeqModeON;
+
+		[Fact]
+		public void TheCableCarsLastLeverEndsTheChapterInEmilsHQWithLaura()
+		{
+			Enter("LS70#EN_70.10", "GO_70.110", "GO_70.130");
+			FreshStart();
+			LocationScene.Add();
+			SeldevexContainer.GetTheSeldevex().LoadGameWithGivenFile("1");
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS70", 600));
+			Use(new Vector2(1725, -500));
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS75"));
+			Assert.Equal("EN_75.01", GameContainer.GetGC().LastEntryPointID);
+			Assert.Equal("CH_10", LocationScene.Screen.actPlayer.objectID);
+			Assert.Equal("", Offered());
+		}
+
+		[Fact]
+		public void ThePostcardStandShowsItsCardsOneAfterTheOtherAndPutsThemAway()
+		{
+			LS market = Enter("LS20#EN_20.10", "GO_20.70");
+			List<string> shown = new List<string>();
+			Use(new Vector2(350, -140));
+			Assert.True(RunUntil(() =>
+			{
+				string cards = string.Join(" ", Object.FindObjectsOfType<Canvas>().Select(c => c.name).Where(n => n.StartsWith("Postcard")).OrderBy(n => n));
+				if (cards != "" && (shown.Count == 0 || shown.Last() != cards))
+				{
+					shown.Add(cards);
+				}
+				return Idle(market);
+			}));
+			Assert.Equal(new[] { "Postcard01(Clone)", "Postcard02(Clone)" }, shown);
+			Assert.True(RunUntil(() => !Object.FindObjectsOfType<Canvas>().Any(c => c.name.StartsWith("Postcard")), 120));
+		}
+
+		[Fact]
+		public void RobertsCartWithThreeDustBunniesTakesHimToTheScissoryWhereHeStays()
+		{
+			LS market = Enter("LS20#EN_20.10", "GO_20.242", "GO_20.134");
+			Switch("Hack");
+			Assert.True(RunUntil(() => Idle(market) && market.actPlayer == market.hack));
+			Use(new Vector2(1250, -140));
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS60"));
+			LS scissory = LocationScene.Screen;
+			Assert.True(RunUntil(() => Idle(scissory)));
+			Assert.False(GameStates.GetSharedGameDataInstance().GetActiveStateForIA("GO_20.242", "LS20"));
+			Switch("Hack");
+			Assert.True(RunUntil(() => Idle(scissory) && scissory.actPlayer == scissory.hack));
+			Assert.Equal("Robert", Offered());
+			Switch("Robert");
+			Assert.True(RunUntil(() => Idle(scissory) && scissory.actPlayer == scissory.robert));
+			Assert.Same(scissory, LocationScene.Screen);
+		}
+
+		[Fact]
+		public void OnTheRoofTheViewFollowsTheHeroSwitchedTo()
+		{
+			LS roof = Enter("LS30#EN_30.10");
+			// Robert stands on the lower roof, Hack flies at the top: the view rests at the screen's lower or upper border.
+			Assert.True(RunUntil(() => Idle(roof) && roof.gfxContainer.y == 1080));
+			Switch("Hack");
+			Assert.True(RunUntil(() => Idle(roof) && roof.gfxContainer.y == 0));
+			Switch("Robert");
+			Assert.True(RunUntil(() => Idle(roof) && roof.gfxContainer.y == 1080));
+		}
+
+		[Fact]
+		public void MollyScoldsFromBehindTheRattlingShutterWithoutShowingHerself()
+		{
+			LS roof = Enter("LS30#EN_30.10", "GO_30.120");
+			LS30Molly molly = (LS30Molly)roof.GetCharacterByID("CH_110");
+			List<string> played = new List<string>();
+			molly.ActAnimationHandler.AddEventListener<RaltaVan.Animation.AnimationHandlerEvent>("animHandlerAnimREnd", e => played.Add(e.AnimName));
+			Use(new Vector2(950, -140));
+			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == "Hands off my shutter!"));
+			Assert.Equal(new Vector2(1520, 450), molly.BubbleAnchorPointR);
+			Assert.True(RunUntil(() => Idle(roof)));
+			Assert.DoesNotContain(LS30Molly.TRANS_IDLE_TALK03, played);
+			Assert.False(molly.hide);
+		}
+	}
+}
