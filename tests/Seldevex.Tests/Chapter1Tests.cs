@@ -60,7 +60,8 @@ namespace Seldevex.Tests
 			return string.Join(" ", Enumerable.Range(0, buttons.childCount).Select(buttons.GetChild).Where(b => b.GetComponent<Image>().enabled).Select(b => b.name));
 		}
 
-		static bool Idle(LS gScreen) => LocationScene.InputOn && !gScreen.ActScriptHandler.HandlingScript && !SeldevexContainer.GetTheSeldevex().SeqModeON;
+		static bool Idle(LS gScreen) => LocationScene.InputOn && !gScreen.ActScriptHandler.HandlingScript && !SeldevexContainer.GetTheSeldevex().SeqModeON
+			&& !new[] { "CH_00", "CH_10", "CH_20" }.Any(gScreen.actWalkContainer.IsCharacterMoving);
 
 		[Fact]
 		public void TheCableCarsLastLeverEndsTheChapterInEmilsHQWithLaura()
@@ -102,7 +103,7 @@ namespace Seldevex.Tests
 			LS market = Enter("LS20#EN_20.10", "GO_20.242", "GO_20.134");
 			Switch("Hack");
 			Assert.True(RunUntil(() => Idle(market) && market.actPlayer == market.hack));
-			Use(new Vector2(1250, -140));
+			Use(new Vector2(1250, -140), "Left"); // Hack's menu has the one option
 			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS60"));
 			LS scissory = LocationScene.Screen;
 			Assert.True(RunUntil(() => Idle(scissory)));
@@ -119,10 +120,13 @@ namespace Seldevex.Tests
 		public void OnTheRoofTheViewFollowsTheHeroSwitchedTo()
 		{
 			LS roof = Enter("LS30#EN_30.10");
-			// Robert stands on the lower roof, Hack flies at the top: the view rests at the screen's lower or upper border.
+			// Robert stands on the lower roof, Hack flies at the top: the view rests at the screen's lower or upper border
+			// (a scroll ends the frame after it arrives).
 			Assert.True(RunUntil(() => Idle(roof) && roof.gfxContainer.y == 1080));
+			UnityPlayer.RunFrame();
 			Switch("Hack");
 			Assert.True(RunUntil(() => Idle(roof) && roof.gfxContainer.y == 0));
+			UnityPlayer.RunFrame();
 			Switch("Robert");
 			Assert.True(RunUntil(() => Idle(roof) && roof.gfxContainer.y == 1080));
 		}

@@ -59,6 +59,22 @@ namespace Seldevex.Tests
 
 		static bool Active(string gIA) => States.GetActiveStateForIA(gIA, "LS" + gIA.Split('_', '.')[1]);
 
+		/// <summary>
+		/// The panel's hotspots (LS70_IA), used as Robert uses them: the hotspot's menu, then its use option.
+		/// </summary>
+		static readonly Dictionary<string, Vector2> Panel = new Dictionary<string, Vector2>
+		{
+			{ "GO_70.30", new Vector2(225, -500) }, { "GO_70.40", new Vector2(525, -500) }, { "GO_70.90", new Vector2(825, -500) },
+			{ "GO_70.100", new Vector2(1125, -500) }, { "GO_70.120", new Vector2(1425, -500) }, { "GO_70.140", new Vector2(1725, -500) },
+			{ "GO_70.31", new Vector2(825, -740) }, { "GO_70.170", new Vector2(1125, -740) }
+		};
+
+		static void Use(string gHotspot)
+		{
+			LocationScene.Click(Panel[gHotspot]);
+			LocationScene.ClickOption("Right");
+		}
+
 		[Theory]
 		[InlineData("GO_70.30 GO_70.40 GO_70.90", "Alles richtig eingestellt.")]
 		[InlineData("GO_70.100 GO_70.120 GO_70.140", "Die Seilbahn fährt wieder.")]
@@ -68,7 +84,7 @@ namespace Seldevex.Tests
 			string[] moves = gMoves.Split(' ');
 			foreach (string move in moves)
 			{
-				panel.StartScriptWithID(move);
+				Use(move);
 				Assert.Equal(move == moves.Last(), Said(panel).Contains(gSolved));
 			}
 		}
@@ -97,7 +113,9 @@ namespace Seldevex.Tests
 		[Fact]
 		public void TheBooksButtonsTurnItsPagesAndCloseIt()
 		{
-			LS panel = Enter("LS70#EN_70.10", "LS70-book");
+			LS panel = Enter("LS70#EN_70.10");
+			Use("GO_70.170");
+			Assert.True(RunUntil(() => GameContainer.GetGC().ActInterface.actBookInterface != null));
 			UnityPlayer.RunFrame();
 			Transform book = GameContainer.GetGC().ActInterface.actBookInterface.transform;
 			foreach ((string button, string said) in new[] { ("Forward", "Eine Seite weiter."), ("Back", "Eine Seite zurück.") })
@@ -114,7 +132,9 @@ namespace Seldevex.Tests
 		[Fact]
 		public void TheMechControlsLeverMovesANotchAtATimeAndCancelRunsItsExitScript()
 		{
-			LS panel = Enter("LS70#EN_70.10", "LS70-mechControl");
+			LS panel = Enter("LS70#EN_70.10");
+			Use("GO_70.31");
+			Assert.True(RunUntil(() => Object.FindObjectOfType<MechControl>() != null));
 			MechControl mech = Object.FindObjectOfType<MechControl>();
 			Assert.False(panel.actPlayer.Visible);
 			Transform lever = mech.transform.Find("Lever");

@@ -192,7 +192,10 @@ namespace Seldevex.Tests
 			});
 			for (int talk = 0; talk < 2; talk++)
 			{
-				Assert.True(store.ActScriptHandler.StartScriptBlockWithID("LS50-talk_ebro"));
+				// Robert talks to him: his hotspot's menu, then its talk option.
+				LocationScene.Click(new Vector2(700, -310));
+				LocationScene.ClickOption("Right");
+				Assert.True(store.ActScriptHandler.HandlingScript);
 				Assert.True(RunUntil(() => !store.ActScriptHandler.HandlingScript));
 			}
 			string[] each = { "talk_pos2", "talk_pos2_loop", "talk_pos2", "talk_pos2_loop" };
