@@ -1,13 +1,16 @@
 using Steamworks;
 using UnityEngine;
 using RaltaVan;
+using RaltaVan.GameState;
 using RaltaVan.Script;
 using Xunit;
+using LS = RaltaVan.LocationScreen.LocationScreen;
 
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// LS10's blocks "media_ach" (UnlockAch Achie_01) and "media_drown" (CustomCode checkDrownAchievement).
+	/// The tests' block "media_ach" (UnlockAch Achie_01: no step on a player's path unlocks one), and the drowning of
+	/// Lurchi (LS10: Robert's use of Lurchi's door, CustomCode checkDrownAchievement).
 	/// </summary>
 	public class AchievementTests : GameTest
 	{
@@ -33,13 +36,20 @@ namespace Seldevex.Tests
 		}
 
 		[Fact]
-		public void TheThirdDrowningUnlocksItsAchievementAndNotBefore()
+		public void TheThirdDrowningOfLurchiUnlocksItsAchievementAndNotBefore()
 		{
-			ScriptHandler handler = Glade();
+			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
+			LocationScene.Enter("LS10#EN_10.10");
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			LS glade = LocationScene.Screen;
 			for (int i = 0; i < 3; i++)
 			{
 				Assert.Empty(SteamUserStats.Achievements);
-				Run(handler, "media_drown");
+				LocationScene.Click(new Vector2(760, -640));
+				LocationScene.ClickOption("Right");
+				Assert.True(RunUntil(() => glade.ActScriptHandler.HandlingScript, 600));
+				Assert.True(RunUntil(() => !glade.ActScriptHandler.HandlingScript, 600));
+				Assert.True(GameStates.GetSharedGameDataInstance().GetActiveStateForIA("GO_10.160", "LS10"), "the puddle");
 			}
 			Assert.Equal(new[] { "Achie_10" }, SteamUserStats.Achievements);
 		}

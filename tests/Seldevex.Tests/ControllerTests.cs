@@ -23,7 +23,6 @@ namespace Seldevex.Tests
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
 			LocationScene.Enter("LS10#EN_10.10");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			AddTestBlocks();
 			return LocationScene.Screen;
 		}
 
@@ -57,28 +56,24 @@ namespace Seldevex.Tests
 			Assert.Equal(CursorLockMode.None, Cursor.lockState);
 		}
 
-		[Theory]
-		[InlineData(false)]
-		[InlineData(true)]
-		public void AJoystickButtonSwitchesOnlyOnceASequenceOrATutorialHasEnded(bool gTutorial)
+		/// <summary>
+		/// Hack's first use of the anthill on a new game's glade: the cut-scene that frees Robert, then the
+		/// character-switch tutorial.
+		/// </summary>
+		[Fact]
+		public void AJoystickButtonSwitchesOnlyOnceTheCutSceneAndItsTutorialHaveEnded()
 		{
-			LS glade = EnterGlade();
-			if (gTutorial)
-			{
-				glade.ExecuteCustomCodeWithID("startCharacterSwitchTutorial");
-			}
-			else
-			{
-				Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("TEST-sc_steps"));
-			}
+			LocationScene.Enter("LS10#EN_10.10");
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			LocationScene.Click(new Vector2(1400, -1090));
+			LocationScene.ClickOption("Left");
 			ReInput.controllers.AddJoystick("pad").SetAnyButton(true);
 			RunUntil(() => false, 10);
-			Assert.True(Seldevex.SeqModeON || Seldevex.actTutorialHandler.isScreenActive);
+			Assert.True(Seldevex.SeqModeON);
+			Assert.True(RunUntil(() => Seldevex.actTutorialHandler.isScreenActive, 1200));
+			RunUntil(() => false, 40);
 			Assert.False(Seldevex.IsControllerVersion);
-			if (gTutorial)
-			{
-				PlayerInput.Click(Object.FindObjectOfType<TutorialScreen>().transform.Find("Button").gameObject);
-			}
+			PlayerInput.Click(Object.FindObjectOfType<TutorialScreen>().transform.Find("Button").gameObject);
 			Assert.True(RunUntil(() => Seldevex.IsControllerVersion, 600));
 			Assert.False(Seldevex.SeqModeON || Seldevex.actTutorialHandler.isScreenActive);
 		}

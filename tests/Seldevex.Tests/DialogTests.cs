@@ -3,6 +3,7 @@ using UnityEngine;
 using RaltaVan;
 using RaltaVan.GameState;
 using RaltaVan.Interface;
+using RaltaVan.Screen;
 using Rewired;
 using RewiredExtension;
 using Xunit;
@@ -11,7 +12,8 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 12: the dialog D_900_LS10 (Resources/Data/DialogData), started by the script block LS10-dlg_start.
+	/// Issue 12: the dialog D_900_LS10 (Resources/Data/DialogData), started by Robert's talk with Mama Dola (CH_40) on the
+	/// glade; the tests' blocks "dlg_moss" (ModDialogue) and "dlg_quit" (ExitDialog) reach the steps no player's path has.
 	/// </summary>
 	public class DialogTests : GameTest
 	{
@@ -39,29 +41,44 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == gText), gText);
 		}
 
+		/// <summary>
+		/// Robert talks to Mama Dola (the first talk shows the flashback before the dialog).
+		/// </summary>
 		static LS StartDialog()
 		{
 			LS glade = LocationScene.Screen;
-			Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("TEST-dlg_start"));
+			LocationScene.Click(new Vector2(2413, -317));
+			LocationScene.ClickOption("Right");
 			Say("Hello, glade.");
 			return glade;
 		}
 
+		/// <summary>
+		/// The glade as a save made after Robert joined holds it; Robert walks to its right, where Mama Dola is.
+		/// </summary>
 		static LS EnterGladeAndTalk(string gFirstBlock = null)
 		{
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
+			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("fossilizedRobert", "NO");
 			LocationScene.Enter("LS10#EN_10.10");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			AddTestBlocks();
+			LocationScene.Click(new Vector2(1800, -700));
+			Assert.True(RunUntil(() => LocationScene.Screen.robert.x > 1750 && !LocationScene.Screen.actWalkContainer.IsCharacterMoving("CH_00"), 600));
 			if (gFirstBlock != null)
 			{
+				AddTestBlocks();
 				LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID(gFirstBlock);
 			}
-			return StartDialog();
+			LS glade = StartDialog();
+			// The game's first dialog shows the dialog tutorial; the player closes it.
+			RunUntil(() => false, 40);
+			PlayerInput.Click(Object.FindObjectOfType<TutorialScreen>().transform.Find("Button").gameObject);
+			UnityPlayer.RunFrame();
+			return glade;
 		}
 
 		[Fact]
-		public void AScriptStepStartsTheDialogWithItsGreetingAndTheFirstBlocksOptions()
+		public void TalkingToMamaDolaStartsTheDialogWithItsGreetingAndTheFirstBlocksOptions()
 		{
 			LS glade = EnterGladeAndTalk();
 			Assert.True(glade.CheckIfDialogueIsRunning());
@@ -109,7 +126,6 @@ namespace Seldevex.Tests
 				LocationScene.Add();
 				SeldevexContainer.GetTheSeldevex().LoadGameWithGivenFile("1");
 				Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-				AddTestBlocks();
 			}
 			StartDialog();
 			Assert.Equal("Trees,Moss", Options());
@@ -155,6 +171,7 @@ namespace Seldevex.Tests
 		public void ADialogQuitByAScriptInASubBlockStartsAgainAtItsFirstBlock()
 		{
 			EnterGladeAndTalk();
+			AddTestBlocks();
 			Options();
 			Choose("Trees");
 			Assert.Equal("Oaks", Options());
@@ -173,6 +190,7 @@ namespace Seldevex.Tests
 		public void ExitEndsDialogModeAndTheGameGoesOn(bool gByScript)
 		{
 			LS glade = EnterGladeAndTalk();
+			AddTestBlocks();
 			Options();
 			if (gByScript)
 			{

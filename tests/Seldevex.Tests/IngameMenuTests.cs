@@ -32,7 +32,6 @@ namespace Seldevex.Tests
 			SceneManager.sceneLoaded += (scene, mode) => loaded = scene.name;
 			LocationScene.Enter("LS10#EN_10.10");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			AddTestBlocks();
 		}
 
 		static void PressEscape()
@@ -171,8 +170,14 @@ namespace Seldevex.Tests
 		[Fact]
 		public void TheFirstDialogueShowsTheDialogTutorialAndTheMenuOpensAgainAfterIt()
 		{
+			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
+			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("fossilizedRobert", "NO");
 			EnterGlade();
-			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("TEST-dlg_start"));
+			LocationScene.Click(new Vector2(1800, -700));
+			Assert.True(RunUntil(() => LocationScene.Screen.robert.x > 1750 && !LocationScene.Screen.actWalkContainer.IsCharacterMoving("CH_00"), 600));
+			LocationScene.Click(new Vector2(2413, -317));
+			LocationScene.ClickOption("Right");
+			Assert.True(RunUntil(() => Object.FindObjectOfType<TutorialScreen>() != null));
 			RunUntil(() => false, 40);
 			TutorialScreen tutorial = Object.FindObjectOfType<TutorialScreen>();
 			Assert.Equal("Choose from the options what to say.", tutorial.transform.Find("dialog_text").GetComponent<Text>().text);

@@ -7,13 +7,16 @@ using RaltaVan;
 using RaltaVan.GameState;
 using RaltaVan.MoviePlayer;
 using RaltaVan.SaveSystem;
+using RaltaVan.Screen;
+using RaltaVan.Sound;
 using Xunit;
 using LS = RaltaVan.LocationScreen.LocationScreen;
 
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// LS10's block "media_movie": MovHider, PlayMovie MOV_10 (subtitles Data/Subtitles/MOV_10_EN), then a warp of CH_20.
+	/// The intro's opening movie (LS00-afterFadeIn: MovHider, PlayMovie MOV_10 with subtitles Data/Subtitles/MOV_10_EN,
+	/// then the intro's music) and the glade's flashback movie (MOV_11, Robert's first talk with Mama Dola).
 	/// </summary>
 	public class MovieTests : GameTest
 	{
@@ -26,13 +29,48 @@ namespace Seldevex.Tests
 
 		static GameObject Hider => GameObject.Find("Canvas").transform.Find("Container/SceneHider").gameObject;
 
+		static MoviePlayer Movie => SeldevexContainer.GetTheSeldevex().moviePlayer;
+
+		static bool Playing(string gClip) => SoundManager.GetSharedSoundManager().GetComponentsInChildren<AudioSource>().Any(a => a.clip != null && a.clip.name == gClip && a.isPlaying);
+
+		/// <summary>
+		/// The intro, entered as the debug start enters it: its movie starts with the screen's input.
+		/// </summary>
 		static LS StartMovie()
 		{
-			LocationScene.Enter("LS10#EN_10.10");
+			LocationScene.Enter("LS00#EN_220.40");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			AddTestBlocks();
-			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("TEST-media_movie"));
+			Assert.True(Movie.IsLoading || Movie.MovieIsPlaying);
 			return LocationScene.Screen;
+		}
+
+		static void CloseTutorial(string gButton)
+		{
+			Assert.True(RunUntil(() => Object.FindObjectOfType<TutorialScreen>()?.transform.Find(gButton) != null, 600));
+			RunUntil(() => false, 40);
+			PlayerInput.Click(Object.FindObjectOfType<TutorialScreen>().transform.Find(gButton).gameObject);
+			UnityPlayer.RunFrame();
+		}
+
+		/// <summary>
+		/// From the intro on as a player goes: the glade's intro tutorial (no help), Hack frees Robert from the anthill,
+		/// Robert walks to Mama Dola and talks to her.
+		/// </summary>
+		static void PlayOnToMamaDola()
+		{
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS10"));
+			LS glade = LocationScene.Screen;
+			CloseTutorial("NoButton");
+			CloseTutorial("Button");
+			LocationScene.Click(new Vector2(1400, -1090));
+			LocationScene.ClickOption("Left");
+			CloseTutorial("Button");
+			PlayerInput.Click(LocationScene.Interface.changeCharacterButton.transform.Find("Robert").gameObject);
+			Assert.True(RunUntil(() => glade.actPlayer == glade.robert && !SeldevexContainer.GetTheSeldevex().SeqModeON, 600));
+			LocationScene.Click(new Vector2(1800, -700));
+			Assert.True(RunUntil(() => glade.robert.x > 1750 && !glade.actWalkContainer.IsCharacterMoving("CH_00"), 600));
+			LocationScene.Click(new Vector2(2413, -317));
+			LocationScene.ClickOption("Right");
 		}
 
 		[Theory]
@@ -41,16 +79,16 @@ namespace Seldevex.Tests
 		public void AMovieStepShowsItsSubtitlesAtTheirTimesBehindTheHiderAndTheScriptGoesOnAtItsEnd(bool gSubtitles)
 		{
 			GlobalSettings.GetSharedSettings().ShowText = gSubtitles;
-			LS glade = StartMovie();
-			MoviePlayer movie = SeldevexContainer.GetTheSeldevex().moviePlayer;
+			LS intro = StartMovie();
+			MoviePlayer movie = Movie;
 			float start = Time.time;
-			Vector3 hack = glade.hack.transform.localPosition;
 			var shown = new List<(string, float)>();
 			string text = "";
 			Assert.True(RunUntil(() =>
 			{
 				Assert.True(Hider.activeSelf || movie.IsComplete);
 				Assert.Equal(movie.MovieIsPlaying, Canvas.Find("VideoImage").gameObject.activeSelf);
+				Assert.True(movie.IsComplete || !Playing("intro10b_part1"), "the intro waits for the movie");
 				if (Subtitle.text != text)
 				{
 					shown.Add((text = Subtitle.text, Time.time - start));
@@ -63,8 +101,7 @@ namespace Seldevex.Tests
 			Assert.All(shown.Zip(expected), p => Assert.InRange(p.First.Item2 - p.Second.Item2, 0f, 0.05f));
 			Assert.InRange(end, 2f, 2.1f);
 			UnityPlayer.RunFrame();
-			Assert.False(glade.ActScriptHandler.HandlingScript);
-			Assert.NotEqual(hack, glade.hack.transform.localPosition);
+			Assert.True(intro.ActScriptHandler.HandlingScript && Playing("intro10b_part1"), "the intro goes on");
 			Assert.False(Hider.activeSelf || Canvas.Find("VideoImage").gameObject.activeSelf);
 			Assert.True(GameStates.GetSharedGameDataInstance().GetBoolValForKey("MOV_10", "LSXX"));
 		}
@@ -74,7 +111,7 @@ namespace Seldevex.Tests
 		[InlineData(false)]
 		public void TheFirstSkipPressShowsTheMessageAndTheSecondEndsTheMovieAtOnceAndTheNextMovieStartsAtItsFirstCue(bool gPad)
 		{
-			LS glade = StartMovie();
+			StartMovie();
 			Assert.True(RunUntil(() => Subtitle.text != ""));
 			Text message = Canvas.GetComponentInChildren<MovieSkipMessage>().GetComponent<Text>();
 			for (int press = 0; press < 2; press++)
@@ -85,13 +122,14 @@ namespace Seldevex.Tests
 				Press(gPad, false);
 				UnityPlayer.RunFrame();
 			}
-			Assert.False(SeldevexContainer.GetTheSeldevex().moviePlayer.MovieIsPlaying);
-			Assert.False(glade.ActScriptHandler.HandlingScript);
+			Assert.False(Movie.MovieIsPlaying);
+			Assert.True(RunUntil(() => Playing("intro10b_part1"), 2), "the intro goes on");
 			Assert.Equal("", Subtitle.text + message.text);
 			Assert.False(Hider.activeSelf || Canvas.Find("VideoImage").gameObject.activeSelf);
 
-			// Issue 25: the movie was skipped during its first cue; the next one (MOV_11) starts at its own first cue.
-			Assert.True(glade.ActScriptHandler.StartScriptBlockWithID("TEST-media_movie2"));
+			// Issue 25: the movie was skipped during its first cue; the next one (MOV_11, the glade's flashback) starts at
+			// its own first cue.
+			PlayOnToMamaDola();
 			Assert.True(RunUntil(() => Subtitle.text != "", 200));
 			Assert.Equal("The lake at noon.\n", Subtitle.text);
 		}
