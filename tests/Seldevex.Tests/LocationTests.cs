@@ -202,14 +202,16 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// Issue 25: Kuschel's second idle (ANI_220.6130, played by LS240's block "kuschel_idle02") shows its own clip.
+		/// Issue 25: Kuschel's second idle (ANI_220.6130) shows its own clip. No step of the outro plays it, so the
+		/// tests' own block "kuschel_idle02" (TestData/GO_Tests_h6.xml) plays it on the outro, entered as the debug start enters it.
 		/// </summary>
 		[Fact]
 		public void KuschelsSecondIdleShowsItsOwnClip()
 		{
 			LocationScene.Enter("LS240#EN_220.40");
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("LS240-kuschel_idle02"));
+			AddTestBlocks("GO_Tests_h6");
+			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("TEST-kuschel_idle02"));
 			UnityPlayer.RunFrame();
 			Assert.Equal("ANI_220.6130", LocationScene.Screen.GetCharacterByID("CH_170B").GetComponentInChildren<SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
 		}

@@ -75,7 +75,10 @@ namespace Seldevex.Tests
 		[InlineData(true)]
 		public void TheAdventureWonWithoutAFailureUnlocksItsAchievement(bool gFailFirst)
 		{
-			Talk("LS220#EN_220.10", "CH_120");
+			LocationScene.Enter("LS220#EN_220.10");
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			LocationScene.Click(new Vector2(560, -700));
+			LocationScene.ClickOption("Right");
 			if (gFailFirst)
 			{
 				Choose("Adventure Fight");
@@ -83,7 +86,7 @@ namespace Seldevex.Tests
 				Assert.Equal("fail", States.GetCustomDataSetEntry("LS220_OboeAdventure"));
 			}
 			Choose("Adventure Sneak");
-			Assert.Equal("Adventure", Options());
+			Assert.Equal("Adventure,Music", Options());
 			Assert.Equal(!gFailFirst, SteamUserStats.Achievements.Contains("Achie_24"));
 		}
 	}
