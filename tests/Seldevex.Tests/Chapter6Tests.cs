@@ -9,6 +9,7 @@ using RaltaVan.Interface;
 using RaltaVan.SeldevexObject;
 using RaltaVan.Interface.FluteNose;
 using RaltaVan.Sound;
+using Steamworks;
 using Xunit;
 
 namespace Seldevex.Tests
@@ -169,12 +170,15 @@ namespace Seldevex.Tests
 			Assert.Equal("", Offered());
 
 			List<string> parts = new List<string>();
+			Transform libretta = LocationScene.Screen.GetCharacterByID("CH_60B").transform;
+			bool inFront = false;
 			Assert.True(RunUntil(() =>
 			{
 				if (loaded == "Credits")
 				{
 					return true;
 				}
+				inFront |= libretta.localScale.x == 0.75f;
 				foreach (AudioSource source in Sources.Where(a => a.isPlaying && a.clip != null && a.clip.name.StartsWith("outro_bgm_part")))
 				{
 					if (parts.LastOrDefault() != source.clip.name)
@@ -185,6 +189,9 @@ namespace Seldevex.Tests
 				return false;
 			}, 3000));
 			Assert.Equal(Enumerable.Range(1, 18).Select(n => "outro_bgm_part" + n), parts);
+			Assert.True(inFront, "librettaEmilFront brought Libretta to the front");
+			Assert.Equal(Vector3.one, libretta.localScale);
+			Assert.Contains("Achie_08", SteamUserStats.Achievements);
 		}
 	}
 }
