@@ -70,7 +70,7 @@ namespace Seldevex.Tests
 			Environment.SetEnvironmentVariable("SELDEVEX_DEBUG_BUILD", "1");
 			TextReader input = Console.In;
 			TextWriter output = Console.Out;
-			Console.SetIn(new StringReader("wait 250\nclick ls20\nwait 150\naction CancelButton\nstick 1 0\nwait 60\nstick 0 0\naction ChangeCharacter\nwait 5\naction UISubmit\n"));
+			Console.SetIn(new StringReader("wait 250\nclick ls140\nwait 150\naction CancelButton\nstick 1 0\nwait 60\nstick 0 0\naction ChangeCharacter\nwait 5\naction UISubmit\n"));
 			Console.SetOut(new StringWriter());
 			try
 			{
@@ -82,7 +82,7 @@ namespace Seldevex.Tests
 				Console.SetOut(output);
 			}
 			Assert.True(SeldevexContainer.GetTheSeldevex().IsControllerVersion);
-			Assert.True(LocationScene.Screen.robert.x > 375 + 150);
+			Assert.True(LocationScene.Screen.robert.x > 1500 + 150);
 			Assert.Equal("CH_10", LocationScene.Screen.actPlayer.objectID);
 		}
 	}
