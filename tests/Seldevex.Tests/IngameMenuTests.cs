@@ -42,6 +42,17 @@ namespace Seldevex.Tests
 			UnityPlayer.RunFrame();
 		}
 
+		/// <summary>
+		/// Hack's first use of the anthill frees Robert: the character-switch tutorial shows.
+		/// </summary>
+		static void FreeRobert()
+		{
+			LocationScene.Click(new Vector2(1400, -1090));
+			LocationScene.ClickOption("Left");
+			Assert.True(RunUntil(() => Object.FindObjectOfType<TutorialScreen>() != null, 1200));
+			RunUntil(() => false, 40);
+		}
+
 		static Button MenuButton(string gName) => Interface.actIngameMenuContainer.transform.Find("Menu/Group/" + gName).GetComponent<Button>();
 
 		/// <summary>
@@ -130,8 +141,7 @@ namespace Seldevex.Tests
 		public void ATutorialShowsItsTextBlocksTheMenuAndHidesOnItsButton()
 		{
 			EnterGlade();
-			LocationScene.Screen.ExecuteCustomCodeWithID("startCharacterSwitchTutorial");
-			RunUntil(() => false, 40);
+			FreeRobert();
 			TutorialScreen tutorial = Object.FindObjectOfType<TutorialScreen>();
 			Assert.Equal("Click a portrait to switch to that character.", tutorial.transform.Find("switch_text").GetComponent<Text>().text);
 			Assert.Equal(1f, tutorial.canvasGroup.alpha);
@@ -153,8 +163,7 @@ namespace Seldevex.Tests
 		{
 			Seldevex.LocalizationHandler.Init(Language.RUSSIAN);
 			EnterGlade();
-			LocationScene.Screen.ExecuteCustomCodeWithID("startCharacterSwitchTutorial");
-			RunUntil(() => false, 40);
+			FreeRobert();
 			Transform tutorial = Object.FindObjectOfType<TutorialScreen>().transform;
 			Assert.Equal(9, tutorial.Find("switch_text").GetComponent<Text>().fontSize);
 			PlayerInput.Click(tutorial.Find("Button").gameObject);
@@ -165,6 +174,28 @@ namespace Seldevex.Tests
 			Text help = Object.FindObjectOfType<HelpScreen>().transform.Find("Page/help_text").GetComponent<Text>();
 			Assert.StartsWith("Нажмите на сцену", help.text);
 			Assert.Equal(9, help.fontSize);
+		}
+
+		/// <summary>
+		/// Issue 32: in Spanish a standard quote (Robert uses an item nothing is written for) and the help text come from
+		/// their Spanish files.
+		/// </summary>
+		[Fact]
+		public void ASpanishGameShowsAStandardQuoteAndTheHelpText()
+		{
+			Seldevex.LocalizationHandler.Init(Language.SPANISH);
+			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
+			GameStates.GetSharedGameDataInstance().UpdateItemData("IT_830", ItemDataType.Got, 1, "CH_00");
+			GameStates.GetSharedGameDataInstance().SetItemInInventoryStatFor("IT_830", true);
+			EnterGlade();
+			PlayerInput.Click(Interface.actItemCont.GetSlotByID("IT_830").gameObject);
+			LocationScene.ClickOption("Right");
+			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == "Eso no funciona.", 600), LocationScene.Bubble.text);
+			RunUntil(() => false, 300);
+			PressEscape();
+			Click(MenuButton("Help"));
+			RunUntil(() => false, 20);
+			Assert.StartsWith("Haz clic en la escena", Object.FindObjectOfType<HelpScreen>().transform.Find("Page/help_text").GetComponent<Text>().text);
 		}
 
 		[Fact]
