@@ -54,27 +54,50 @@ namespace Seldevex.Tests
 		static bool Shown(LS gScreen, string gIDs) => gIDs.Split(' ').All(id => gScreen.GetObjectByID(id).gameObject.activeSelf);
 
 		/// <summary>
-		/// Plugs placed from the inventory (pairs come back as singles) into the plus layout light the board and run
-		/// activatePlus; taking one back returns it, unlights the rest and runs deactivateBoth.
+		/// Laura takes the pile of plugs (pairs) beside the board and drags them into the sockets (a pair leaves a single);
+		/// a plug taken back returns to its pair and unlights the board. The plus layout lights every plug and runs
+		/// activatePlus.
 		/// </summary>
 		[Fact]
-		public void ThePlusLayoutLightsThePlugboardAndTakingAPlugSwitchesItOff()
+		public void ThePlugsFromThePileLightTheBoardInThePlusLayoutAndATakenPlugReturnsToItsPair()
 		{
-			LS board = Enter("LS130#EN_130.10", "CH_10", "IT_815 IT_805 IT_835 IT_825 IT_795");
-			Run("GO_130.10-IT_815 GO_130.20-IT_805 GO_130.30-IT_800 GO_130.40-IT_835 GO_130.50-IT_830 GO_130.60-IT_825 GO_130.70-IT_810 GO_130.80-IT_820 GO_130.100-IT_795");
+			LS board = Enter("LS130#EN_130.10");
+			LocationScene.Click(new Vector2(1650, -700));
+			LocationScene.ClickOption("Right");
+			Assert.True(RunUntil(() => Items == "IT_795 IT_805 IT_815 IT_825 IT_835"));
+			Assert.True(RunUntil(() => !board.ActScriptHandler.HandlingScript));
+			void Place(string gItem, int gX)
+			{
+				PlayerInput.Run("drag " + gItem + " " + gX + " -500");
+				Assert.True(RunUntil(() => !board.ActScriptHandler.HandlingScript), gItem);
+				Wait(0.1f);
+			}
+			Place("IT_815", 100);
+			Assert.Equal("IT_795 IT_805 IT_810 IT_825 IT_835", Items);
+			Assert.True(Shown(board, "GO_130.130"));
+			int off = Runs("LS130-deactivateBoth");
+			LocationScene.Click(new Vector2(160, -500));
+			LocationScene.ClickOption("Right");
+			Assert.True(RunUntil(() => Runs("LS130-deactivateBoth") == off + 1 && Items == "IT_795 IT_805 IT_815 IT_825 IT_835"));
+			Assert.Equal("EMPTY", States.GetCustomDataSetEntry("GO_130.10"));
+			Assert.False(board.GetObjectByID("GO_130.130").gameObject.activeSelf);
+			Wait(0.1f);
+
+			Place("IT_815", 100);
+			Place("IT_805", 220);
+			Place("IT_800", 340);
+			Place("IT_835", 460);
+			Place("IT_830", 580);
+			Place("IT_825", 700);
+			Place("IT_810", 820);
+			Place("IT_820", 940);
+			Place("IT_795", 1180);
 			Assert.Equal(0, Runs("LS130-activatePlus"));
-			Run("GO_130.120-IT_790");
+			PlayerInput.Run("drag IT_790 1420 -500");
 			Assert.True(RunUntil(() => Runs("LS130-activatePlus") == 1));
 			Assert.Equal("", Items);
 			Assert.True(Shown(board, "GO_130.230 GO_130.240 GO_130.310 GO_130.320"));
 			Assert.False(board.GetObjectByID("GO_130.210").gameObject.activeSelf);
-
-			int off = Runs("LS130-deactivateBoth");
-			Run("GO_130.125-take");
-			Assert.True(RunUntil(() => Runs("LS130-deactivateBoth") == off + 1 && Items == "IT_790"));
-			Assert.Equal("EMPTY", States.GetCustomDataSetEntry("GO_130.120"));
-			Assert.True(Shown(board, "GO_130.130 GO_130.140 GO_130.210"));
-			Assert.False(board.GetObjectByID("GO_130.310").gameObject.activeSelf || board.GetObjectByID("GO_130.320").gameObject.activeSelf);
 		}
 
 		static void Play(string gSongs)
