@@ -131,7 +131,9 @@ namespace Seldevex.Tests
 		[Fact]
 		public void KnockingBackAsOftenAsOboeKnockedSolvesTheKnockingGame()
 		{
-			Enter("LS80#EN_80.10", "LS80-talkOboe");
+			Enter("LS80#EN_80.10");
+			LocationScene.Click(new Vector2(575, -475)); // Oboe
+			LocationScene.ClickOption("Right");
 			Choose("Lauschen");
 			int knocks = 0;
 			Assert.True(RunUntil(() => (knocks = Enumerable.Range(1, 5).FirstOrDefault(n => Active("GO_80.90" + n))) > 0));
@@ -147,7 +149,9 @@ namespace Seldevex.Tests
 		[Fact]
 		public void AnOrderedMealReplacesTheOneAtTheHatch()
 		{
-			Enter("LS90#EN_90.10", "LS90-talkGuard");
+			Enter("LS90#EN_90.10");
+			LocationScene.Click(new Vector2(275, -475)); // the guard
+			LocationScene.ClickOption("Right");
 			Choose("Erbsen");
 			Assert.True(RunUntil(() => Active("GO_90.901")));
 			Choose("Obstsalat");
