@@ -144,7 +144,7 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => On("LS110"), 1200));
 			Assert.Equal("EN_110.10", GameContainer.GetGC().LastEntryPointID);
 			Assert.Equal("CH_00", LocationScene.Screen.actPlayer.objectID);
-			Assert.Contains("Hack", OfferedHeroes());
+			Assert.Equal(new[] { "Hack" }, OfferedHeroes());
 		}
 	}
 }
