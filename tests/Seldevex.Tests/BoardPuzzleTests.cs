@@ -77,61 +77,98 @@ namespace Seldevex.Tests
 			Assert.False(board.GetObjectByID("GO_130.310").gameObject.activeSelf || board.GetObjectByID("GO_130.320").gameObject.activeSelf);
 		}
 
-		static void Play(string gSongs)
+		/// <summary>
+		/// Opens the flute nose by its button, plays the songs by theirs ("Up", "Down", "Rotate"), each to the end of its block,
+		/// and closes it again.
+		/// </summary>
+		static void Play(string gButtons)
 		{
-			foreach (string song in gSongs.Split(' '))
+			RaltaVan.Interface.FluteNose.FluteNoseInterface flute = GameContainer.GetGC().ActInterface.actFluteNoseInterface;
+			PlayerInput.Click(GameContainer.GetGC().ActInterface.transform.Find("FluteNoseButton").gameObject);
+			Assert.True(RunUntil(() => !flute.animationPlaying));
+			foreach (string button in gButtons.Split(' '))
 			{
-				GameContainer.GetGC().ActInterface.actFluteNoseInterface.PlaySong(song);
-				Assert.True(RunUntil(() => !LocationScene.Screen.ActScriptHandler.HandlingScript), song);
+				PlayerInput.Click(flute.transform.Find(button).gameObject);
+				UnityPlayer.RunFrame();
+				Assert.True(RunUntil(() => !LocationScene.Screen.ActScriptHandler.HandlingScript), button);
 			}
+			PlayerInput.Click(flute.transform.Find("Flute").gameObject);
+			Assert.True(RunUntil(() => !flute.gameObject.activeSelf));
 		}
 
+		static bool Active(string gHotspot) => LocationScene.Screen.interactiveZoneList.Find(a => a.UID == gHotspot).isActive;
+
 		/// <summary>
-		/// The flute songs raise, lower and turn the stones; a turn at height h leaves stone h still. From the set-up (all
-		/// stones on their symbol) one turn hides the turned stones' symbols; a turn at each of the next four heights brings
-		/// every symbol back, which melts the column into one.
+		/// The valley as a game has it once the wind song blew its fog away and the wall's tableaus show the symbol: the
+		/// entry wakes the stone column at its start (height 1, the stones turned 1 3 2 0 2). The flute's songs raise, lower
+		/// and turn the stones; a turn at height h leaves stone h still. Every symbol back melts the column into one, which
+		/// rises and breaks a hole into the monastery's window: the way into the entrance hall.
 		/// </summary>
 		[Fact]
 		public void TurningEveryStoneBackToItsSymbolMeltsTheMonolith()
 		{
+			foreach (string learned in "fluteNoseEnabled upsong downsong rotatesong".Split(' '))
+			{
+				States.SetCustomDataSetEntry(learned, "YES");
+			}
+			States.GetLSSetForID("LS190").SetIAWithID("GO_190.20", true);
+			States.GetLSSetForID("LS190").SetLSObjectWithID("GO_190.570", Vector3.zero, "MG", "startState", true);
 			LS valley = Enter("LS190#EN_190.10");
+			Assert.True(RunUntil(() => States.GetCustomDataSetEntry("MonolithHeight") == "1" && !valley.ActScriptHandler.HandlingScript));
 			WalkContainerComponent walk = valley.actWalkContainer.GetComponent<WalkContainerComponent>();
 			Assert.Equal("LS190_WA_Robert_4", walk.robertWalkData.name);
-			Play("rotatesong");
-			Assert.True(valley.GetObjectByID("GO_190.80").Visible);
-			Assert.DoesNotContain(new[] { "GO_190.85", "GO_190.90", "GO_190.95", "GO_190.100" }, id => valley.GetObjectByID(id).Visible);
-			Assert.Equal("0 1 1 1 1", string.Join(" ", Enumerable.Range(1, 5).Select(i => States.GetCustomDataSetEntry("Monolith" + i))));
+			Play("Rotate");
+			Assert.Equal("2 3 3 1 3", string.Join(" ", Enumerable.Range(1, 5).Select(i => States.GetCustomDataSetEntry("Monolith" + i))));
+			Assert.DoesNotContain(new[] { "GO_190.80", "GO_190.85", "GO_190.90", "GO_190.95", "GO_190.100" }, id => valley.GetObjectByID(id).Visible);
 
-			Play("upsong");
-			Assert.Equal("LS190_WA_Robert_2", walk.robertWalkData.name);
-			Play("rotatesong upsong rotatesong upsong rotatesong upsong");
+			Play("Rotate Rotate Up Rotate Rotate Up Up Rotate Rotate Down Down Down Down");
+			Assert.Equal("LS190_WA_Robert_3", walk.robertWalkData.name);
 			Assert.Equal(0, Runs("LS190-correctCombination"));
-			Play("rotatesong");
+			Assert.False(Active("GO_190.35"));
+			Play("Rotate");
 			Assert.Equal(1, Runs("LS190-correctCombination"));
-			Assert.True(RunUntil(() => Runs("LS190-reachedTop") == 1));
+			Assert.True(RunUntil(() => Runs("LS190-reachedTop") == 1 && !valley.ActScriptHandler.HandlingScript));
 			Assert.Equal("true", States.GetCustomDataSetEntry("MonolithMelted"));
 			Assert.Equal("5", States.GetCustomDataSetEntry("MonolithHeight"));
+			Assert.True(valley.transform.Find("holeInWindow").gameObject.activeSelf);
+
+			LocationScene.Click(new Vector2(1790, -1575));
+			LocationScene.ClickOption("Left");
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS200", 1200));
 		}
 
 		/// <summary>
-		/// The wall starts with tableau 4 in the first slot and the others empty; each tableau hung from the inventory moves to
-		/// its slot, and the check refuses every arrangement but tableau n in slot n, which shows the symbol once.
+		/// Entered from the valley with the four tableaus found there, the wall starts with tableau 4 in the first slot and the
+		/// others empty; each tableau dropped on a holder moves to its slot, and the check refuses every arrangement but
+		/// tableau n in slot n, which shows the symbol once and leaves the valley its sign.
 		/// </summary>
 		[Fact]
 		public void HangingEachTableauInItsOwnSlotShowsTheSymbol()
 		{
-			LS wall = Enter("LS195#EN_195.10", "CH_00", "IT_1310 IT_1320 IT_1330 IT_1350");
-			Run("GO_195.50-take GO_195.10-IT_1310 GO_195.70-IT_1320 GO_195.130-IT_1330 GO_195.250-IT_1350");
+			Enter("LS190#EN_190.10", "CH_00", "IT_1310 IT_1320 IT_1330 IT_1350");
+			LocationScene.Click(new Vector2(940, -1175));
+			LocationScene.ClickOption("Right");
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS195", 1200));
+			LS wall = LocationScene.Screen;
+			LocationScene.Click(new Vector2(162, -684));
+			LocationScene.ClickOption("Right");
+			Assert.True(RunUntil(() => Items.Contains("IT_1340") && !wall.ActScriptHandler.HandlingScript));
+			foreach (string drop in new[] { "IT_1310 162 -684", "IT_1320 531 -203", "IT_1330 968 -712", "IT_1350 1705 -686" })
+			{
+				PlayerInput.Run("drag " + drop);
+				Assert.True(RunUntil(() => !wall.ActScriptHandler.HandlingScript && !Items.Contains(drop.Split(' ')[0])), drop);
+			}
 			Assert.Equal((381f, -53f), (wall.GetObjectByID("GO_195.320").x, wall.GetObjectByID("GO_195.320").y));
 			Assert.Equal("EMPTY", States.GetCustomDataSetEntry("tableausCorrect"));
 			Assert.False(wall.GetObjectByID("GO_195.370").Visible);
 
-			Run("GO_195.190-IT_1340");
+			PlayerInput.Run("drag IT_1340 1326 -220");
+			Assert.True(RunUntil(() => !wall.ActScriptHandler.HandlingScript && Items == ""));
 			Assert.Equal((1176f, -70f), (wall.GetObjectByID("GO_195.340").x, wall.GetObjectByID("GO_195.340").y));
 			Assert.Equal("YES", States.GetCustomDataSetEntry("tableausCorrect"));
 			Assert.Equal(1, Runs("LS195-correctCombination"));
 			Assert.True(wall.GetObjectByID("GO_195.370").Visible);
-			Assert.Equal("", Items);
+			Assert.True(States.CheckIfLS("LS190", "GO_190.570"));
 		}
 
 		/// <summary>
@@ -158,14 +195,18 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// The four projector wheels show a word when their positions match one; a first look runs its block, and the third
-		/// of WindFountain, Strawbear and Asposian runs learntAllWords. A move while a wheel turns is dropped; a shape that
-		/// is no word is not kept.
+		/// The look-look of the entrance hall opens the projector, whose four wheels show a word when their positions match one;
+		/// a first look runs its block, and the third of WindFountain, Strawbear and Asposian runs learntAllWords, which opens
+		/// the Viehs' word game. A move while a wheel turns is dropped; a shape that is no word is not kept.
 		/// </summary>
 		[Fact]
 		public void ShowingTheThreeWordsOnTheProjectorLearnsThem()
 		{
-			LS205LookLook projector = (LS205LookLook)Enter("LS205#EN_205.10");
+			Enter("LS200#EN_200.10");
+			LocationScene.Click(new Vector2(980, -560));
+			LocationScene.ClickOption("Right");
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS205", 1200));
+			LS205LookLook projector = (LS205LookLook)LocationScene.Screen;
 			projector.MoveWheel("0_right");
 			Turn(projector, "0_right 1_right");
 			Assert.Equal("1 1 0 0", string.Join(" ", Enumerable.Range(0, 4).Select(i => States.GetCustomDataSetEntry("wheelState_" + i).Replace("EMPTY", "0"))));
@@ -179,6 +220,7 @@ namespace Seldevex.Tests
 			Assert.Equal("WindFountain-Strawbear-Asposian-", States.GetCustomDataSetEntry("seenProjections"));
 			Assert.Equal(1, Runs("LS205-first_Asposian"));
 			Assert.Equal(1, Runs("LS205-learntAllWords"));
+			Assert.True(RunUntil(() => States.GetTopicState("D_920_0_0", "D_920") == TopicState.Enabled));
 		}
 	}
 }

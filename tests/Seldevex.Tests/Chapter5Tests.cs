@@ -246,8 +246,12 @@ namespace Seldevex.Tests
 			Choose("Words Wind Fountain");
 			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS210", 1200));
 			Assert.Equal("EN_210.10", GameContainer.GetGC().LastEntryPointID);
-			Assert.Same(LocationScene.Screen.robert, LocationScene.Screen.actPlayer);
+			LS hq = LocationScene.Screen;
+			Assert.Same(hq.robert, hq.actPlayer);
+			Assert.False(Container.dialogeModeOn);
 			Assert.Equal("CH6", States.GetCustomDataSetEntry("currentChapter"));
+			// LS210's own entry block says which heroes chapter 6 has besides Robert; the buttons offer exactly those.
+			Assert.Equal(string.Join(" ", new[] { hq.laura, hq.hack }.Where(p => !p.ActivationLocked).Select(p => p == hq.laura ? "Laura" : "Hack")), Offered());
 		}
 	}
 }

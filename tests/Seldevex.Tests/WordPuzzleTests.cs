@@ -57,17 +57,24 @@ namespace Seldevex.Tests
 			Assert.Equal("Three,Bingo", Options());
 		}
 
+		/// <summary>
+		/// With the words learned on the look-look, talking to Viehfa in the entrance hall opens the word game; a wrong word
+		/// gets the Viehs' answer and starts the row again, a right one goes on to the next word.
+		/// </summary>
 		[Fact]
-		public void TheLastWordRaisesTheTempleAndAWrongWordStartsTheRowAgain()
+		public void TheLearnedWordsOpenTheGameAndAWrongWordStartsTheRowAgain()
 		{
-			Talk("LS200#EN_200.10", "CH_310");
+			States.SetCustomDataSetEntry("firstDialog", "done");
+			States.SetTopicEnabled("D_920_0_0", true, "D_920");
+			LocationScene.Enter("LS200#EN_200.10");
+			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			LocationScene.Click(new Vector2(1310, -700));
+			LocationScene.ClickOption("Right");
 			Choose("Words Wind Rain");
 			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == "Wrong word."));
 			Assert.Equal("Wind,Rain", Options());
-			Assert.NotEqual("YES", States.GetCustomDataSetEntry("templeUP"));
-			Choose("Wind Fountain");
-			Assert.Equal("Words", Options());
-			Assert.Equal("YES", States.GetCustomDataSetEntry("templeUP"));
+			Choose("Wind");
+			Assert.Equal("Fountain,Rain", Options());
 		}
 
 		[Theory]
