@@ -165,7 +165,7 @@ namespace Seldevex.Tests
 
 		/// <summary>
 		/// The wind song blows the valley's fog away: the monastery and the valley's spots come out (among them the tableaus
-		/// for the wall) and the shop is set up; once the fog is gone, a second wind song only plays.
+		/// for the wall, one of them taken here) and the shop is set up.
 		/// </summary>
 		[Fact]
 		public void TheWindSongBlowsTheFogOutOfTheValleyAndSetsUpTheShop()
