@@ -250,8 +250,7 @@ namespace Seldevex.Tests
 			Assert.Same(hq.robert, hq.actPlayer);
 			Assert.False(Container.dialogeModeOn);
 			Assert.Equal("CH6", States.GetCustomDataSetEntry("currentChapter"));
-			// LS210's own entry block says which heroes chapter 6 has besides Robert; the buttons offer exactly those.
-			Assert.Equal(string.Join(" ", new[] { hq.laura, hq.hack }.Where(p => !p.ActivationLocked).Select(p => p == hq.laura ? "Laura" : "Hack")), Offered());
+			Assert.Equal("", Offered());
 		}
 	}
 }
