@@ -3,7 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using RaltaVan;
 using RaltaVan.GameState;
+using RaltaVan.Localization;
 using RaltaVan.Screen;
+using Spine.Unity;
 using Xunit;
 using LS = RaltaVan.LocationScreen.LocationScreen;
 using Object = UnityEngine.Object;
@@ -127,6 +129,26 @@ namespace Seldevex.Tests
 			TalkToMamaDola();
 			Assert.True(Says("Hello, glade."));
 			Assert.False(SeldevexContainer.GetTheSeldevex().moviePlayer.MovieIsPlaying);
+		}
+
+		/// <summary>
+		/// Issue 31: in German a dialogue line moves the mouth by its entry in Data/LipsyncData (LSD_D900, the id the
+		/// dialogue gives the line: D900_G10_S01).
+		/// </summary>
+		[Fact]
+		public void AGermanDialogueLineMovesTheMouthByItsLipSyncEntry()
+		{
+			SeldevexContainer.GetTheSeldevex().LocalizationHandler.Init(Language.GERMAN);
+			LS glade = EnterGladeWithRobert();
+			TalkToMamaDola();
+			Assert.True(Says("Hallo, Lichtung."));
+			string mouth = "";
+			for (int i = 0; i < 60; i++, UnityPlayer.RunFrame())
+			{
+				mouth += glade.robert.GetComponentInChildren<SkeletonAnimation>().state.GetCurrent(2)?.Animation.Name.EndsWith("_loop") == true ? "1" : "0";
+			}
+			Assert.Contains("01", mouth);
+			Assert.Equal("D900", glade.actLipsyncHandler.filename.Substring(4));
 		}
 
 		/// <summary>
