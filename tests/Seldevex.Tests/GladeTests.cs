@@ -14,7 +14,8 @@ namespace Seldevex.Tests
 {
 	/// <summary>
 	/// Issue 31: the glade's jobs as a player meets them. A new game shows the intro tutorial on the glade's first visit;
-	/// Hack's first use of the anthill frees Robert (the second hero joins: the character-switch tutorial, scrolling);
+	/// Hack's first use of the anthill frees Robert (the second hero joins: the character-switch tutorial, scrolling,
+	/// the glade's other hotspots);
 	/// Robert's first talk with Mama Dola shows the flashback with its movie (MOV_11) before her dialogue D_900.
 	/// </summary>
 	public class GladeTests : GameTest
@@ -89,6 +90,7 @@ namespace Seldevex.Tests
 			LS glade = LocationScene.Screen;
 			Assert.Same(glade.hack, glade.actPlayer);
 			Assert.True(glade.robert.ActivationLocked);
+			Assert.False(glade.interactiveZoneList.Find(a => a.UID == "GO_10.350").isActive);
 			LocationScene.Click(ANTHILL);
 			LocationScene.ClickOption("Left");
 			Assert.True(RunUntil(() => TutorialText("switch_text") != null, 1200));
@@ -96,6 +98,7 @@ namespace Seldevex.Tests
 			Assert.Equal("YES", States.GetCustomDataSetEntry("characterSwitchEnabled"));
 			Assert.Equal("NO", States.GetCustomDataSetEntry("fossilizedRobert"));
 			Assert.False(glade.robert.ActivationLocked);
+			Assert.True(glade.interactiveZoneList.Find(a => a.UID == "GO_10.350").isActive, "the glade opens up");
 			Vector3 robert = glade.robert.transform.localPosition;
 			CloseTutorial();
 
