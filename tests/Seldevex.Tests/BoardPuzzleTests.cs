@@ -119,8 +119,6 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => !flute.gameObject.activeSelf));
 		}
 
-		static bool Active(string gHotspot) => LocationScene.Screen.interactiveZoneList.Find(a => a.UID == gHotspot).isActive;
-
 		/// <summary>
 		/// The valley as a game has it once the wind song blew its fog away and the wall's tableaus show the symbol: the
 		/// entry wakes the stone column at its start (height 1, the stones turned 1 3 2 0 2). The flute's songs raise, lower

@@ -18,8 +18,6 @@ namespace Seldevex.Tests
 	/// </summary>
 	public class Chapter2Tests : GameTest
 	{
-		static Transform DialogCanvas => GameObject.FindGameObjectWithTag("DialogCanvas").transform;
-
 		static DialogInterfaceElement[] Options => DialogCanvas.Find("Elements").GetComponentsInChildren<DialogInterfaceElement>();
 
 		static bool OptionsReady => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Options.Length > 0;
@@ -57,15 +55,6 @@ namespace Seldevex.Tests
 			PlayerInput.Click(DialogCanvas.Find("Background/Exit").gameObject);
 		}
 
-		/// <summary>
-		/// The heroes whose character button shows.
-		/// </summary>
-		static string[] OfferedHeroes()
-		{
-			return LocationScene.Interface.transform.Find("Container/CharacterButtons").Cast<Transform>()
-				.Where(b => b.GetComponent<Image>().enabled).Select(b => b.name).ToArray();
-		}
-
 		[Fact]
 		public void TheTalkWithEmilEndsInTheCellWhoseCorridorLeadsOn()
 		{
@@ -89,7 +78,7 @@ namespace Seldevex.Tests
 			Press((int)RInput.PlayerAction.ChangeCharacter);
 			RunUntil(() => false, 30);
 			Assert.Same(cell.laura, cell.actPlayer);
-			Assert.Empty(OfferedHeroes());
+			Assert.Equal("", Offered());
 		}
 
 		[Fact]
@@ -144,7 +133,7 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => On("LS110"), 1200));
 			Assert.Equal("EN_110.10", GameContainer.GetGC().LastEntryPointID);
 			Assert.Equal("CH_00", LocationScene.Screen.actPlayer.objectID);
-			Assert.Equal(new[] { "Hack" }, OfferedHeroes());
+			Assert.Equal("Hack", Offered());
 		}
 	}
 }

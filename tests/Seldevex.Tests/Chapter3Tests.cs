@@ -19,10 +19,6 @@ namespace Seldevex.Tests
 	{
 		static GameStates States => GameStates.GetSharedGameDataInstance();
 
-		static Transform Canvas => GameObject.FindGameObjectWithTag("DialogCanvas").transform;
-
-		static DialogInterfaceElement[] Elements => Canvas.Find("Elements").GetComponentsInChildren<DialogInterfaceElement>();
-
 		/// <summary>
 		/// Enters a screen as its entry does when the hero gHero comes there (as a switch or an ExitScreen step leaves it),
 		/// in a game that has had its first dialog (chapter 2's) and so shows no dialog tutorial.
@@ -39,8 +35,6 @@ namespace Seldevex.Tests
 		/// <summary>
 		/// The heroes the character buttons offer.
 		/// </summary>
-		static string Offered() => string.Join(" ", new[] { "Robert", "Laura", "Hack" }.Where(n => LocationScene.Interface.changeCharacterButton.transform.Find(n).GetComponent<Image>().enabled));
-
 		static void SwitchTo(string gHero)
 		{
 			PlayerInput.Click(LocationScene.Interface.changeCharacterButton.transform.Find(gHero).gameObject);
@@ -58,8 +52,6 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(gDone), "after the click on " + gAt);
 			Assert.True(RunUntil(() => !screen.ActScriptHandler.HandlingScript && !SeldevexContainer.GetTheSeldevex().SeqModeON));
 		}
-
-		static bool Active(string gArea) => LocationScene.Screen.interactiveZoneList.Find(a => a.UID == gArea).isActive;
 
 		static string Bubble => Regex.Replace(LocationScene.Bubble.text, @"\s+", " ").Trim();
 
@@ -174,8 +166,8 @@ namespace Seldevex.Tests
 			LS station = Enter("LS110#EN_110.10", "CH_00");
 			void Choose(string gTopic, string gLine)
 			{
-				Assert.True(RunUntil(() => Canvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Elements.Any(e => e.descText == gTopic)), gTopic);
-				PlayerInput.Click(Elements.Single(e => e.descText == gTopic).gameObject);
+				Assert.True(RunUntil(() => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && DialogElements.Any(e => e.descText == gTopic)), gTopic);
+				PlayerInput.Click(DialogElements.Single(e => e.descText == gTopic).gameObject);
 				Say(gLine);
 			}
 			void Talk(int gX, string gTopic, string gLine, string gNext, string gNextLine)
@@ -184,8 +176,8 @@ namespace Seldevex.Tests
 				LocationScene.ClickOption("Right");
 				Choose(gTopic, gLine);
 				Choose(gNext, gNextLine);
-				Assert.True(RunUntil(() => Canvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Elements.Length > 0));
-				PlayerInput.Click(Canvas.Find("Background/Exit").gameObject);
+				Assert.True(RunUntil(() => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && DialogElements.Length > 0));
+				PlayerInput.Click(DialogCanvas.Find("Background/Exit").gameObject);
 				Assert.True(RunUntil(() => !station.CheckIfDialogueIsRunning() && !station.ActScriptHandler.HandlingScript));
 			}
 			Talk(1025, "Why so sad?", "I had better ask him more about that.", "The smell", "Of lemon and herbs. Like the tea at home.");
@@ -200,11 +192,11 @@ namespace Seldevex.Tests
 			Assert.Equal("", Offered());
 			LocationScene.Click(new Vector2(1650, -300));
 			LocationScene.ClickOption("Right");
-			Assert.True(RunUntil(() => Canvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Elements.Length > 0));
-			PlayerInput.Click(Elements.Single(e => e.descText == "The plugs").gameObject);
+			Assert.True(RunUntil(() => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && DialogElements.Length > 0));
+			PlayerInput.Click(DialogElements.Single(e => e.descText == "The plugs").gameObject);
 			Say("Red goes at the very end, the other red at plus or at minus.");
-			Assert.True(RunUntil(() => Canvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Elements.Length > 0));
-			PlayerInput.Click(Canvas.Find("Background/Exit").gameObject);
+			Assert.True(RunUntil(() => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && DialogElements.Length > 0));
+			PlayerInput.Click(DialogCanvas.Find("Background/Exit").gameObject);
 			Say("Thank you, Mysteriosa.");
 			Assert.True(RunUntil(() => !board.CheckIfDialogueIsRunning() && States.GetLSSetForID("LS130").GetScriptCountStateForID("LS130-playSound") == 1));
 		}

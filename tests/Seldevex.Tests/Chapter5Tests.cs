@@ -22,10 +22,6 @@ namespace Seldevex.Tests
 
 		static FluteNoseInterface Flute => Container.actFluteNoseInterface;
 
-		static Transform Canvas => GameObject.FindGameObjectWithTag("DialogCanvas").transform;
-
-		static DialogInterfaceElement[] Elements => Canvas.Find("Elements").GetComponentsInChildren<DialogInterfaceElement>();
-
 		static string Items => string.Join(" ", Container.actItemCont.inventoryItems.Select(s => s.actItem.itemID).OrderBy(s => s));
 
 		/// <summary>
@@ -68,27 +64,10 @@ namespace Seldevex.Tests
 			return LocationScene.Screen;
 		}
 
-		static bool Active(string gHotspot) => LocationScene.Screen.interactiveZoneList.Find(a => a.UID == gHotspot).isActive;
-
-		static string Options()
-		{
-			Assert.True(RunUntil(() => Canvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Elements.Length > 0));
-			return string.Join(",", Elements.Select(e => e.descText));
-		}
-
-		static void Choose(string gNames)
-		{
-			foreach (string name in gNames.Split(' '))
-			{
-				Options();
-				PlayerInput.Click(Elements.Single(e => e.descText == name).gameObject);
-			}
-		}
-
 		static void EndTalk()
 		{
 			Options();
-			PlayerInput.Click(Canvas.Find("Background/Exit").gameObject);
+			PlayerInput.Click(DialogCanvas.Find("Background/Exit").gameObject);
 			Assert.True(RunUntil(() => !LocationScene.Screen.CheckIfDialogueIsRunning() && !LocationScene.Screen.ActScriptHandler.HandlingScript));
 		}
 
@@ -108,15 +87,6 @@ namespace Seldevex.Tests
 			}
 			PlayerInput.Click(Flute.transform.Find("Flute").gameObject);
 			Assert.True(RunUntil(() => !Flute.gameObject.activeSelf));
-		}
-
-		/// <summary>
-		/// The heroes the character buttons offer.
-		/// </summary>
-		static string Offered()
-		{
-			Transform buttons = LocationScene.Interface.changeCharacterButton.transform;
-			return string.Join(" ", new[] { "Robert", "Laura", "Hack" }.Where(n => buttons.Find(n).GetComponent<Image>().enabled));
 		}
 
 		[Theory]

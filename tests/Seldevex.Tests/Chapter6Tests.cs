@@ -27,15 +27,6 @@ namespace Seldevex.Tests
 
 		static bool Playing(string gClip) => Sources.Any(a => a.clip != null && a.clip.name == gClip && a.isPlaying);
 
-		/// <summary>
-		/// The heroes the character buttons offer.
-		/// </summary>
-		static string Offered()
-		{
-			Transform buttons = LocationScene.Interface.changeCharacterButton.transform;
-			return string.Join(",", new[] { "Robert", "Laura", "Hack" }.Where(n => buttons.Find(n).GetComponent<Image>().enabled));
-		}
-
 		static void Enter(string gCheatCode)
 		{
 			LocationScene.Enter(gCheatCode);

@@ -18,10 +18,6 @@ namespace Seldevex.Tests
 	/// </summary>
 	public class CityGateTests : GameTest
 	{
-		static Transform Canvas => GameObject.FindGameObjectWithTag("DialogCanvas").transform;
-
-		static DialogInterfaceElement[] Elements => Canvas.Find("Elements").GetComponentsInChildren<DialogInterfaceElement>();
-
 		static string Bubble => Regex.Replace(LocationScene.Bubble.text, @"\s+", " ").Trim();
 
 		/// <summary>
@@ -34,8 +30,6 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
 			return LocationScene.Screen;
 		}
-
-		static bool Active(string gArea) => LocationScene.Screen.interactiveZoneList.Find(a => a.UID == gArea).isActive;
 
 		/// <summary>
 		/// Robert walks to the partner's hotspot and talks to him; returns once the partner has spoken (and so taken his
@@ -50,16 +44,7 @@ namespace Seldevex.Tests
 			return partner;
 		}
 
-		static bool Interactable => Canvas.Find("Buttons").GetComponent<CanvasGroup>().interactable;
-
-		/// <summary>
-		/// The options shown once they can be chosen.
-		/// </summary>
-		static string Options()
-		{
-			Assert.True(RunUntil(() => Interactable && Elements.Length > 0));
-			return string.Join(",", Elements.Select(e => e.descText));
-		}
+		static bool Interactable => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable;
 
 		/// <summary>
 		/// Chooses a topic once it is offered; returns once its last line shows (a topic of script sentences only: at once).
@@ -67,7 +52,7 @@ namespace Seldevex.Tests
 		static void Choose(string gTopic, string gLastLine = null)
 		{
 			Assert.True(RunUntil(() => Options().Split(',').Contains(gTopic)), gTopic);
-			PlayerInput.Click(Elements.Single(e => e.descText == gTopic).gameObject);
+			PlayerInput.Click(DialogElements.Single(e => e.descText == gTopic).gameObject);
 			Assert.True(gLastLine == null || RunUntil(() => Bubble == gLastLine), gLastLine);
 		}
 
@@ -79,7 +64,7 @@ namespace Seldevex.Tests
 		{
 			LS screen = LocationScene.Screen;
 			Assert.True(RunUntil(() => Interactable));
-			PlayerInput.Click(Canvas.Find("Background/Exit").gameObject);
+			PlayerInput.Click(DialogCanvas.Find("Background/Exit").gameObject);
 			Assert.True(RunUntil(() => Bubble == gLine), gLine);
 			Assert.True(RunUntil(() => !screen.CheckIfDialogueIsRunning() && !screen.ActScriptHandler.HandlingScript && !GameContainer.GetGC().ActInterface.dialogeModeOn));
 		}

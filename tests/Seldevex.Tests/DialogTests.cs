@@ -17,25 +17,6 @@ namespace Seldevex.Tests
 	/// </summary>
 	public class DialogTests : GameTest
 	{
-		static Transform Canvas => GameObject.FindGameObjectWithTag("DialogCanvas").transform;
-
-		static DialogInterfaceElement[] Elements => Canvas.Find("Elements").GetComponentsInChildren<DialogInterfaceElement>();
-
-		/// <summary>
-		/// The options shown once they can be chosen.
-		/// </summary>
-		static string Options()
-		{
-			Assert.True(RunUntil(() => Canvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Elements.Length > 0));
-			return string.Join(",", Elements.Select(e => e.descText));
-		}
-
-		static void Choose(string gName)
-		{
-			DialogInterfaceElement element = Elements.Single(e => e.descText == gName);
-			PlayerInput.Click(element.gameObject);
-		}
-
 		static void Say(string gText)
 		{
 			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == gText), gText);
@@ -85,8 +66,8 @@ namespace Seldevex.Tests
 			Assert.False(glade.ActScriptHandler.HandlingScript);
 			Assert.True(GameContainer.GetGC().ActInterface.dialogeModeOn);
 			Assert.Equal("Trees,Stones", Options());
-			Assert.True(Canvas.Find("Background/Exit").gameObject.activeSelf);
-			Assert.False(Canvas.Find("Background/GoUp").gameObject.activeSelf);
+			Assert.True(DialogCanvas.Find("Background/Exit").gameObject.activeSelf);
+			Assert.False(DialogCanvas.Find("Background/GoUp").gameObject.activeSelf);
 		}
 
 		[Fact]
@@ -97,8 +78,8 @@ namespace Seldevex.Tests
 			Choose("Trees");
 			Say("About the trees.");
 			Assert.Equal("Oaks", Options());
-			Assert.False(Canvas.Find("Background/Exit").gameObject.activeSelf);
-			Assert.True(Canvas.Find("Background/GoUp").gameObject.activeSelf);
+			Assert.False(DialogCanvas.Find("Background/Exit").gameObject.activeSelf);
+			Assert.True(DialogCanvas.Find("Background/GoUp").gameObject.activeSelf);
 			Player player = ReInput.players.GetPlayer(0);
 			player.SetButton((int)RInput.PlayerAction.Back, true);
 			UnityPlayer.RunFrame();
@@ -118,7 +99,7 @@ namespace Seldevex.Tests
 			Say("Stones are grey.");
 			Say("And heavy.");
 			Assert.Equal("Trees,Moss", Options());
-			PlayerInput.Click(Canvas.Find("Background/Exit").gameObject);
+			PlayerInput.Click(DialogCanvas.Find("Background/Exit").gameObject);
 			Assert.True(RunUntil(() => !glade.CheckIfDialogueIsRunning()));
 			if (gLoad)
 			{
@@ -140,7 +121,7 @@ namespace Seldevex.Tests
 			Choose("Moss");
 			Say("Moss is soft.");
 			Assert.Equal("Trees,Stones,Moss", Options());
-			Assert.True(Elements.Single(e => e.descText == "Moss").greyedOut);
+			Assert.True(DialogElements.Single(e => e.descText == "Moss").greyedOut);
 			Assert.Equal("SEQ_20.40", glade.GetCharacterByID("CH_40.10").ActAnimationHandler.GetCurrentPlayingAnim());
 		}
 
@@ -198,14 +179,14 @@ namespace Seldevex.Tests
 			}
 			else
 			{
-				PlayerInput.Click(Canvas.Find("Background/Exit").gameObject);
+				PlayerInput.Click(DialogCanvas.Find("Background/Exit").gameObject);
 			}
 			Say("Bye, glade.");
 			Assert.True(RunUntil(() => !glade.CheckIfDialogueIsRunning()));
 			Assert.False(GameContainer.GetGC().ActInterface.dialogeModeOn);
 			Assert.Null(glade.tempDH);
 			Assert.False(glade.ActScriptHandler.HandlingScript);
-			Assert.Empty(Elements);
+			Assert.Empty(DialogElements);
 			LocationScene.Click(new Vector2(1700, -844));
 			Assert.True(RunUntil(() => glade.actWalkContainer.IsCharacterMoving("CH_00")));
 		}

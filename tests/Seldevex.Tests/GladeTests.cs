@@ -90,7 +90,7 @@ namespace Seldevex.Tests
 			LS glade = LocationScene.Screen;
 			Assert.Same(glade.hack, glade.actPlayer);
 			Assert.True(glade.robert.ActivationLocked);
-			Assert.False(glade.interactiveZoneList.Find(a => a.UID == "GO_10.350").isActive);
+			Assert.False(Active("GO_10.350"));
 			LocationScene.Click(ANTHILL);
 			LocationScene.ClickOption("Left");
 			Assert.True(RunUntil(() => TutorialText("switch_text") != null, 1200));
@@ -98,7 +98,7 @@ namespace Seldevex.Tests
 			Assert.Equal("YES", States.GetCustomDataSetEntry("characterSwitchEnabled"));
 			Assert.Equal("NO", States.GetCustomDataSetEntry("fossilizedRobert"));
 			Assert.False(glade.robert.ActivationLocked);
-			Assert.True(glade.interactiveZoneList.Find(a => a.UID == "GO_10.350").isActive, "the glade opens up");
+			Assert.True(Active("GO_10.350"), "the glade opens up");
 			Vector3 robert = glade.robert.transform.localPosition;
 			CloseTutorial();
 

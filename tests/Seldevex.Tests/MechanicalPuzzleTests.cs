@@ -21,8 +21,6 @@ namespace Seldevex.Tests
 	{
 		static GameStates States => GameStates.GetSharedGameDataInstance();
 
-		static Transform DialogCanvas => GameObject.FindGameObjectWithTag("DialogCanvas").transform;
-
 		static LS Enter(string gCheatCode, string gBlock = null)
 		{
 			// The lines below are the German ones: the game starts in the system's language, English.

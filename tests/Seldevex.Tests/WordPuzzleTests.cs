@@ -16,31 +16,11 @@ namespace Seldevex.Tests
 	{
 		static GameStates States => GameStates.GetSharedGameDataInstance();
 
-		static Transform Canvas => GameObject.FindGameObjectWithTag("DialogCanvas").transform;
-
-		static DialogInterfaceElement[] Elements => Canvas.Find("Elements").GetComponentsInChildren<DialogInterfaceElement>();
-
 		static void Talk(string gCheatCode, string gPartner)
 		{
 			LocationScene.Enter(gCheatCode);
 			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
 			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID(gPartner + "-talk"));
-		}
-
-		static string Options()
-		{
-			Assert.True(RunUntil(() => Canvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Elements.Length > 0));
-			return string.Join(",", Elements.Select(e => e.descText));
-		}
-
-		static void Choose(string gNames)
-		{
-			foreach (string name in gNames.Split(' '))
-			{
-				Options();
-				DialogInterfaceElement element = Elements.Single(e => e.descText == name);
-				PlayerInput.Click(element.gameObject);
-			}
 		}
 
 		[Fact]
