@@ -11,20 +11,24 @@ using Object = UnityEngine.Object;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 31 (chapter 1, LS20-LS70): the market's postcards, Robert's cart ride to the scissory (robertActive), the roof's
-	/// scrolls and hidden Molly, and the join into chapter 2 from a save made at the cable car's last lever.
+	/// Issue 31 (chapter 1, LS20-LS70): the market's postcards and Robert's cart ride to the scissory (robertActive) once
+	/// Hempernickel's talk has opened the market, the roof's scrolls and hidden Molly once Molly's talk has opened the roof,
+	/// and the join into chapter 2 from a save made at the cable car's last lever.
 	/// </summary>
 	public class Chapter1Tests : GameTest
 	{
 		static GameStates States => GameStates.GetSharedGameDataInstance();
 
+		static Transform Canvas => GameObject.FindGameObjectWithTag("DialogCanvas").transform;
+
 		/// <summary>
-		/// Enters a screen after the chapter's switch tutorial, with the given hotspots of the screens already active (as
-		/// a saved game holds them).
+		/// Enters a screen after the chapter's switch tutorial and its first dialog, with the given hotspots of the screens
+		/// already active (as a saved game holds them).
 		/// </summary>
 		static LS Enter(string gCheatCode, params string[] gActive)
 		{
 			States.SetCustomDataSetEntry("characterSwitchEnabled", "YES");
+			States.SetCustomDataSetEntry("firstDialog", "done");
 			foreach (string area in gActive)
 			{
 				// Written twice: a visited screen's areas are written states, which its first-visit set-up keeps.
@@ -44,6 +48,17 @@ namespace Seldevex.Tests
 		{
 			LocationScene.Click(gHotspot);
 			LocationScene.ClickOption(gOption);
+		}
+
+		/// <summary>
+		/// Robert talks to Hempernickel and leaves the talk at once: the market opens.
+		/// </summary>
+		static void OpenTheMarket(LS gMarket)
+		{
+			Use(new Vector2(1450, -140));
+			Assert.True(RunUntil(() => Canvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Canvas.Find("Elements").childCount > 0));
+			PlayerInput.Click(Canvas.Find("Background/Exit").gameObject);
+			Assert.True(RunUntil(() => Idle(gMarket) && !gMarket.CheckIfDialogueIsRunning()));
 		}
 
 		static void Switch(string gButton)
@@ -81,7 +96,8 @@ namespace Seldevex.Tests
 		[Fact]
 		public void ThePostcardStandShowsItsCardsOneAfterTheOtherAndPutsThemAway()
 		{
-			LS market = Enter("LS20#EN_20.10", "GO_20.70");
+			LS market = Enter("LS20#EN_20.10");
+			OpenTheMarket(market);
 			List<string> shown = new List<string>();
 			Use(new Vector2(350, -140));
 			Assert.True(RunUntil(() =>
@@ -97,13 +113,24 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => !Object.FindObjectsOfType<Canvas>().Any(c => c.name.StartsWith("Postcard")), 120));
 		}
 
+		/// <summary>
+		/// Robert climbs into the cart, Hack lures three dust bunnies in after him (the first active of GO_20.131-134 is
+		/// what checkRobertLore counts) and checks the cart.
+		/// </summary>
 		[Fact]
 		public void RobertsCartWithThreeDustBunniesTakesHimToTheScissoryWhereHeStays()
 		{
-			LS market = Enter("LS20#EN_20.10", "GO_20.242", "GO_20.134");
-			Switch("Hack");
+			LS market = Enter("LS20#EN_20.10");
+			OpenTheMarket(market);
+			Use(new Vector2(1550, -140));
 			Assert.True(RunUntil(() => Idle(market) && market.actPlayer == market.hack));
-			Use(new Vector2(1250, -140), "Left"); // Hack's menu has the one option
+			foreach (int scrap in new[] { 550, 650, 750 })
+			{
+				Use(new Vector2(scrap, -140), "Left"); // Hack's menu has the one option
+				Assert.True(RunUntil(() => Idle(market)));
+			}
+			Assert.True(GameStates.GetSharedGameDataInstance().GetActiveStateForIA("GO_20.134", "LS20"));
+			Use(new Vector2(1250, -140), "Left");
 			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS60"));
 			LS scissory = LocationScene.Screen;
 			Assert.True(RunUntil(() => Idle(scissory)));
@@ -134,7 +161,8 @@ namespace Seldevex.Tests
 		[Fact]
 		public void MollyScoldsFromBehindTheRattlingShutterWithoutShowingHerself()
 		{
-			LS roof = Enter("LS30#EN_30.10", "GO_30.120");
+			States.SetRealTopicCount("D_600_0_0", 1, "D_600"); // Robert has asked Molly about the cable car
+			LS roof = Enter("LS30#EN_30.10");
 			LS30Molly molly = (LS30Molly)roof.GetCharacterByID("CH_110");
 			List<string> played = new List<string>();
 			molly.ActAnimationHandler.AddEventListener<RaltaVan.Animation.AnimationHandlerEvent>("animHandlerAnimREnd", e => played.Add(e.AnimName));
