@@ -124,12 +124,12 @@ namespace Seldevex.Tests
 			OpenTheMarket(market);
 			Use(new Vector2(1550, -140));
 			Assert.True(RunUntil(() => Idle(market) && market.actPlayer == market.hack));
-			foreach (int scrap in new[] { 550, 650, 750 })
+			for (int bunny = 1; bunny <= 3; bunny++)
 			{
-				Use(new Vector2(scrap, -140), "Left"); // Hack's menu has the one option
-				Assert.True(RunUntil(() => Idle(market)));
+				Use(new Vector2(450 + bunny * 100, -140), "Left"); // Hack's menu has the one option
+				string next = "GO_20.13" + (bunny + 1);
+				Assert.True(RunUntil(() => Idle(market) && GameStates.GetSharedGameDataInstance().GetActiveStateForIA(next, "LS20")), next);
 			}
-			Assert.True(GameStates.GetSharedGameDataInstance().GetActiveStateForIA("GO_20.134", "LS20"));
 			Use(new Vector2(1250, -140), "Left");
 			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS60"));
 			LS scissory = LocationScene.Screen;

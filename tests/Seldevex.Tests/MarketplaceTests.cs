@@ -124,8 +124,7 @@ namespace Seldevex.Tests
 		{
 			LS market = Enter("LS20#EN_20.10");
 			Talk(new Vector2(1450, -140));
-			Use(new Vector2(1550, -140), "Right", () => Active("GO_20.242"));
-			Assert.Same(market.hack, market.actPlayer);
+			Use(new Vector2(1550, -140), "Right", () => market.actPlayer == market.hack);
 			Assert.False(market.robert.Visible);
 			Assert.True(Active("GO_20.242") && Active("GO_20.131") && !Active("GO_20.130") && !Active("ACT_20.10"));
 			Use(new Vector2(550, -140), "Left", () => Active("GO_20.132"));
