@@ -66,15 +66,6 @@ namespace Seldevex.Tests
 			PlayerInput.Click(LocationScene.Interface.changeCharacterButton.transform.Find(gButton).gameObject);
 		}
 
-		/// <summary>
-		/// The heroes the character buttons offer.
-		/// </summary>
-		static string Offered()
-		{
-			Transform buttons = LocationScene.Interface.changeCharacterButton.transform;
-			return string.Join(" ", Enumerable.Range(0, buttons.childCount).Select(buttons.GetChild).Where(b => b.GetComponent<Image>().enabled).Select(b => b.name));
-		}
-
 		static bool Idle(LS gScreen) => LocationScene.InputOn && !gScreen.ActScriptHandler.HandlingScript && !SeldevexContainer.GetTheSeldevex().SeqModeON
 			&& !new[] { "CH_00", "CH_10", "CH_20" }.Any(gScreen.actWalkContainer.IsCharacterMoving);
 

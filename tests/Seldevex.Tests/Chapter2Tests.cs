@@ -18,9 +18,7 @@ namespace Seldevex.Tests
 	/// </summary>
 	public class Chapter2Tests : GameTest
 	{
-		static DialogInterfaceElement[] Options => DialogCanvas.Find("Elements").GetComponentsInChildren<DialogInterfaceElement>();
-
-		static bool OptionsReady => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Options.Length > 0;
+		static bool OptionsReady => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && DialogElements.Length > 0;
 
 		static void Enter(string gCheatCode)
 		{
@@ -109,7 +107,7 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => On("LS80"), 1200));
 			Hotspot(275, -475, "Right");
 			Assert.True(RunUntil(() => OptionsReady));
-			Assert.Equal("The cactus picture,Material,Cactus,Take the cactus", string.Join(",", Options.Select(e => e.descText)));
+			Assert.Equal("The cactus picture,Material,Cactus,Take the cactus", string.Join(",", DialogElements.Select(e => e.descText)));
 		}
 
 		/// <summary>
@@ -129,7 +127,7 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => On("LS80"), 600));
 			Hotspot(275, -475, "Right");
 			Assert.True(RunUntil(() => OptionsReady));
-			PlayerInput.Click(Options.Single(e => e.descText == "The cactus picture").gameObject);
+			PlayerInput.Click(DialogElements.Single(e => e.descText == "The cactus picture").gameObject);
 			Assert.True(RunUntil(() => On("LS110"), 1200));
 			Assert.Equal("EN_110.10", GameContainer.GetGC().LastEntryPointID);
 			Assert.Equal("CH_00", LocationScene.Screen.actPlayer.objectID);

@@ -22,8 +22,6 @@ namespace Seldevex.Tests
 
 		static DialogInterfaceElement[] Elements => Canvas.Find("Elements").GetComponentsInChildren<DialogInterfaceElement>();
 
-		static bool Active(string gArea) => LocationScene.Screen.interactiveZoneList.Find(a => a.UID == gArea).isActive;
-
 		static string Bubble => Regex.Replace(LocationScene.Bubble.text, @"\s+", " ").Trim();
 
 		static bool OptionsShown => Canvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && Elements.Length > 0;

@@ -48,14 +48,7 @@ namespace Seldevex.Tests
 			return said;
 		}
 
-		static void Choose(string gOption)
-		{
-			Assert.True(RunUntil(() => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && DialogCanvas.GetComponentsInChildren<DialogInterfaceElement>().Any(e => e.descText == gOption)));
-			DialogInterfaceElement element = DialogCanvas.GetComponentsInChildren<DialogInterfaceElement>().Single(e => e.descText == gOption);
-			PlayerInput.Click(element.gameObject);
-		}
-
-		static bool Active(string gIA) => States.GetActiveStateForIA(gIA, "LS" + gIA.Split('_', '.')[1]);
+		static bool StateActive(string gIA) => States.GetActiveStateForIA(gIA, "LS" + gIA.Split('_', '.')[1]);
 
 		/// <summary>
 		/// The panel's hotspots (LS70_IA), used as Robert uses them: the hotspot's menu, then its use option.
@@ -154,14 +147,14 @@ namespace Seldevex.Tests
 			LocationScene.ClickOption("Right");
 			Choose("Lauschen");
 			int knocks = 0;
-			Assert.True(RunUntil(() => (knocks = Enumerable.Range(1, 5).FirstOrDefault(n => Active("GO_80.90" + n))) > 0));
+			Assert.True(RunUntil(() => (knocks = Enumerable.Range(1, 5).FirstOrDefault(n => StateActive("GO_80.90" + n))) > 0));
 			string[] answers = { "Einmal", "Zweimal", "Dreimal", "Viermal", "Fünfmal", "Sechsmal" };
 			Choose(answers[knocks]);
 			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == "Falsch geklopft!"));
-			Assert.False(Active("GO_80.910"));
+			Assert.False(StateActive("GO_80.910"));
 			Choose(answers[knocks - 1]);
 			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == "Richtig geklopft!"));
-			Assert.True(RunUntil(() => Active("GO_80.910")));
+			Assert.True(RunUntil(() => StateActive("GO_80.910")));
 		}
 
 		[Fact]
@@ -171,10 +164,10 @@ namespace Seldevex.Tests
 			LocationScene.Click(new Vector2(275, -475)); // the guard
 			LocationScene.ClickOption("Right");
 			Choose("Erbsen");
-			Assert.True(RunUntil(() => Active("GO_90.901")));
+			Assert.True(RunUntil(() => StateActive("GO_90.901")));
 			Choose("Obstsalat");
-			Assert.True(RunUntil(() => Active("GO_90.905")));
-			Assert.False(Active("GO_90.901"));
+			Assert.True(RunUntil(() => StateActive("GO_90.905")));
+			Assert.False(StateActive("GO_90.901"));
 		}
 	}
 }
