@@ -185,7 +185,8 @@ namespace Seldevex
 		}
 
 		/// <summary>
-		/// What the screen shows: each active, non-empty text with its object's name, then the active buttons and
+		/// What the screen shows: each active, non-empty text with its object's name, then the active buttons (a button
+		/// whose image is switched off, as a character button of a hero who can't be chosen, shows nothing) and
 		/// the event triggers a pointer reaches.
 		/// </summary>
 		public static void Look(TextWriter gOut)
@@ -197,7 +198,7 @@ namespace Seldevex
 					gOut.WriteLine(text.name + ": " + text.text.Trim().Replace("\n", " / "));
 				}
 			}
-			IEnumerable<string> buttons = Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled && b.interactable).Select(b => b.gameObject)
+			IEnumerable<string> buttons = Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled && b.interactable && b.GetComponent<Image>()?.enabled != false).Select(b => b.gameObject)
 				.Concat(Triggers().Select(t => t.gameObject)).Distinct().Where(go => Shown(go.transform)).Select(go => "[" + go.name + "]");
 			gOut.WriteLine("buttons: " + string.Join(" ", buttons));
 		}
