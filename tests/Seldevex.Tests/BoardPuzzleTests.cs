@@ -101,25 +101,6 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// Opens the flute nose by its button, plays the songs by theirs ("Up", "Down", "Rotate"), each to the end of its block,
-		/// and closes it again.
-		/// </summary>
-		static void Play(string gButtons)
-		{
-			RaltaVan.Interface.FluteNose.FluteNoseInterface flute = GameContainer.GetGC().ActInterface.actFluteNoseInterface;
-			PlayerInput.Click(GameContainer.GetGC().ActInterface.transform.Find("FluteNoseButton").gameObject);
-			Assert.True(RunUntil(() => !flute.animationPlaying));
-			foreach (string button in gButtons.Split(' '))
-			{
-				PlayerInput.Click(flute.transform.Find(button).gameObject);
-				UnityPlayer.RunFrame();
-				Assert.True(RunUntil(() => !LocationScene.Screen.ActScriptHandler.HandlingScript), button);
-			}
-			PlayerInput.Click(flute.transform.Find("Flute").gameObject);
-			Assert.True(RunUntil(() => !flute.gameObject.activeSelf));
-		}
-
-		/// <summary>
 		/// The valley as a game has it once the wind song blew its fog away and the wall's tableaus show the symbol: the
 		/// entry wakes the stone column at its start (height 1, the stones turned 1 3 2 0 2). The flute's songs raise, lower
 		/// and turn the stones; a turn at height h leaves stone h still. Every symbol back melts the column into one, which
@@ -138,15 +119,15 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => States.GetCustomDataSetEntry("MonolithHeight") == "1" && !valley.ActScriptHandler.HandlingScript));
 			WalkContainerComponent walk = valley.actWalkContainer.GetComponent<WalkContainerComponent>();
 			Assert.Equal("LS190_WA_Robert_4", walk.robertWalkData.name);
-			Play("Rotate");
+			PlaySongs("Rotate");
 			Assert.Equal("2 3 3 1 3", string.Join(" ", Enumerable.Range(1, 5).Select(i => States.GetCustomDataSetEntry("Monolith" + i))));
 			Assert.DoesNotContain(new[] { "GO_190.80", "GO_190.85", "GO_190.90", "GO_190.95", "GO_190.100" }, id => valley.GetObjectByID(id).Visible);
 
-			Play("Rotate Rotate Up Rotate Rotate Up Up Rotate Rotate Down Down Down Down");
+			PlaySongs("Rotate Rotate Up Rotate Rotate Up Up Rotate Rotate Down Down Down Down");
 			Assert.Equal("LS190_WA_Robert_3", walk.robertWalkData.name);
 			Assert.Equal(0, Runs("LS190-correctCombination"));
 			Assert.False(Active("GO_190.35"));
-			Play("Rotate");
+			PlaySongs("Rotate");
 			Assert.Equal(1, Runs("LS190-correctCombination"));
 			Assert.True(RunUntil(() => Runs("LS190-reachedTop") == 1 && !valley.ActScriptHandler.HandlingScript));
 			Assert.Equal("true", States.GetCustomDataSetEntry("MonolithMelted"));

@@ -71,24 +71,6 @@ namespace Seldevex.Tests
 			Assert.True(RunUntil(() => !LocationScene.Screen.CheckIfDialogueIsRunning() && !LocationScene.Screen.ActScriptHandler.HandlingScript));
 		}
 
-		/// <summary>
-		/// Opens the flute nose by its button, plays the songs by theirs ("Wind", "Up", "Down", "Rotate"), each to the end of
-		/// its block, and closes it again.
-		/// </summary>
-		static void Play(string gButtons)
-		{
-			PlayerInput.Click(Container.transform.Find("FluteNoseButton").gameObject);
-			Assert.True(RunUntil(() => !Flute.animationPlaying));
-			foreach (string button in gButtons.Split(' '))
-			{
-				PlayerInput.Click(Flute.transform.Find(button).gameObject);
-				UnityPlayer.RunFrame();
-				Assert.True(RunUntil(() => !LocationScene.Screen.ActScriptHandler.HandlingScript), button);
-			}
-			PlayerInput.Click(Flute.transform.Find("Flute").gameObject);
-			Assert.True(RunUntil(() => !Flute.gameObject.activeSelf));
-		}
-
 		[Theory]
 		[InlineData("LS170#EN_170.10")]
 		[InlineData("LS180#EN_180.10")]
@@ -128,7 +110,7 @@ namespace Seldevex.Tests
 			EndTalk();
 			Assert.True(Active("GO_180.140"));
 
-			Play("Wind");
+			PlaySongs("Wind");
 			Assert.True(Flute.transform.Find("Down").gameObject.activeSelf);
 			Assert.True(Flute.transform.Find("Rotate").gameObject.activeSelf);
 		}
@@ -145,7 +127,7 @@ namespace Seldevex.Tests
 			GameObject shop = valley.transform.Find("shop").gameObject;
 			shop.SetActive(false);
 			Assert.False(Active("GO_190.20"));
-			Play("Wind");
+			PlaySongs("Wind");
 			Assert.True(RunUntil(() => States.GetCustomDataSetEntry("FogRemoved") == "true"));
 			Assert.True(Active("GO_190.20") && Active("GO_190.540"));
 			Assert.True(shop.activeSelf);
@@ -190,10 +172,10 @@ namespace Seldevex.Tests
 			Chapter5Game("downsong rotatesong");
 			Enter("LS200#EN_200.10");
 			Assert.False(Active("GO_200.130"));
-			Play("Up");
+			PlaySongs("Up");
 			Assert.Equal("YES", States.GetCustomDataSetEntry("templeUP"));
 			Assert.True(Active("GO_200.130"));
-			Play("Down");
+			PlaySongs("Down");
 			Assert.Equal("NO", States.GetCustomDataSetEntry("templeUP"));
 		}
 
