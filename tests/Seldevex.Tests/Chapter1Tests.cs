@@ -66,9 +66,6 @@ namespace Seldevex.Tests
 			PlayerInput.Click(LocationScene.Interface.changeCharacterButton.transform.Find(gButton).gameObject);
 		}
 
-		static bool Idle(LS gScreen) => LocationScene.InputOn && !gScreen.ActScriptHandler.HandlingScript && !SeldevexContainer.GetTheSeldevex().SeqModeON
-			&& !new[] { "CH_00", "CH_10", "CH_20" }.Any(gScreen.actWalkContainer.IsCharacterMoving);
-
 		[Fact]
 		public void TheCableCarsLastLeverEndsTheChapterInEmilsHQWithLaura()
 		{

@@ -20,12 +20,6 @@ namespace Seldevex.Tests
 	{
 		static bool OptionsReady => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && DialogElements.Length > 0;
 
-		static void Enter(string gCheatCode)
-		{
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-		}
-
 		static bool On(string gLSID) => LocationScene.InputOn && LocationScene.Screen.lsID == gLSID;
 
 		/// <summary>
@@ -56,7 +50,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void TheTalkWithEmilEndsInTheCellWhoseCorridorLeadsOn()
 		{
-			Enter("LS75#EN_75.01");
+			EnterLocation("LS75#EN_75.01");
 			Hotspot(1400, -475, "Right");
 			CloseTheTutorial();
 			ExitTheTalk();
@@ -71,7 +65,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void InTheCellOnlyLauraIsOfferedAndASwitchKeepsHer()
 		{
-			Enter("LS80#EN_80.10");
+			EnterLocation("LS80#EN_80.10");
 			LS cell = LocationScene.Screen;
 			Press((int)RInput.PlayerAction.ChangeCharacter);
 			RunUntil(() => false, 30);
@@ -82,7 +76,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void TalkingToOboeHoldsLibrettaInHerTalkPoseUntilTheTalkEnds()
 		{
-			Enter("LS80#EN_80.10");
+			EnterLocation("LS80#EN_80.10");
 			LS cell = LocationScene.Screen;
 			RaltaVan.SeldevexObject.CharacterObject libretta = cell.GetCharacterByID("CH_60");
 			Assert.False(libretta.InTalkingPos);
@@ -98,7 +92,7 @@ namespace Seldevex.Tests
 		public void TheCactusPosterSeenFromTheCorridorGivesLibrettasTalkThePicture()
 		{
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("firstDialog", "done");
-			Enter("LS90#EN_90.10");
+			EnterLocation("LS90#EN_90.10");
 			Hotspot(1675, -400, "Left");
 			Assert.True(RunUntil(() => On("LS100"), 1200));
 			PlayerInput.Click(GameContainer.GetGC().ActInterface.actCloseUp.exitButton.gameObject);
@@ -120,7 +114,7 @@ namespace Seldevex.Tests
 			GameStates states = GameStates.GetSharedGameDataInstance();
 			states.SetCustomDataSetEntry("firstDialog", "done");
 			states.SetTopicEnabled("D_810_0_0", true, "D_810");
-			Enter("LS80#EN_80.10");
+			EnterLocation("LS80#EN_80.10");
 			FreshStart();
 			LocationScene.Add();
 			SeldevexContainer.GetTheSeldevex().LoadGameWithGivenFile("1");

@@ -24,13 +24,6 @@ namespace Seldevex.Tests
 
 		static GameObject FluteButton => Container.transform.Find("FluteNoseButton").gameObject;
 
-		static LS Enter(string gCheatCode)
-		{
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			return LocationScene.Screen;
-		}
-
 		/// <summary>
 		/// What the game state holds once Robert has learned the flute and the upsong at the wind fountain.
 		/// </summary>
@@ -54,7 +47,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void RobertLearnsTheFluteAndTheUpsongFromTheWindWheels()
 		{
-			LS fountain = Enter("LS160#EN_160.10");
+			LS fountain = EnterLocation("LS160#EN_160.10");
 			CHFosFos fosfos = fountain.fosfosArray[0];
 			AudioSource music = SoundManager.GetSharedSoundManager().GetComponentsInChildren<AudioSource>().First(a => a.clip != null && a.clip.name == "LS140_160_BGM");
 			Assert.False(FluteButton.activeSelf);
@@ -82,7 +75,7 @@ namespace Seldevex.Tests
 		public void TheUpsongAtTheWindFountainRaisesTheJettyAndLeadsOnToChapter5()
 		{
 			FluteLearned();
-			Enter("LS160#EN_160.10");
+			EnterLocation("LS160#EN_160.10");
 			FreshStart();
 			LocationScene.Add();
 			SeldevexContainer.GetTheSeldevex().LoadGameWithGivenFile("1");
@@ -110,7 +103,7 @@ namespace Seldevex.Tests
 		public void TheWindsongAtTheGraveyardClearsTheLastHotspotsInteraction()
 		{
 			FluteLearned();
-			LS graveyard = Enter("LS150#EN_150.10");
+			LS graveyard = EnterLocation("LS150#EN_150.10");
 			LocationScene.Click(new Vector2(880, -285));
 			LocationScene.ClickOption("Left");
 			Assert.True(RunUntil(() => !graveyard.ActScriptHandler.HandlingScript));

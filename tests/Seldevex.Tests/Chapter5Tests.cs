@@ -38,13 +38,6 @@ namespace Seldevex.Tests
 			}
 		}
 
-		static LS Enter(string gCheatCode)
-		{
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			return LocationScene.Screen;
-		}
-
 		/// <summary>
 		/// A click on a hotspot, then on a circle of its menu ("Left" look or exit, "Right" use, talk or take).
 		/// </summary>
@@ -77,7 +70,7 @@ namespace Seldevex.Tests
 		[InlineData("LS200#EN_200.10")]
 		public void OnlyRobertIsThereSoNoSwitchIsOfferedOrCarriedOut(string gCheatCode)
 		{
-			LS screen = Enter(gCheatCode);
+			LS screen = EnterLocation(gCheatCode);
 			Assert.Equal("", Offered());
 			PlayerInput.Click(LocationScene.Interface.changeCharacterButton.transform.Find("Laura").gameObject);
 			PlayerInput.Click(LocationScene.Interface.changeCharacterButton.transform.Find("Hack").gameObject);
@@ -92,7 +85,7 @@ namespace Seldevex.Tests
 		public void TheSchrofsAndTheFluteNosesTeachTheDownAndTheRotatingSong()
 		{
 			Chapter5Game();
-			Enter("LS170#EN_170.10");
+			EnterLocation("LS170#EN_170.10");
 			Click(880, -135, "Right");
 			Assert.Equal("Hello", Options());
 			Choose("Hello");
@@ -123,7 +116,7 @@ namespace Seldevex.Tests
 		public void TheWindSongBlowsTheFogOutOfTheValleyAndSetsUpTheShop()
 		{
 			Chapter5Game("downsong rotatesong");
-			LS valley = Enter("LS190#EN_190.10");
+			LS valley = EnterLocation("LS190#EN_190.10");
 			GameObject shop = valley.transform.Find("shop").gameObject;
 			shop.SetActive(false);
 			Assert.False(Active("GO_190.20"));
@@ -148,7 +141,7 @@ namespace Seldevex.Tests
 			GameStateLSSet valleyState = States.GetLSSetForID("LS190");
 			valleyState.SetIAWithID("GO_190.20", true);
 			valleyState.SetLSObjectWithID("GO_190.570", Vector3.zero, "MG", "startState", true);
-			LS valley = Enter("LS190#EN_190.10");
+			LS valley = EnterLocation("LS190#EN_190.10");
 			Assert.True(RunUntil(() => States.GetCustomDataSetEntry("MonolithHeight") == "1" && !valley.ActScriptHandler.HandlingScript));
 			Assert.Equal("1 3 2 0 2", string.Join(" ", Enumerable.Range(1, 5).Select(i => States.GetCustomDataSetEntry("Monolith" + i))));
 
@@ -170,7 +163,7 @@ namespace Seldevex.Tests
 		public void TheUpAndDownSongsRaiseAndLowerTheTemple()
 		{
 			Chapter5Game("downsong rotatesong");
-			Enter("LS200#EN_200.10");
+			EnterLocation("LS200#EN_200.10");
 			Assert.False(Active("GO_200.130"));
 			PlaySongs("Up");
 			Assert.Equal("YES", States.GetCustomDataSetEntry("templeUP"));
@@ -188,7 +181,7 @@ namespace Seldevex.Tests
 		{
 			Chapter5Game("downsong rotatesong");
 			States.SetTopicEnabled("D_920_0_0", true, "D_920");
-			Enter("LS200#EN_200.10");
+			EnterLocation("LS200#EN_200.10");
 			FreshStart();
 			LocationScene.Add();
 			SeldevexContainer.GetTheSeldevex().LoadGameWithGivenFile("1");

@@ -27,12 +27,6 @@ namespace Seldevex.Tests
 
 		static bool Playing(string gClip) => Sources.Any(a => a.clip != null && a.clip.name == gClip && a.isPlaying);
 
-		static void Enter(string gCheatCode)
-		{
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-		}
-
 		static void Use(Vector2 gHotspot, string gOption)
 		{
 			LocationScene.Click(gHotspot);
@@ -50,7 +44,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void OnTheSquareAndUnderTheFountainTheCharacterButtonsOfferNoOtherHero()
 		{
-			Enter("LS220#EN_220.10");
+			EnterLocation("LS220#EN_220.10");
 			Assert.Same(LocationScene.Screen.robert, LocationScene.Screen.actPlayer);
 			Assert.Equal("", Offered());
 			GoTo(new Vector2(2075, -600), "LS230");
@@ -65,7 +59,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void TheSquareKeepsTheSideRobertLeftItFrom()
 		{
-			Enter("LS220#EN_220.10");
+			EnterLocation("LS220#EN_220.10");
 			Assert.True(Playing("ATMO_220.10"));
 			Assert.Equal(("Init", "TRUE"), (States.GetCustomDataSetEntry("AtmoWindfountain"), States.GetCustomDataSetEntry("IsRobertLeft")));
 			GoTo(new Vector2(2075, -600), "LS230");
@@ -85,7 +79,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void UncleOboePlaysWhileTheMusicFadesOutAndBackIn()
 		{
-			Enter("LS220#EN_220.10");
+			EnterLocation("LS220#EN_220.10");
 			AudioSource music = Sources.Single(a => a.clip != null && a.clip.name == "LS210_230_BGM");
 			Use(new Vector2(560, -700), "Right");
 			Transform canvas = GameObject.FindGameObjectWithTag("DialogCanvas").transform;
@@ -107,7 +101,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void AfterTheTalkInHisHeadquartersEmilComesOutOntoTheSquareAndAttacksAndTheFountainHearsIt()
 		{
-			Enter("LS210#EN_210.10");
+			EnterLocation("LS210#EN_210.10");
 			Use(new Vector2(975, -675), "Right");
 			Assert.True(ScriptDone());
 			Assert.Equal("true", States.GetCustomDataSetEntry("AtmoHQ"));
@@ -141,7 +135,7 @@ namespace Seldevex.Tests
 			States.SetCustomDataSetEntry("fluteNoseEnabled", "YES");
 			States.SetCustomDataSetEntry("AtmoWindfountain", "EmilAttack");
 			States.GetLSSetForID("LS220").SetIAWithID("GO_220.260", true);
-			Enter("LS230#EN_230.10");
+			EnterLocation("LS230#EN_230.10");
 			FreshStart();
 			LocationScene.Add();
 			CreditsScene.Add();

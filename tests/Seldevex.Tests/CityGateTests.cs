@@ -26,9 +26,7 @@ namespace Seldevex.Tests
 		static LS Enter(string gCheatCode)
 		{
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("firstDialog", "done");
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			return LocationScene.Screen;
+			return EnterLocation(gCheatCode);
 		}
 
 		/// <summary>

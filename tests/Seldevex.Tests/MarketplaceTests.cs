@@ -43,9 +43,6 @@ namespace Seldevex.Tests
 			return LocationScene.Screen;
 		}
 
-		static bool Idle(LS gScreen) => LocationScene.InputOn && !gScreen.ActScriptHandler.HandlingScript && !SeldevexContainer.GetTheSeldevex().SeqModeON
-			&& !gScreen.CheckIfDialogueIsRunning() && !new[] { "CH_00", "CH_10", "CH_20" }.Any(gScreen.actWalkContainer.IsCharacterMoving);
-
 		/// <summary>
 		/// The character's menu, its talk, the topics one after the other (each waits for the options to show), then the
 		/// talk's exit.
