@@ -32,7 +32,7 @@ namespace Seldevex
 			switch (words[0])
 			{
 				case "click":
-					GameObject target = Find(arg);
+					GameObject target = Find(arg, words.Length > 2 ? int.Parse(words[2], CultureInfo.InvariantCulture) : 1);
 					if (target == null)
 					{
 						gOut.WriteLine("Nothing to click named " + arg);
@@ -107,6 +107,10 @@ namespace Seldevex
 					Vector2 tilt = Point(arg, words.Length > 2 ? words[2] : "0");
 					ReInput.players.GetPlayer(0).SetAxis(0, tilt.x);
 					ReInput.players.GetPlayer(0).SetAxis(1, tilt.y);
+					if (Mathf.Max(Mathf.Abs(tilt.x), Mathf.Abs(tilt.y)) > 0.5f && ReInput.players.GetPlayer(0).controllers.maps.GetMapsEnabled(ControllerType.Joystick, InputMaps.STANDALONE_MAP))
+					{
+						InFrame(() => Move(tilt));
+					}
 					return 0;
 				case "slide":
 					Slider slider = Object.FindObjectsOfType<Slider>().FirstOrDefault(s => s.isActiveAndEnabled && s.name == arg);
@@ -181,6 +185,26 @@ namespace Seldevex
 			if (button != null)
 			{
 				button.OnPointerClick(new BaseEventData(EventSystem.current));
+			}
+		}
+
+		/// <summary>
+		/// What the UI input module does on the pad's move while its map is on: the selection goes to the selected
+		/// object's neighbour on the side the stick is pushed to.
+		/// </summary>
+		static void Move(Vector2 gTilt)
+		{
+			GameObject selected = EventSystem.current == null ? null : EventSystem.current.currentSelectedGameObject;
+			Selectable from = selected == null ? null : selected.GetComponent<Selectable>();
+			if (from == null)
+			{
+				return;
+			}
+			Selectable to = Mathf.Abs(gTilt.x) >= Mathf.Abs(gTilt.y) ? (gTilt.x < 0 ? from.FindSelectableOnLeft() : from.FindSelectableOnRight())
+				: (gTilt.y > 0 ? from.FindSelectableOnUp() : from.FindSelectableOnDown());
+			if (to != null)
+			{
+				to.Select();
 			}
 		}
 
@@ -278,12 +302,12 @@ namespace Seldevex
 		}
 
 		/// <summary>
-		/// The active button or event trigger whose object has the name given.
+		/// The N-th (from 1) active button or event trigger whose object has the name given, in the order look lists them.
 		/// </summary>
-		static GameObject Find(string gName)
+		static GameObject Find(string gName, int gNumber = 1)
 		{
 			return Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled).Select(b => b.gameObject)
-				.Concat(Triggers().Select(t => t.gameObject)).FirstOrDefault(go => go.name == gName);
+				.Concat(Triggers().Select(t => t.gameObject)).Distinct().Where(go => go.name == gName).Skip(gNumber - 1).FirstOrDefault();
 		}
 	}
 }

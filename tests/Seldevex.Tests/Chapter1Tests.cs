@@ -13,7 +13,7 @@ namespace Seldevex.Tests
 	/// <summary>
 	/// Issue 31 (chapter 1, LS20-LS70): the market's postcards and Robert's cart ride to the scissory (robertActive) once
 	/// Hempernickel's talk has opened the market, the roof's scrolls and hidden Molly once Molly's talk has opened the roof,
-	/// and the join into chapter 2 from a save made at the cable car's last lever.
+	/// and the join into chapter 2 from a save made at the cable car's last lever (after a use of the control lever).
 	/// </summary>
 	public class Chapter1Tests : GameTest
 	{
@@ -74,6 +74,9 @@ namespace Seldevex.Tests
 			LocationScene.Add();
 			SeldevexContainer.GetTheSeldevex().LoadGameWithGivenFile("1");
 			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS70", 600));
+			Use(new Vector2(825, -740)); // the control lever
+			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == "The wheel won't turn."));
+			Assert.True(RunUntil(() => Idle(LocationScene.Screen)));
 			Use(new Vector2(1725, -500));
 			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS75"));
 			Assert.Equal("EN_75.01", GameContainer.GetGC().LastEntryPointID);

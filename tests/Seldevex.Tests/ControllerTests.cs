@@ -1,3 +1,4 @@
+using System.Linq;
 using Rewired;
 using RaltaVan;
 using RaltaVan.GameState;
@@ -111,6 +112,26 @@ namespace Seldevex.Tests
 			Press(12);
 			Press(14);
 			Assert.True(RunUntil(() => glade.GetCharacterByID("ACT_10.60").ActAnimationHandler.GetCurrentPlayingAnim() == "ANI_10.270"));
+		}
+
+		/// <summary>
+		/// Robert, beside the anthill, plugs in a pad, opens the inventory by it, takes the white plug's "use with" (the item's action, up,
+		/// confirm) and presses the plus sign, which the pad's selection has moved onto the anthill.
+		/// </summary>
+		[Fact]
+		public void AnItemUsedOnAHotspotByPadGivesTheHotspotsLine()
+		{
+			GameStates.GetSharedGameDataInstance().UpdateItemData("IT_800", ItemDataType.Got, 1, "CH_00");
+			GameStates.GetSharedGameDataInstance().SetItemInInventoryStatFor("IT_800", true);
+			LS glade = EnterGlade();
+			LocationScene.Click(new Vector2(1350, -1000));
+			Assert.True(RunUntil(() => !glade.actWalkContainer.IsCharacterMoving("CH_00")));
+			foreach (string line in new[] { "action 200", "wait 30", "action ShowInventory", "wait 60", "action 17", "wait 30", "action 11", "wait 30", "action 14", "wait 60", "action UISubmit" })
+			{
+				PlayerInput.Run(line);
+			}
+			Assert.True(RunUntil(() => LocationScene.Bubble.text.Trim() == "Those don't go together."));
+			Assert.True(RunUntil(() => !RewiredStack.GetStack().GetCurrentElement().Maps.Contains("ItemCombineInScreen")));
 		}
 
 		[Theory]

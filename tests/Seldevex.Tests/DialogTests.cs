@@ -88,6 +88,24 @@ namespace Seldevex.Tests
 			Assert.Equal(1, GameStates.GetSharedGameDataInstance().GetRealTalkedCountForTopic("D_900_0_0", "D_900"));
 		}
 
+		/// <summary>
+		/// The second option ("Stones"), chosen by the host's numbered click or by the pad: a plugged-in pad selects the
+		/// first option, the stick moves the selection to its right and submit presses it.
+		/// </summary>
+		[Theory]
+		[InlineData("click DialogElement(Clone) 2")]
+		[InlineData("action 200|wait 30|stick 1 0|stick 0 0|action UISubmit")]
+		public void AnOptionAfterTheFirstIsChosenByItsNumberOrByThePadsStick(string gLines)
+		{
+			EnterGladeAndTalk();
+			Assert.Equal("Trees,Stones", Options());
+			foreach (string line in gLines.Split('|'))
+			{
+				PlayerInput.Run(line);
+			}
+			Say("Stones are grey.");
+		}
+
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]

@@ -105,6 +105,7 @@ namespace Seldevex.Tests
 		public void DroppingAnItemOnAnotherCombinesThemOrGivesAStandardQuote(string gDragged, string gTarget, string gItems, string gQuote)
 		{
 			LS glade = EnterGlade("IT_790", "IT_800", "IT_830");
+			AddTestBlocks("GO_Tests_plugs");
 			EventTrigger dragged = Slot(gDragged).GetComponent<EventTrigger>();
 			dragged.Send(EventTriggerType.PointerDown);
 			dragged.Send(EventTriggerType.BeginDrag);
@@ -125,6 +126,7 @@ namespace Seldevex.Tests
 		public void AnItemDroppedOnAnAreaRunsTheAreasItemBlockOrAStandardQuote(string gItem, string gText)
 		{
 			LS glade = EnterGlade(gItem);
+			AddTestBlocks("GO_Tests_plugs");
 			PlayerInput.Run("drag " + gItem + " 1400 -1090");
 			SaysThen(glade, gText);
 		}

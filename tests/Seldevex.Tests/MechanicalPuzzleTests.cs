@@ -13,8 +13,8 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 21 (part): the cable-car panel LS70 with the close-up, book and mech-control interfaces (opened there by
-	/// script blocks), the knocking game in LS80 and the meal ordering in LS90 (dialogs D_800_LS80, D_890_LS90). Hotspot
+	/// Issue 21 (part): the cable-car panel LS70 with the close-up and book interfaces (opened there by script blocks) and
+	/// the mech control (opened by the tests' own block: no screen of the game shows it), the knocking game in LS80 and the meal ordering in LS90 (dialogs D_800_LS80, D_890_LS90). Hotspot
 	/// uses go through LocationScreen.StartScriptWithID, buttons are clicked.
 	/// </summary>
 	public class MechanicalPuzzleTests : GameTest
@@ -57,7 +57,7 @@ namespace Seldevex.Tests
 		{
 			{ "GO_70.30", new Vector2(225, -500) }, { "GO_70.40", new Vector2(525, -500) }, { "GO_70.90", new Vector2(825, -500) },
 			{ "GO_70.100", new Vector2(1125, -500) }, { "GO_70.120", new Vector2(1425, -500) }, { "GO_70.140", new Vector2(1725, -500) },
-			{ "GO_70.31", new Vector2(825, -740) }, { "GO_70.170", new Vector2(1125, -740) }
+			{ "GO_70.170", new Vector2(1125, -740) }
 		};
 
 		static void Use(string gHotspot)
@@ -124,7 +124,8 @@ namespace Seldevex.Tests
 		public void TheMechControlsLeverMovesANotchAtATimeAndCancelRunsItsExitScript()
 		{
 			LS panel = Enter("LS70#EN_70.10");
-			Use("GO_70.31");
+			AddTestBlocks();
+			Assert.True(panel.ActScriptHandler.StartScriptBlockWithID("TEST-mech_show"));
 			Assert.True(RunUntil(() => Object.FindObjectOfType<MechControl>() != null));
 			MechControl mech = Object.FindObjectOfType<MechControl>();
 			Assert.False(panel.actPlayer.Visible);
