@@ -16,8 +16,7 @@ namespace Seldevex.Tests
 	{
 		static ScriptHandler Glade()
 		{
-			LocationScene.Enter("LS10#EN_10.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS10#EN_10.10");
 			AddTestBlocks();
 			return LocationScene.Screen.ActScriptHandler;
 		}
@@ -39,9 +38,7 @@ namespace Seldevex.Tests
 		public void TheThirdDrowningOfLurchiUnlocksItsAchievementAndNotBefore()
 		{
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
-			LocationScene.Enter("LS10#EN_10.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			LS glade = LocationScene.Screen;
+			LS glade = EnterLocation("LS10#EN_10.10");
 			for (int i = 0; i < 3; i++)
 			{
 				Assert.Empty(SteamUserStats.Achievements);

@@ -23,9 +23,7 @@ namespace Seldevex.Tests
 				States.UpdateItemData(item, ItemDataType.Got, 1, gOwner);
 				States.SetItemInInventoryStatFor(item, true);
 			}
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			return LocationScene.Screen;
+			return EnterLocation(gCheatCode);
 		}
 
 		static void Run(string gBlocks)

@@ -36,9 +36,7 @@ namespace Seldevex.Tests
 				areas.SetIAWithID(area, false);
 				areas.SetIAWithID(area, true);
 			}
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			return LocationScene.Screen;
+			return EnterLocation(gCheatCode);
 		}
 
 		/// <summary>

@@ -27,9 +27,7 @@ namespace Seldevex.Tests
 		{
 			States.SetCustomDataSetEntry("changedScreenWithChar", gHero);
 			States.SetCustomDataSetEntry("firstDialog", "done");
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			return LocationScene.Screen;
+			return EnterLocation(gCheatCode);
 		}
 
 		/// <summary>

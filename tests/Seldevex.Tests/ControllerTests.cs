@@ -22,9 +22,7 @@ namespace Seldevex.Tests
 		static LS EnterGlade()
 		{
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
-			LocationScene.Enter("LS10#EN_10.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			return LocationScene.Screen;
+			return EnterLocation("LS10#EN_10.10");
 		}
 
 		static void PressJoystickButton()
@@ -64,8 +62,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void AJoystickButtonSwitchesOnlyOnceTheCutSceneAndItsTutorialHaveEnded()
 		{
-			LocationScene.Enter("LS10#EN_10.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS10#EN_10.10");
 			LocationScene.Click(new Vector2(1400, -1090));
 			LocationScene.ClickOption("Left");
 			ReInput.controllers.AddJoystick("pad").SetAnyButton(true);

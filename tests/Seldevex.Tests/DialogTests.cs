@@ -41,8 +41,7 @@ namespace Seldevex.Tests
 		{
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("fossilizedRobert", "NO");
-			LocationScene.Enter("LS10#EN_10.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS10#EN_10.10");
 			LocationScene.Click(new Vector2(1800, -700));
 			Assert.True(RunUntil(() => LocationScene.Screen.robert.x > 1750 && !LocationScene.Screen.actWalkContainer.IsCharacterMoving("CH_00"), 600));
 			if (gFirstBlock != null)

@@ -23,8 +23,7 @@ namespace Seldevex.Tests
 		{
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("fluteNoseEnabled", "YES");
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry(FluteNoseInterface.UPSONG, "YES");
-			LocationScene.Enter("LS160#EN_160.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS160#EN_160.10");
 			GameObject button = Container.transform.Find("FluteNoseButton").gameObject;
 			Assert.True(button.activeSelf);
 			PlayerInput.Click(button);

@@ -47,9 +47,7 @@ namespace Seldevex.Tests
 		{
 			States.SetCustomDataSetEntry("characterSwitchEnabled", "YES");
 			States.SetCustomDataSetEntry("fossilizedRobert", "NO");
-			LocationScene.Enter("LS10#EN_10.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			LS glade = LocationScene.Screen;
+			LS glade = EnterLocation("LS10#EN_10.10");
 			LocationScene.Click(new Vector2(1800, -700));
 			Assert.True(RunUntil(() => glade.robert.x > 1750 && !glade.actWalkContainer.IsCharacterMoving("CH_00"), 600));
 			Assert.True(RunUntil(() => glade.gfxContainer.x < MAMA_DOLA.x - 1920 + 100, 120), "the screen scrolls to Mama Dola");
@@ -85,9 +83,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void HacksFirstUseOfTheAnthillFreesRobertWithTheCharacterSwitchTutorial()
 		{
-			LocationScene.Enter("LS10#EN_10.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			LS glade = LocationScene.Screen;
+			LS glade = EnterLocation("LS10#EN_10.10");
 			Assert.Same(glade.hack, glade.actPlayer);
 			Assert.True(glade.robert.ActivationLocked);
 			Assert.False(Active("GO_10.350"));

@@ -23,8 +23,7 @@ namespace Seldevex.Tests
 		static void EnterGlade()
 		{
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
-			LocationScene.Enter("LS10#EN_10.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS10#EN_10.10");
 		}
 
 		/// <summary>
@@ -99,8 +98,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void InAChapterTwoLocationTheHintScreenShowsThatChaptersQuestsAndCloses()
 		{
-			LocationScene.Enter("LS90#EN_90.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS90#EN_90.10");
 			Assert.Equal(new[] { "Answer Oboe's knocking", "Order a meal", "Talk to Emil" }, OpenHelp());
 			Press(EXIT);
 			Assert.True(Help == null);

@@ -30,8 +30,7 @@ namespace Seldevex.Tests
 		void EnterGlade()
 		{
 			SceneManager.sceneLoaded += (scene, mode) => loaded = scene.name;
-			LocationScene.Enter("LS10#EN_10.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS10#EN_10.10");
 		}
 
 		static void PressEscape()

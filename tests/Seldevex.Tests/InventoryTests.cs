@@ -29,8 +29,7 @@ namespace Seldevex.Tests
 				States.UpdateItemData(item, ItemDataType.Got, 1, "CH_00");
 				States.SetItemInInventoryStatFor(item, true);
 			}
-			LocationScene.Enter("LS10#EN_10.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS10#EN_10.10");
 			AddTestBlocks();
 			return LocationScene.Screen;
 		}

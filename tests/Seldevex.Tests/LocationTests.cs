@@ -26,9 +26,7 @@ namespace Seldevex.Tests
 			{
 				GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
 			}
-			LocationScene.Enter("LS10#EN_10.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			return LocationScene.Screen;
+			return EnterLocation("LS10#EN_10.10");
 		}
 
 		[Fact]
@@ -163,8 +161,7 @@ namespace Seldevex.Tests
 		[MemberData(nameof(Screens))]
 		public void EveryScreenIsSetUpToItsFadeIn(string gCheatCode)
 		{
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation(gCheatCode);
 			Assert.Equal(gCheatCode.Split('#')[0], LocationScene.Screen.lsID);
 			if (Array.IndexOf(CloseUps, LocationScene.Screen.lsID) < 0)
 			{
@@ -208,8 +205,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void KuschelsSecondIdleShowsItsOwnClip()
 		{
-			LocationScene.Enter("LS240#EN_220.40");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS240#EN_220.40");
 			AddTestBlocks("GO_Tests_h6");
 			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("TEST-kuschel_idle02"));
 			UnityPlayer.RunFrame();

@@ -37,8 +37,7 @@ namespace Seldevex.Tests
 			States.SetCustomDataSetEntry("characterSwitchEnabled", "YES");
 			States.SetCustomDataSetEntry("firstDialog", "done");
 			States.SetCustomDataSetEntry("changedScreenWithChar", gHero);
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation(gCheatCode);
 			Assert.True(RunUntil(() => Idle(LocationScene.Screen)));
 			return LocationScene.Screen;
 		}

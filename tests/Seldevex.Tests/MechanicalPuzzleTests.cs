@@ -25,8 +25,7 @@ namespace Seldevex.Tests
 		{
 			// The lines below are the German ones: the game starts in the system's language, English.
 			SeldevexContainer.GetTheSeldevex().LocalizationHandler.Init(Language.GERMAN);
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation(gCheatCode);
 			if (gBlock != null)
 			{
 				Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID(gBlock));

@@ -38,8 +38,7 @@ namespace Seldevex.Tests
 		/// </summary>
 		static LS StartMovie()
 		{
-			LocationScene.Enter("LS00#EN_220.40");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS00#EN_220.40");
 			Assert.True(Movie.IsLoading || Movie.MovieIsPlaying);
 			return LocationScene.Screen;
 		}

@@ -23,8 +23,7 @@ namespace Seldevex.Tests
 		static LS Enter(string gCheatCode = "LS10#EN_10.10")
 		{
 			States.SetCustomDataSetEntry("characterSwitchEnabled", "YES");
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation(gCheatCode);
 			AddTestBlocks();
 			return LocationScene.Screen;
 		}

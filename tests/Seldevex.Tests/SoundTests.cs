@@ -35,8 +35,7 @@ namespace Seldevex.Tests
 		static LS EnterGlade()
 		{
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("characterSwitchEnabled", "YES");
-			LocationScene.Enter("LS10#EN_10.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS10#EN_10.10");
 			AddTestBlocks();
 			return LocationScene.Screen;
 		}
@@ -129,8 +128,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void TheCityGateFadesItsMusicOutAndBackIn()
 		{
-			LocationScene.Enter("LS140#EN_140.30");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS140#EN_140.30");
 			AudioSource music = Source("LS140_160_BGM");
 			LocationScene.Click(new Vector2(1460, -285));
 			LocationScene.ClickOption("Right");
@@ -184,9 +182,7 @@ namespace Seldevex.Tests
 		[Fact]
 		public void EmilsBrotherPlaysThePoseLoopOnlyForItsLoopLines()
 		{
-			LocationScene.Enter("LS50#EN_50.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
-			LS store = LocationScene.Screen;
+			LS store = EnterLocation("LS50#EN_50.10");
 			AnimationHandler brother = store.GetCharacterByID("CH_100").ActAnimationHandler;
 			List<string> poses = new List<string>();
 			brother.AddEventListener<AnimationHandlerEvent>("animHandlerAnimREnd", e =>

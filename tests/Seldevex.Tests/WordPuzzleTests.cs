@@ -18,16 +18,14 @@ namespace Seldevex.Tests
 
 		static void Talk(string gCheatCode, string gPartner)
 		{
-			LocationScene.Enter(gCheatCode);
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation(gCheatCode);
 			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID(gPartner + "-talk"));
 		}
 
 		[Fact]
 		public void TheBingoOpensItsOptionsInTwoStepsAndAWrongNumberOnlyGetsAQuote()
 		{
-			LocationScene.Enter("LS160#EN_160.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS160#EN_160.10");
 			LocationScene.Click(new Vector2(1025, -135));
 			LocationScene.ClickOption("Right");
 			Assert.Equal("Play", Options());
@@ -49,8 +47,7 @@ namespace Seldevex.Tests
 		{
 			States.SetCustomDataSetEntry("firstDialog", "done");
 			States.SetTopicEnabled("D_920_0_0", true, "D_920");
-			LocationScene.Enter("LS200#EN_200.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS200#EN_200.10");
 			LocationScene.Click(new Vector2(1310, -700));
 			LocationScene.ClickOption("Right");
 			Choose("Words Wind Rain");
@@ -65,8 +62,7 @@ namespace Seldevex.Tests
 		[InlineData(true)]
 		public void TheAdventureWonWithoutAFailureUnlocksItsAchievement(bool gFailFirst)
 		{
-			LocationScene.Enter("LS220#EN_220.10");
-			Assert.True(RunUntil(() => LocationScene.InputOn, 600));
+			EnterLocation("LS220#EN_220.10");
 			LocationScene.Click(new Vector2(560, -700));
 			LocationScene.ClickOption("Right");
 			if (gFailFirst)
