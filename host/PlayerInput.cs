@@ -93,7 +93,7 @@ namespace Seldevex
 					Joystick pad = ReInput.controllers.Joysticks[0];
 					player.SetButton(id, true);
 					pad.SetAnyButton(true);
-					if (id == (int)RInput.PlayerAction.UISubmit && player.controllers.maps.GetMapsEnabled(ControllerType.Joystick, InputMaps.STANDALONE_MAP))
+					if (id == (int)RInput.PlayerAction.UISubmit && UIModuleOn(player))
 					{
 						InFrame(Submit);
 					}
@@ -107,7 +107,7 @@ namespace Seldevex
 					Vector2 tilt = Point(arg, words.Length > 2 ? words[2] : "0");
 					ReInput.players.GetPlayer(0).SetAxis(0, tilt.x);
 					ReInput.players.GetPlayer(0).SetAxis(1, tilt.y);
-					if (Mathf.Max(Mathf.Abs(tilt.x), Mathf.Abs(tilt.y)) > 0.5f && ReInput.players.GetPlayer(0).controllers.maps.GetMapsEnabled(ControllerType.Joystick, InputMaps.STANDALONE_MAP))
+					if (Mathf.Max(Mathf.Abs(tilt.x), Mathf.Abs(tilt.y)) > 0.5f && UIModuleOn(ReInput.players.GetPlayer(0)))
 					{
 						InFrame(() => Move(tilt));
 					}
@@ -176,12 +176,25 @@ namespace Seldevex
 		}
 
 		/// <summary>
+		/// Whether the UI input module's map is on for the player's pad (the module then submits and moves).
+		/// </summary>
+		static bool UIModuleOn(Player gPlayer) => gPlayer.controllers.maps.GetMapsEnabled(ControllerType.Joystick, InputMaps.STANDALONE_MAP);
+
+		/// <summary>
+		/// The selected object's component of the type given, as the UI input module reads it (null when none).
+		/// </summary>
+		static T Selected<T>() where T : Component
+		{
+			GameObject selected = EventSystem.current == null ? null : EventSystem.current.currentSelectedGameObject;
+			return selected == null ? null : selected.GetComponent<T>();
+		}
+
+		/// <summary>
 		/// What the UI input module does on the pad's submit while its map is on: the selected button is pressed.
 		/// </summary>
 		static void Submit()
 		{
-			GameObject selected = EventSystem.current == null ? null : EventSystem.current.currentSelectedGameObject;
-			Button button = selected == null ? null : selected.GetComponent<Button>();
+			Button button = Selected<Button>();
 			if (button != null)
 			{
 				button.OnPointerClick(new BaseEventData(EventSystem.current));
@@ -194,8 +207,7 @@ namespace Seldevex
 		/// </summary>
 		static void Move(Vector2 gTilt)
 		{
-			GameObject selected = EventSystem.current == null ? null : EventSystem.current.currentSelectedGameObject;
-			Selectable from = selected == null ? null : selected.GetComponent<Selectable>();
+			Selectable from = Selected<Selectable>();
 			if (from == null)
 			{
 				return;
