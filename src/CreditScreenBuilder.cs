@@ -445,6 +445,7 @@ public class CreditScreenBuilder : ObjectBuilder
         }
 
         newTF.font = gFont;
+        newTF.fontSize = (int)gSize;
         newTF.color = UIntToColor (gColor);
         return newTF.GetPixelAdjustedRect();
     }
