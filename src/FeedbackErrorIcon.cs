@@ -20,7 +20,7 @@ public class FeedbackErrorIcon : MonoBehaviour
   void OnEnable()
   {
     // Re-enabling while a fade runs does not restart it.
-    if (tween == null || tween.IsComplete())
+    if (tween == null || !tween.IsActive() || tween.IsComplete())
     {
       col.a = 1.0f;
       img.color = col;

@@ -275,6 +275,11 @@ namespace DG.Tweening
 
 	public static class TweenExtensions
 	{
+		public static bool IsActive(this Tween t)
+		{
+			return t.active;
+		}
+
 		public static bool IsComplete(this Tween t)
 		{
 			return t.complete;
