@@ -302,11 +302,11 @@ public class LS08GorfBuilder : ObjectBuilder {
 		gorfmc = CreateMC("C14_A02_Ttp02-tp00_footLFront_",12,false);
 		gorfLayer = actAnimHandler.AddAnimationLayer(gorfmc,"trans_talkP02_talkP00");
 		gorfmc = CreateMC("C14_D01_still_0001",12,false);
-		// These two mouth layers are registered under the trans_talkP00_talkP02 key, not
-		// trans_talkP02_talkP00, so they stack onto that state.
-		gorfLayer = actAnimHandler.AddAnimationLayer(gorfmc,"trans_talkP00_talkP02");
+		// These two mouth layers are registered under the trans_talkP02_talkP00 key, so they
+		// stack onto that state.
+		gorfLayer = actAnimHandler.AddAnimationLayer(gorfmc,"trans_talkP02_talkP00");
 		gorfmc = CreateMC("C14_D02_still_0001",12,false);
-		gorfLayer = actAnimHandler.AddAnimationLayer(gorfmc,"trans_talkP00_talkP02");
+		gorfLayer = actAnimHandler.AddAnimationLayer(gorfmc,"trans_talkP02_talkP00");
 		
 		gorfmc = CreateMC("C14_A02_P00_tail_",12,false);
 		gorfCA = CreateCharAnim("trans_talkP00_talkP03",gorfmc,0,0,false);
