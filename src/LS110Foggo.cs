@@ -150,7 +150,7 @@ public class LS110Foggo : CharacterObject
   }
 
   /// <summary>
-  /// Pose 4 first goes back to pose 1, which then holds TALK01_POS1; all other cases play the pose
+  /// Pose 4 first goes back to pose 1, which then continues to idle; all other cases play the pose
   /// 1 to idle transition straight away.
   /// </summary>
   public override void StopTalk ()
@@ -166,8 +166,8 @@ public class LS110Foggo : CharacterObject
   }
 
   /// <summary>
-  /// Transitions between poses continue with the target talk loop; TRANS_POS4_POS1 has no case
-  /// here.
+  /// Transitions between poses continue with the target talk loop; TRANS_POS4_POS1 continues with
+  /// the pose 1 to idle transition.
   /// </summary>
   public void RcvAnimationHandlerEvent (AnimationHandlerEvent e)
   {
@@ -195,6 +195,10 @@ public class LS110Foggo : CharacterObject
 			
 		case TRANS_POS3_POS1:
 			ActAnimationHandler.PlayAnimationWithKey (TALK01_POS1, false, false);
+			break;
+			
+		case TRANS_POS4_POS1:
+			ActAnimationHandler.PlayAnimationWithKey (TRANS_POS1_IDLE, false, false);
 			break;
 		      
 		case SPECIAL01:
