@@ -196,6 +196,7 @@ public class LS110Kontrolleur : CharacterObject {
                 this.PlayAnimationWithGivenKey(IDLE01);
                 break;
             case TRANS_IDLE01_POS1:
+            case TRANS_IDLE03_POS1:
                 this.ActAnimationHandler.PlayAnimationWithKey(TALK01_POS1);
                 break;
             case TRANS_POS1_IDLE01:

@@ -155,6 +155,28 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
+		/// Without his sweet the inspector rests in his third idle (ANI_110.195); a talk with him then starts from it, he
+		/// speaks in his talk clip and goes back to that idle when the talk ends.
+		/// </summary>
+		[Fact]
+		public void WithoutHisSweetTheInspectorTalksAndReturnsToHisIdle()
+		{
+			LS station = Enter("LS110#EN_110.10", "CH_00");
+			RaltaVan.Animation.AnimationHandler guard = station.GetCharacterByID("CH_160").ActAnimationHandler;
+			SwitchTo("Hack");
+			Use(new Vector2(525, -1800), "Left", () => guard.GetCurrentPlayingAnim() == "ANI_110.195");
+			SwitchTo("Robert");
+			LocationScene.Click(new Vector2(525, -1800));
+			LocationScene.ClickOption("Right");
+			Say("Ticket inspection! Your ticket, please.");
+			Assert.Equal("talk01_pos1", guard.GetCurrentPlayingAnim());
+			Assert.True(RunUntil(() => DialogCanvas.Find("Buttons").GetComponent<CanvasGroup>().interactable && DialogElements.Length > 0));
+			PlayerInput.Click(DialogCanvas.Find("Background/Exit").gameObject);
+			Assert.True(RunUntil(() => !station.CheckIfDialogueIsRunning() && !station.ActScriptHandler.HandlingScript));
+			Assert.True(RunUntil(() => guard.GetCurrentPlayingAnim() == "ANI_110.195", 300), guard.GetCurrentPlayingAnim());
+		}
+
+		/// <summary>
 		/// Each first topic opens the next one of its talk; the third of these finds everyone asked. The inspector's second
 		/// topic inspects Robert again.
 		/// </summary>
