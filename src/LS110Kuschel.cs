@@ -80,7 +80,7 @@ public class LS110Kuschel : CharacterObject {
     }
 
     /// <summary>
-    /// Starting from an ACTION clip enters talk at once. From IDLE, talk waits for the transition.
+    /// Starting from an ACTION or TALK02 clip enters talk at once. From IDLE, talk waits for the transition.
     /// From any other clip, nothing plays and no readiness is signalled here, yet the blink counter
     /// still starts.
     /// </summary>
@@ -103,6 +103,11 @@ public class LS110Kuschel : CharacterObject {
                     break;
                 case ACTION03:
                     this.ActAnimationHandler.PlayAnimationWithKey(TALK02_POS1);
+                    this.InTalkingPos = true;
+                    this.DispatchEvent(new Event(EVENT_TYPE_READY_TO_TALK, true));
+                    break;
+                case TALK02_POS1:
+                case TALK02_POS2:
                     this.InTalkingPos = true;
                     this.DispatchEvent(new Event(EVENT_TYPE_READY_TO_TALK, true));
                     break;
