@@ -612,7 +612,7 @@ public class LS110Station : LocationScreen, SetUpAble
 			{
 				SendCustomCodeFinishedEvent(gCodeID);
 			} else {
-				SendCustomCodeFinishedEvent(gCodeID);
+				SendCustomCodeInvalidFinishedEvent(gCodeID);
 			}
 		}
 		else if(gCodeID == "checkHerrklein")
