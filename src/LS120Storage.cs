@@ -218,7 +218,7 @@ public class LS120Storage : LocationScreen, SetUpAble
 			this.SendCustomCodeFinishedEvent(gCodeID);
 		}
 
-		if (gCodeID == "peckSwitchScene")
+		else if (gCodeID == "peckSwitchScene")
 		{
 			
 			// Moves CH_20 into this screen and refreshes the character button so the switch
@@ -229,7 +229,7 @@ public class LS120Storage : LocationScreen, SetUpAble
 		}
 	
 
-		if (gCodeID == "lauraInBox")
+		else if (gCodeID == "lauraInBox")
 		{
 
 			// While Laura is in the box, her right bubble anchor moves to (-300, 250) so speech
@@ -237,9 +237,8 @@ public class LS120Storage : LocationScreen, SetUpAble
 			RaltaVan.GameContainer.GetGC().ActLS.GetPlayerObjectByID("CH_10").charBubbleAnchorPointR = new Vector2(-300, 250);
 
 			SendCustomCodeFinishedEvent(gCodeID);
-			SendCustomCodeFinishedEvent(gCodeID);
 		}
-		if (gCodeID == "lauraOutOfBox")
+		else if (gCodeID == "lauraOutOfBox")
 		{
 
 			// The anchor is computed from quarter values and rounded: 225/4 = 56.25 gives 56, and
@@ -251,7 +250,7 @@ public class LS120Storage : LocationScreen, SetUpAble
 			SendCustomCodeFinishedEvent(gCodeID);
 		}
 
-		if (gCodeID == "checkLauraCrate")
+		else if (gCodeID == "checkLauraCrate")
         {
 			// Laura can only get out of the crate while hotspot GO_120.58 is active in LS120.
 			// Otherwise the code is reported as invalid.
