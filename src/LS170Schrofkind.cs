@@ -57,13 +57,13 @@ public class LS170Schrofkind : CharacterObject
     public void SetupAnimations()
     {
         this.ActAnimationHandler.AddGeneralAnimationInfo(IDLE_THEO, IDLE_THEO, true, string.Empty);
-        this.ActAnimationHandler.AddGeneralAnimationInfo(SPECIAL01_THEO, SPECIAL01_THEO, true, string.Empty);
+        this.ActAnimationHandler.AddGeneralAnimationInfo(SPECIAL01_THEO, SPECIAL01_THEO, false, string.Empty);
         this.ActAnimationHandler.AddGeneralAnimationInfo(IDLE_JOSI, IDLE_JOSI, true, string.Empty);
-        this.ActAnimationHandler.AddGeneralAnimationInfo(SPECIAL01_JOSI, SPECIAL01_JOSI, true, string.Empty);
+        this.ActAnimationHandler.AddGeneralAnimationInfo(SPECIAL01_JOSI, SPECIAL01_JOSI, false, string.Empty);
         this.ActAnimationHandler.AddGeneralAnimationInfo(IDLE_OEDEMA, IDLE_OEDEMA, true, string.Empty);
-        this.ActAnimationHandler.AddGeneralAnimationInfo(SPECIAL01_OEDEMA, SPECIAL01_OEDEMA, true, string.Empty);
+        this.ActAnimationHandler.AddGeneralAnimationInfo(SPECIAL01_OEDEMA, SPECIAL01_OEDEMA, false, string.Empty);
         this.ActAnimationHandler.AddGeneralAnimationInfo(IDLE_LUKAS, IDLE_LUKAS, true, string.Empty);
-        this.ActAnimationHandler.AddGeneralAnimationInfo(SPECIAL01_LUKAS, SPECIAL01_LUKAS, true, string.Empty);
+        this.ActAnimationHandler.AddGeneralAnimationInfo(SPECIAL01_LUKAS, SPECIAL01_LUKAS, false, string.Empty);
         this.ActAnimationHandler.AddGeneralAnimationInfo(TALK01, TALK01, false, string.Empty);
 
         this.ActAnimationHandler.AddGeneralAnimationInfo(IDLE01_SEQ, IDLE01_SEQ, true, string.Empty);
