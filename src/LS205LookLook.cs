@@ -429,6 +429,8 @@ public class LS205LookLook : LocationScreen, SetUpAble
 
             return;
         }
+
+        MoveWheel(selectedWheel.ToString() + "_right");
     }
 
     private void MoveCounterclockwise(InputActionEventData data)
