@@ -115,7 +115,7 @@ public class LS240Asposer1 : CharacterObject
 		ActAnimationHandler.AddMouthAnimationInfo(MOUTH_TALK_HAPPY, "mouth_happy_loop", true, string.Empty);
 		
 		ActAnimationHandler.AddMouthAnimationInfo(MOUTH_CLOSED_ANGRY, "mouth_angry_closed", false, string.Empty);
-		ActAnimationHandler.AddMouthAnimationInfo(MOUTH_TALK_ANGRY, "mouth angry_loop", true, string.Empty);
+		ActAnimationHandler.AddMouthAnimationInfo(MOUTH_TALK_ANGRY, "mouth_angry_loop", true, string.Empty);
 	}
 	
 	
