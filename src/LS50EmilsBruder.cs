@@ -108,6 +108,7 @@ public class LS50EmilsBruder : CharacterObject
 		switch(gPos)
 		{
 		case TALKPOSE_ENTHUSIASTIC:
+			playEnthusiasticLoop = false;
 			PlayTalkPose(TRANS_POS1_POS2, TALK01_POS2);
 			break;
 		
