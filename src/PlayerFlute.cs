@@ -280,11 +280,14 @@ public class PlayerFlute : RaltaVan.LocationScreen.PlayerSprite
 		}
 		else if (e.AnimName == "trans_P01_idle")
 		{
-			// Leaving the talking pose stops eye blinks and restarts idle counting without
-			// touching waitingForIdle.
+			// Leaving the talking pose stops eye blinks and restarts idle counting, if an idle wait
+			// is armed, without touching waitingForIdle.
 			GameObject.FindGameObjectWithTag("EnterFrameDispatcher").GetComponent<DispatchEnterFrame>().EnterFrameEvent -= new Action<RaltaVan.Events.EnterFrameEvent>(this.DynamicsCounter);
 			this.dynamicsCounterActive = false;
-			GameObject.FindGameObjectWithTag("EnterFrameDispatcher").GetComponent<DispatchEnterFrame>().EnterFrameEvent += new Action<RaltaVan.Events.EnterFrameEvent>(this.IdleCounterFunc);
+			if (this.waitingForIdle)
+			{
+				GameObject.FindGameObjectWithTag("EnterFrameDispatcher").GetComponent<DispatchEnterFrame>().EnterFrameEvent += new Action<RaltaVan.Events.EnterFrameEvent>(this.IdleCounterFunc);
+			}
 			this.actAnimationHandler.PlayAnimationWithKey("standFL", true, false);
 		}
 		else if (e.AnimName == "take01")

@@ -298,13 +298,16 @@ public class PlayerJump : RaltaVan.LocationScreen.PlayerSprite
 			
 			return;
 		}
-		// Leaving the talking pose swaps the timers back. The idle timer is re-added directly
-		// here, without going through StandStill.
+		// Leaving the talking pose swaps the timers back. A pending idle timer is re-added
+		// directly here, without going through StandStill.
 		if (e.AnimName == "trans_P01_idle")
 		{
 			GameObject.FindGameObjectWithTag("EnterFrameDispatcher").GetComponent<DispatchEnterFrame>().EnterFrameEvent-=DynamicsCounter;
 			dynamicsCounterActive = false;
-			GameObject.FindGameObjectWithTag("EnterFrameDispatcher").GetComponent<DispatchEnterFrame>().EnterFrameEvent+=IdleCounterFunc;
+			if (waitingForIdle)
+			{
+				GameObject.FindGameObjectWithTag("EnterFrameDispatcher").GetComponent<DispatchEnterFrame>().EnterFrameEvent+=IdleCounterFunc;
+			}
 			actAnimationHandler.PlayAnimationWithKey("standFL", true);
 			return;
 		}
