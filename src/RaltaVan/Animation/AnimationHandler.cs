@@ -140,19 +140,21 @@ namespace RaltaVan.Animation
 			if (isSpineAnimated)
 			{
 				Bone currentBone = null;
-				if (boneName != string.Empty)
+				if (boneName != string.Empty && skeletonAnimation != null)
 				{
 					currentBone = skeletonAnimation.Skeleton.FindBone(boneName);
 				}
 				else
 				{
-					// This null check is not reached when a bone name is given. In that case
-					// FindBone is called on the skeleton directly.
+					// This null check also covers a bone name given before the skeleton
+					// animation is set.
 					if (skeletonAnimation == null) // this is possible cause it is using automix now - animhandler might not be initialized yet
 						return transform.TransformPoint(Vector2.zero);
 
 					currentBone = skeletonAnimation.Skeleton.RootBone;
 				}
+				if (currentBone == null)
+					return transform.TransformPoint(Vector2.zero);
 				// Spine world coordinates are returned as they are, not transformed into Unity
 				// space.
 				return new Vector3(currentBone.WorldX, currentBone.WorldY, 0.0f);
@@ -532,6 +534,8 @@ namespace RaltaVan.Animation
 					StopCoroutine(playAnimationSoundRoutine);
 					Sound.SoundManager.GetSharedSoundManager().StopSoundEffecWithName(currentAnimationInfo.SoundId);
 				}
+				if (skeletonAnimation != null && skeletonAnimation.timeScale == 0 && gKey != currentPlayingAnimation)
+					skeletonAnimation.timeScale = 1;
 				PlaySpineAnimation(gKey);
 				// The key is recorded even when PlaySpineAnimation found nothing or only resumed a
 				// paused animation.
@@ -730,6 +734,7 @@ namespace RaltaVan.Animation
 				else
                 {
 					skip = false;
+					oldMouth = name;
                 }
 				mouthClosedBefore = true;
             }
@@ -1422,9 +1427,9 @@ namespace RaltaVan.Animation
 				else
 				{
 					currentSetSkinName = skinName;
-					// The skin is set by name, but currentSetSkinName is the requested part alone,
+					// The found skin is set, but currentSetSkinName is the requested part alone,
 					// even when addToOld built a compound name.
-					skeletonAnimation.skeleton.SetSkin(skinName);
+					skeletonAnimation.skeleton.SetSkin(newSkin);
 					currentSkin = newSkin; // needed to blend in skins in same structure as the tailor
 				}
 
