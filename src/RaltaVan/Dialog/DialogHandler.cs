@@ -486,6 +486,7 @@ namespace RaltaVan.Dialog
 			// finishes.
 			if (actDialogBlock.HasFather)
 			{
+				int fatherBlockId = actDialogBlock.FatherID;
 				SetActDialogElement(actDialogBlock.GetExitOptionWithId(toHandleExit));
 				if (actDialogElement != null)
 				{
@@ -509,7 +510,7 @@ namespace RaltaVan.Dialog
 				
 				
 				exitBlockFlag = true;
-				exitBlockFlagId = actDialogBlock.FatherID;
+				exitBlockFlagId = fatherBlockId;
 			}
 			else
 			{
