@@ -101,6 +101,18 @@ namespace Seldevex.Tests
 		}
 
 		[Fact]
+		public void TheCloseUpsExitClickedTwiceLeavesOnce()
+		{
+			Enter("LS70#EN_70.10");
+			CloseUpInterface closeUp = GameContainer.GetGC().ActInterface.actCloseUp;
+			PlayerInput.Click(closeUp.exitButton.gameObject);
+			UnityPlayer.RunFrame();
+			PlayerInput.Click(closeUp.exitButton.gameObject);
+			Assert.True(RunUntil(() => LocationScene.InputOn && LocationScene.Screen.lsID == "LS40"));
+			Assert.Equal("EN_40.10", GameContainer.GetGC().LastEntryPointID);
+		}
+
+		[Fact]
 		public void TheBooksButtonsTurnItsPagesAndCloseIt()
 		{
 			LS panel = Enter("LS70#EN_70.10");

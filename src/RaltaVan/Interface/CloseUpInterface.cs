@@ -91,6 +91,7 @@ namespace RaltaVan.Interface
         /// </summary>
         private void ExitScreen(Event gEvent)
         {
+            if (stack == null) return;
             UnsubscribeInput();
             actLocScreen.ExitCloseUp();
         }
