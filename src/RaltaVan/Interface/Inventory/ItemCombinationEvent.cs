@@ -16,7 +16,7 @@ namespace RaltaVan.Interface.Inventory
 		//the itemID for the image
 		public int itemID;
 
-		public ItemCombinationEvent(string type,string gText,int gItemID,bool bubbles=false)
+		public ItemCombinationEvent(string type,string gText,int gItemID,bool bubbles=false) : base(type,bubbles)
 		{
 			text=gText;
 			itemID=gItemID;
