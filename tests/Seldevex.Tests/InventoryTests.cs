@@ -56,6 +56,20 @@ namespace Seldevex.Tests
 			Assert.Equal(0, States.GetItemData("IT_790", ItemDataType.InInventory));
 		}
 
+		/// <summary>
+		/// A remove takes one slot of an item held twice, also when another item lies between the two.
+		/// </summary>
+		[Fact]
+		public void ARemoveTakesOneSlotOfAnItemHeldTwice()
+		{
+			LS glade = EnterGlade("IT_790", "IT_800");
+			RunScript(glade, "TEST-inv_add");
+			Assert.Equal("IT_790 IT_800 IT_790", Items);
+
+			RunScript(glade, "TEST-inv_rem");
+			Assert.True(RunUntil(() => Items == "IT_790 IT_800", 600), Items);
+		}
+
 		[Fact]
 		public void ItemsStayWithTheirOwnerThroughAScreenChangeAndASavedGame()
 		{

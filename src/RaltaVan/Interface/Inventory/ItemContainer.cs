@@ -734,7 +734,7 @@ namespace RaltaVan.Interface.Inventory
 			
 			string bufID = toRemoveItemIDs[toRemoveItemIDs.Count - 1];
 			
-			for(int i = 0; i < this.inventoryItems.Count; i++)
+			for(int i = this.inventoryItems.Count - 1; i >= 0; i--)
 			{
 				ItemSlot lItemSlot = inventoryItems[i];
 				
@@ -750,6 +750,7 @@ namespace RaltaVan.Interface.Inventory
 					
 					GameObject.Destroy(lItemSlot.gameObject);
 					SetSelectionOrder();
+					break;
 				}
 			}
 			
