@@ -23,6 +23,7 @@ namespace RaltaVan.Interface.Inventory
 		 */ 
 		public ItemEvent(string type, string gItemID, bool bubbles = false)
 		{
+            this.type = type;
             itemID = gItemID;
             // Bubbling is always enabled; the bubbles argument has no effect.
             this.bubbles = true;
