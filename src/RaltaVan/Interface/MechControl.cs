@@ -194,7 +194,7 @@ namespace RaltaVan.Interface
 				for (int i = 0; i < ids.Count; ++i)
 				{
 					var tempObject = (PuppetObject)GameContainer.GetGC().ActLS.GetCharacterByID(ids[i]);
-					if (maxLever < System.Int32.Parse(tempObject.LeverPos))
+					if (tempObject != null && maxLever < System.Int32.Parse(tempObject.LeverPos))
 						maxLever = System.Int32.Parse(tempObject.LeverPos);
 				}
 
