@@ -153,9 +153,7 @@ namespace RaltaVan.Interface
 			else BuildTagFrame();
 
 			actTextField.transform.localPosition = new Vector3(0, 1, 0);
-			// On mobile ready stays false, so later OnEnable calls never run FitOnScreen for this
-			// bubble.
-			if(!SeldevexContainer.GetTheSeldevex().IsMobile) ready = true;
+			ready = true;
 		}
 
 		private void BuildTagFrame()
@@ -309,7 +307,7 @@ namespace RaltaVan.Interface
 			// Pushes the bubble right when its left edge is off screen, with a 24 margin.
 			if(Camera.main.WorldToScreenPoint(viewCorners[0]).x < 0)
 			{
-				offsetScreen.x = -viewCorners[0].x + 24;
+				offsetScreen.x = -Camera.main.WorldToScreenPoint(viewCorners[0]).x + 24;
 			}
 
 			// Pulls it left by the overhang plus a 24 margin when the right edge passes the screen
