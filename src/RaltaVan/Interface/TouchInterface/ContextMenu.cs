@@ -479,7 +479,7 @@ namespace RaltaVan.Interface.TouchInterface
 			{
 				if (Camera.main.WorldToScreenPoint(corners[0]).x<0)
 				{
-					correctionVector.x = -corners[0].x+minimumOffset;
+					correctionVector.x = -Camera.main.WorldToScreenPoint(corners[0]).x+minimumOffset;
 				}
 				if (Camera.main.WorldToScreenPoint(corners[3]).x>Screen.width)
 				{
