@@ -346,12 +346,17 @@ namespace RaltaVan.LocationScreen
 			});
 			string atlasID = components[components.Length - 1];
 			AssetBundle assetBundle = this.loadedAssetBundlesDict[Path.Combine(Application.streamingAssetsPath, this.assetBundleFolder + "texture/imported/" + atlasName.ToLower())];
-			// If the bundle failed, this returns with isLoadingAssets still true and
-			// numBundlesToLoadAssets not reduced.
+			// If the bundle failed, this releases isLoadingAssets and counts the atlas as done.
 			if (assetBundle == null)
 			{
 				Debug.Log("Preloaded asset bundle with name " + atlasName + " not found!");
 				this.activeCoroutines.Remove("f" + atlasName);
+				this.numBundlesToLoadAssets--;
+				this.isLoadingAssets = false;
+				if (this.numBundlesToLoadAssets == 0)
+				{
+					this.OnAllTexturesLoaded();
+				}
 				yield break;
 			}
 			string[] imageFileNames = assetBundle.LoadAsset<TextAsset>("contents").text.Split(new char[]
@@ -615,6 +620,8 @@ namespace RaltaVan.LocationScreen
 		public void LoadAtlas(bool editorMode = false)
 		{
 			this.atlasCount = 0;
+			this.toLoadAtlasnames = null;
+			this.loadedAssetBundlesDict.Clear();
 			if (this.atlasDictionary == null)
 			{
 				this.atlasDictionary = new Dictionary<string, TextureAtlas>();
