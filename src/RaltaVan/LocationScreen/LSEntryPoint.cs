@@ -16,8 +16,12 @@ namespace RaltaVan.LocationScreen
             // A negative second X means there is no direction vector.
             if (gXTwo < 0)
             {
-                // hasVector is never set true here; it only stays at its default.
+                // No direction vector, so hasVector is false.
                 hasVector = false;
+            }
+            else
+            {
+                hasVector = true;
             }
 
             epID = gID;
