@@ -333,8 +333,8 @@ namespace RaltaVan.LocationScreen
 			actPlayer.x = givenPoint.x;
 			actPlayer.y = givenPoint.y;
 			StartCoroutine(InitCharacterScale(charId));
-			// The saved position is always filed under "CH_00", whichever ID was passed in.
-			GameStates.GetSharedGameDataInstance().UpdateCurrentPlayerPosX((int)actPlayer.x, (int)actPlayer.y, "CH_00");
+			// The saved position is filed under the active player's ID.
+			GameStates.GetSharedGameDataInstance().UpdateCurrentPlayerPosX((int)actPlayer.x, (int)actPlayer.y, actPlayer.objectID);
 		}
 
 		public void SaveEntryPoint(string gEPID)
@@ -1078,14 +1078,16 @@ namespace RaltaVan.LocationScreen
 			savedCharID = gCID;
 			savedSID = gSID;
 			savedSpeechID = gSpeechID;
-			// The lip sync data file is chosen by the first letter of the speech ID and reloaded
-			// only when that letter differs from the last line's. Two "D" lines from different
-			// dialogues therefore keep the first file. A gSpeechID that is empty makes Substring
+			// The lip sync data file is chosen by the first letter of the speech ID, or for "D"
+			// lines by the part before the first underscore, and reloaded only when that key
+			// differs from the last line's. Two "D" lines from different dialogues therefore load
+			// their own files. A gSpeechID that is empty makes Substring
 			// throw, and one with an unlisted first letter keeps the file that was loaded before.
-			if (letters == null || !letters.Equals(gSpeechID.Substring(0, 1)))
+			string lipsyncKey = gSpeechID.Substring(0, 1).Equals("D") ? gSpeechID.Split('_')[0] : gSpeechID.Substring(0, 1);
+			if (letters == null || !letters.Equals(lipsyncKey))
 			{
-				letters = gSpeechID.Substring(0, 1);
-				switch (letters)
+				letters = lipsyncKey;
+				switch (gSpeechID.Substring(0, 1))
 				{
 				case "L":
 					actLipsyncHandler.ExecuteLipsyncHandlerWithFile("LSD_" + lsID);
