@@ -305,11 +305,11 @@ namespace RaltaVan.LocationScreen {
 			}
 
 			if (yPosition == -1) {
-				startScrollUpBorder = 286;
-				startScrollDownBorder = 290;
+				startScrollUpBorder = 290;
+				startScrollDownBorder = 286;
 			} else {
-				startScrollUpBorder = yPosition - 2;
-				startScrollDownBorder = yPosition + 2;
+				startScrollUpBorder = yPosition + 2;
+				startScrollDownBorder = yPosition - 2;
 			}
 		}
 
