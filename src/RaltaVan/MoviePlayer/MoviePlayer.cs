@@ -209,6 +209,8 @@ namespace RaltaVan.MoviePlayer {
             if ( this._withSubtitles ) {
                 this._subtitleHandler.Stop();
             }
+
+            this._videoPlayer.Stop();
         }
 
         /// <summary>
