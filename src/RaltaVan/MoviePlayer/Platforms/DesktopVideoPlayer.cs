@@ -30,6 +30,7 @@ namespace RaltaVan.MoviePlayer.Platforms {
         public IEnumerator LoadMovie(string filename, Action onComplete, bool isLastOne) {
             this.IsLoading = true;
             this.IsComplete = false;
+            this.IsLastOne = isLastOne;
             this._onComplete = onComplete;
             // The previous texture is unloaded before loading the next one, so only one movie
             // stays in memory.

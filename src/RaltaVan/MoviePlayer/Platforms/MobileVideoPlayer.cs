@@ -31,6 +31,7 @@ namespace RaltaVan.MoviePlayer.Platforms {
         public IEnumerator LoadMovie(string filename, Action onComplete, bool isLastOne) {
             this.IsLoading = true;
             this.IsComplete = false;
+            this.IsLastOne = isLastOne;
             this._onComplete = onComplete;
 
             string moviePath = "Video/" + filename;
