@@ -342,11 +342,12 @@ public class ComplexPoly{
 			
 		}else{
 
-			for(int k = 0; k < OuterPolys[0].vertices.Count; k++){
+			for(int n = 0; n < OuterPolys.Count; n++){
+			for(int k = 0; k < OuterPolys[n].vertices.Count; k++){
 
-				if(k+1 < OuterPolys[0].vertices.Count){
+				if(k+1 < OuterPolys[n].vertices.Count){
 
-					currCandidate = GetClosestPointOnLine(OuterPolys[0].vertices[k].Position, OuterPolys[0].vertices[k+1].Position, gPoint);
+					currCandidate = GetClosestPointOnLine(OuterPolys[n].vertices[k].Position, OuterPolys[n].vertices[k+1].Position, gPoint);
 					
 					if( result.HasValue && ( Vector2.Distance(currCandidate, gPoint) < closestDist )){
 						closestDist = Vector2.Distance(currCandidate, gPoint);
@@ -358,7 +359,7 @@ public class ComplexPoly{
 
 				}else{
 
-					currCandidate = GetClosestPointOnLine(OuterPolys[0].vertices[k].Position , OuterPolys[0].vertices[0].Position, gPoint);
+					currCandidate = GetClosestPointOnLine(OuterPolys[n].vertices[k].Position , OuterPolys[n].vertices[0].Position, gPoint);
 					
 					if( result.HasValue && ( Vector2.Distance(currCandidate, gPoint) < closestDist )){
 						closestDist = Vector2.Distance(currCandidate, gPoint);
@@ -368,6 +369,7 @@ public class ComplexPoly{
 						result = currCandidate;
 					}
 				}
+			}
 			}
 
 			//lets make sure the closest point is really a bit inside the outerpoly ^^
