@@ -139,6 +139,8 @@ public class WalkAreaPoly{
 		Vector2 pointOfIntersection = new Vector2(0,0);
 		
 		float denom = dy2 * dx1 - dx2 * dy1;
+		if(denom == 0)
+			return null;
 		
 		ts = (dx2 * dy - dy2 * dx) / denom;
 		tp = (dx1 * dy - dy1 * dx) / denom;
