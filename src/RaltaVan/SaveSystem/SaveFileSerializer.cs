@@ -59,13 +59,8 @@ namespace RaltaVan.SaveSystem
 		{
             Debug.Log("Saving: " + fullPath);
 
-			// delete old file to prevent save game from being deleted
-			if (File.Exists(fullPath))
-			{
-				File.Delete(fullPath);
-			}
-
-            var streamWriter = new FileStream(fullPath, FileMode.Create);
+            var tempPath = Path.ChangeExtension(fullPath, ".tmp");
+            var streamWriter = new FileStream(tempPath, FileMode.Create);
 			var formatter = new BinaryFormatter();
 			formatter.Binder = new VersionDeserializationBinder();
             
@@ -76,11 +71,21 @@ namespace RaltaVan.SaveSystem
 			catch (SerializationException e)
 			{
                 Debug.LogError("Failed to serialize. Reason: " + e.Message);
+				streamWriter.Close();
+				File.Delete(tempPath);
+				return;
 			}
 			finally
 			{
 				streamWriter.Close();
             }
+
+			// delete old file to prevent save game from being deleted
+			if (File.Exists(fullPath))
+			{
+				File.Delete(fullPath);
+			}
+			File.Move(tempPath, fullPath);
 		}
 
 		private static T DeserializeObject<T>(string fullPath)
