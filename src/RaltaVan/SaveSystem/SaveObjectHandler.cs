@@ -97,6 +97,7 @@ namespace RaltaVan.SaveSystem
             actSaveFileDoc.SaveDescription = GameContainer.GetGC().ActLS.lsID;
 
             SaveFileSerializer.WriteObjectToFile(actSaveFileDoc, "saveFile-" + GlobalSettings.GetSharedSettings().CurrentSaveSlot + ".tiw2");
+            foundSaveObjects["" + GlobalSettings.GetSharedSettings().CurrentSaveSlot] = Path.Combine(SaveFileSerializer.SavegamePath, "saveFile-" + GlobalSettings.GetSharedSettings().CurrentSaveSlot + ".tiw2");
 		}
 		
 		public int GetSaveFileCount()
@@ -125,6 +126,7 @@ namespace RaltaVan.SaveSystem
 			    try
 			    {
                     File.Delete(path);
+                    foundSaveObjects.Remove(gID);
 			        return true;
 			    }
 			    catch
