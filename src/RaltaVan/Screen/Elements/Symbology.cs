@@ -53,9 +53,13 @@ namespace RaltaVan.Screen.Elements
 			// one ends up active.
 			switch (SeldevexContainer.GetTheSeldevex ().Platform) {
 			case "XBox":
+				if (imageXBox != null && image != null)
+					image.gameObject.SetActive (false);
 				image = imageXBox != null ? imageXBox : image;
 				break; 
 			case "PS":
+				if (imagePS != null && image != null)
+					image.gameObject.SetActive (false);
 				image = imagePS != null ? imagePS : image;
 				break;
 			default: 
