@@ -83,6 +83,19 @@ namespace Seldevex.Tests
 			Assert.True(Help == null);
 		}
 
+		[Fact]
+		public void LeavingTheScreenFromAQuestsHintsGivesBackTheInputMapsItFound()
+		{
+			EnterGlade();
+			RewiredStackElement before = RewiredStack.GetStack().GetCurrentElement();
+			Assert.Equal(new[] { "Explore the glade" }, OpenHelp());
+			Press(OPEN);
+			Press(REVEAL);
+			Press(EXIT);
+			Assert.True(Help == null);
+			Assert.Same(before, RewiredStack.GetStack().GetCurrentElement());
+		}
+
 		[Theory]
 		[InlineData(true, "Now try to use the ant hill.")]
 		[InlineData(false, "Now look at the ant hill.")]

@@ -86,6 +86,7 @@ namespace RaltaVan.Screen
         /// mode logs and returns early when it is null.
         /// </summary>
         RewiredStack stack;
+        bool hintMapPushed;
         /// <summary>
         /// InitData runs before SubscribeInput, so the first RefreshState (via InitUI) happens with
         /// no stack yet; only quest mode is safe at that point.
@@ -200,8 +201,13 @@ namespace RaltaVan.Screen
 
         private void UnsubscribeInput()
         {
-            // Pops whatever map is on top; in hint mode that is HINTS_CONTROLS, not the
-            // QUESTS_CONTROLS pushed in SubscribeInput.
+            // In hint mode HINTS_CONTROLS is on top and is popped before the QUESTS_CONTROLS
+            // pushed in SubscribeInput.
+            if (hintMapPushed)
+            {
+                stack.Pop();
+                hintMapPushed = false;
+            }
             stack.Pop();
             RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, Exit, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, 35);
             RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, ShowNextHint, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, 36);
@@ -261,9 +267,13 @@ namespace RaltaVan.Screen
                     Debug.LogError("we called RefreshState BEFORE we have a stack!");
                     return;
                 }
-                // Pushed on every hint-mode rebuild, including each ShowNextHint, while
-                // OnBackTriggered pops only once.
-                stack.Push(InputMaps.HINTS_CONTROLS);
+                // Pushed once on entering hint mode; later rebuilds such as ShowNextHint reuse it
+                // and OnBackTriggered pops it.
+                if (!hintMapPushed)
+                {
+                    stack.Push(InputMaps.HINTS_CONTROLS);
+                    hintMapPushed = true;
+                }
 
                 availibleHints = hintContainer.GetHintsForQuest(CurrentQuest);
 
@@ -500,8 +510,12 @@ namespace RaltaVan.Screen
             CurrentQuest = null;
             backRow.gameObject.SetActive(false);
             RefreshState(false);
-            // Pops the top input map after the rebuild.
-            stack.Pop();
+            // Pops the hint input map after the rebuild.
+            if (hintMapPushed)
+            {
+                stack.Pop();
+                hintMapPushed = false;
+            }
         }
 
         public void OnBackTriggered(InputActionEventData data)
