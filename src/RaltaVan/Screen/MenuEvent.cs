@@ -25,10 +25,10 @@ namespace RaltaVan.Screen {
 
 		public static string MENU_EVENT_EN = "changeLanguageToEN";
 		/// <summary>
-		/// MENU_EVENT_DE holds the same string as MENU_EVENT_EN, so the two events cannot be told
+		/// MENU_EVENT_DE holds its own string, distinct from MENU_EVENT_EN, so the two events can be told
 		/// apart by type.
 		/// </summary>
-		public static string MENU_EVENT_DE = "changeLanguageToEN";
+		public static string MENU_EVENT_DE = "changeLanguageToDE";
 
 		public MenuEvent(string type, bool gBubbles) : base(type, gBubbles) {
 			UnityEngine.Debug.LogError("Method Not Implemented Yet!");
