@@ -56,6 +56,7 @@ namespace RaltaVan.Screen {
 			LocalizationHandler locaHandler = SeldevexContainer.GetTheSeldevex().LocalizationHandler;
 
 			if (gState) {
+				this.screenShot.color = Color.white;
 				this.deleteButton.gameObject.SetActive(true);
 				// The slot title is the localized prefix followed by the slot ID, e.g. prefix plus
 				// "2".
