@@ -336,6 +336,10 @@ namespace RaltaVan.Script.ScriptElements{
 				}else if(tmpCriteria == "used"){
 					result= GameState.GameStates.GetSharedGameDataInstance().GetItemData("IT_"+tmpIDKey, RaltaVan.GameState.ItemDataType.Used).ToBool();
 				}
+			}else if(tmpPrefixName == "S"){
+				string[] identifierArray = gName.Split('-');
+				bool boolVal = GameState.GameStates.GetSharedGameDataInstance().GetBoolValForKey(identifierArray[0], "LSXX");
+				result= boolVal;
 			}else if(tmpPrefixName == "M"){
 				//- if var is a mission (only Mission value is interested)
 				string[] identifierArray = gName.Split('-');
