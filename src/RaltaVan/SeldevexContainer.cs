@@ -697,7 +697,7 @@ namespace RaltaVan
 		{
 			// Polled once per frame. The handler runs again afterwards, so all the checks are
 			// repeated with the new state.
-			while (GameContainer.GetGC().actLoadingScreen != null)
+			while (GameContainer.GetGC() != null && (GameContainer.GetGC().ActLS == null || GameContainer.GetGC().actLoadingScreen != null))
 			{
 				Debug.Log("wait to handle Focus");
 				yield return new WaitForEndOfFrame();
