@@ -545,6 +545,11 @@ namespace RaltaVan.LocationScreen
 			}
 		}
 
+		public override void Dispose () {
+			RemoveDynamicsCounter();
+			base.Dispose();
+		}
+
 		protected virtual void DynamicsCounter (EnterFrameEvent e) {
 			if (lr < lt)
 				lr += e.PassedTime;

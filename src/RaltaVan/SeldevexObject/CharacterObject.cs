@@ -360,6 +360,8 @@ namespace RaltaVan.SeldevexObject
 			{
 				enterframeDispatcher.EnterFrameEvent -= OnEnterFrameHandler;
 				enterframeDispatcher.EnterFrameEvent -= IdleCounterFunc;
+				enterframeDispatcher.EnterFrameEvent -= DynamicsCounter;
+				dynamicsCounterAdded = false;
 			}
 			if(ActAnimationHandler != null)
 			{
