@@ -181,9 +181,10 @@ namespace RaltaVan.SeldevexObject
 			ActAnimationHandler.RemoveListener<AnimationHandlerEvent> ("animHandlerAnimREnd", RcvAnimationHandlerEvent);
 			ActAnimationHandler.AddEventListener<AnimationHandlerEvent> ("animHandlerAnimREnd", RcvAnimationHandlerEvent);
 
-			// FindGameObjectWithTag returns null when nothing carries the tag, and GetComponent is
-			// called on that result before the null check below.
-			var t_dispatchObject = GameObject.FindGameObjectWithTag("EnterFrameDispatcher").GetComponent<DispatchEnterFrame>();
+			// FindGameObjectWithTag returns null when nothing carries the tag, so GetComponent is
+			// called only on a found object.
+			var t_dispatchGameObject = GameObject.FindGameObjectWithTag("EnterFrameDispatcher");
+			var t_dispatchObject = t_dispatchGameObject != null ? t_dispatchGameObject.GetComponent<DispatchEnterFrame>() : null;
 
 			if (t_dispatchObject == null) {
 				return;
@@ -195,7 +196,9 @@ namespace RaltaVan.SeldevexObject
 
 		private void Awake()
 		{
-			AddEventListener();
+			if (ActAnimationHandler != null) {
+				AddEventListener();
+			}
 		}
 		
         /// <summary>
