@@ -171,7 +171,7 @@ namespace RaltaVan.SeldevexObject
 					glowingSprite.Visible = false;
 					glimmingSprite.Visible = true;
 					GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("glowSymbol" + ID, "1");
-					MyStatus = gStat;
+					MyStatus = Status.Glimming;
 				}
 				break;
 			case Status.Shining:
@@ -179,7 +179,7 @@ namespace RaltaVan.SeldevexObject
 					shiningSprite.Visible = false;
 					glimmingSprite.Visible = true;
 					GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("glowSymbol" + ID, "1");
-					MyStatus = gStat;
+					MyStatus = Status.Glimming;
 				}
 				break;
 			default:
