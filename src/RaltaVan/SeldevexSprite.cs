@@ -98,9 +98,8 @@ namespace RaltaVan
 		
 		public float Rotation
 		{
-			// Returns the quaternion's z component, not an angle in degrees, so it does not read
-			// back what the setter wrote.
-			get { return transform.localRotation.z; }
+			// Returns the angle in degrees that the setter wrote, in the range -180 to 180.
+			get { return Mathf.DeltaAngle(transform.localRotation.eulerAngles.z, 0f); }
 			set { transform.localRotation = Quaternion.Euler(0, 0, -value); }
 		}
 

@@ -233,6 +233,11 @@ namespace UnityEngine
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 		public static float Clamp01(float value) => Clamp(value, 0f, 1f);
 		public static float Cos(float f) => (float)Math.Cos(f);
+		public static float DeltaAngle(float current, float target)
+		{
+			float d = (float)(((target - current) % 360.0 + 360.0) % 360.0);
+			return d > 180f ? d - 360f : d;
+		}
 		public static float Floor(float f) => (float)Math.Floor(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static float Max(float a, float b) => a > b ? a : b;
