@@ -41,8 +41,8 @@ namespace RaltaVan.Sound{
 		/// </summary>
 		AudioClip currentPlayingSpeechObject;
 		/// <summary>
-		/// Created once on first speech and reused, so its completion listener is attached only
-		/// once at creation.
+		/// Created once on first speech and reused; its completion listener is re-attached on
+		/// each play.
 		/// </summary>
 		SoundChannel currentPlayingSpeechFile;
 		SoundChannel currentPlayingFluteNote;
@@ -146,6 +146,7 @@ namespace RaltaVan.Sound{
 			if(sharedSoundManagerInstance != null){
 				throw new Exception("Only one Singleton instance should be instantiated");
 			}
+			sharedSoundManagerInstance = this;
 
 			// This is needed to prevents the SoundManager object to be destroyed when loading
 			// new scenes.
@@ -318,8 +319,8 @@ namespace RaltaVan.Sound{
 				if(currentPlayingSpeechFile == null)
 				{
 					currentPlayingSpeechFile = gameObject.AddComponent<SoundChannel>();
-					currentPlayingSpeechFile.AddEventListener<Event>(SoundChannel.EVENT_SOUND_COMPLETE,SpeechCompleted);
 				}
+				currentPlayingSpeechFile.AddEventListener<Event>(SoundChannel.EVENT_SOUND_COMPLETE,SpeechCompleted);
 				
 				currentPlayingSpeechFile.volume = speechVol * standardSpeechMultiplier;
 
@@ -512,8 +513,8 @@ namespace RaltaVan.Sound{
 				if(specialMusicChannel == null)
 				{
 					specialMusicChannel = gameObject.AddComponent<SoundChannel>();
-					specialMusicChannel.AddEventListener<Event>(SoundChannel.EVENT_SOUND_COMPLETE,SpecialMusicReachedEnd);
 				}
+				specialMusicChannel.AddEventListener<Event>(SoundChannel.EVENT_SOUND_COMPLETE,SpecialMusicReachedEnd);
 				
 				// Uses the music volume setting like the main track.
 				specialMusicChannel.volume = musicVol * standardMusicMultiplier;
