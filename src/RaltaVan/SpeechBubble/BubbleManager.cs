@@ -36,6 +36,7 @@ namespace RaltaVan.SpeechBubble{
 
 		public void ShowSpeechBubble(string text, SpikeType spikePos, Vector3 pos, string speechID = "")
 		{
+			StopAllCoroutines();
 			_firstBubble.Reset();
 
 			// Example: 40 characters give 3 s; anything under about 27 characters is raised to the
