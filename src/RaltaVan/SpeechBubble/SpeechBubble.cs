@@ -745,9 +745,8 @@ namespace RaltaVan.SpeechBubble
             {
                 moveWray.y = -Camera.main.WorldToScreenPoint(corners[0]).y + 24;
             }
-            // The top bound uses a 16:9 height taken from Screen.width, but the shift itself uses
-            // Screen.height.
-            if (Camera.main.WorldToScreenPoint(corners[2]).y > (Screen.width / 16) * 9)
+            // The top bound and the shift both use Screen.height.
+            if (Camera.main.WorldToScreenPoint(corners[2]).y > Screen.height)
             {
                 moveWray.y -= 24;
                 moveWray.y -= (Camera.main.WorldToScreenPoint(corners[2]).y - Screen.height);
