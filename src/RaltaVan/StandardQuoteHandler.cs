@@ -88,6 +88,7 @@ namespace RaltaVan {
             LoadFromXMLFile(LAURA_CUSTOM_FILE, "CH_10");
 
             LoadFromXMLFile(HACK_FILE, "CH_20");
+            LoadFromXMLFile(HACK_CUSTOM_FILE, "CH_20");
 
         }
 
