@@ -70,8 +70,8 @@ namespace RaltaVan.Starling {
             int index = mObjects.IndexOf(obj);
             if (index != -1)
             {
-                // Removes the slot outright, unlike Purge, which only nulls entries.
-                mObjects.RemoveAt(index);
+                // Nulls the slot like Purge, so a removal during AdvanceTime does not shift indices.
+                mObjects[index] = null;
             }
         }
 
