@@ -56,6 +56,12 @@ namespace RaltaVan.Utilities
                     }
             }
 
+            if (!internetPossiblyAvailable)
+            {
+                OnInternetCheckEnd(false);
+                yield break;
+            }
+
             // Instantiate the ping
             var ping = new Ping(pingAddress);
 
