@@ -378,7 +378,7 @@ namespace RewiredExtension
                         ActivateMaps(player, elements.Peek());
                     }
                 }
-                else
+                else if (elements.Count > 0)
                 {
                     elements.Pop();
                 }
