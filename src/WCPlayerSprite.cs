@@ -236,9 +236,11 @@ public class WCPlayerSprite : PlayerSprite {
 
 			GameObject.FindGameObjectWithTag("EnterFrameDispatcher").GetComponent<DispatchEnterFrame>().EnterFrameEvent-=DynamicsCounter;
 			dynamicsCounterActive = false;
-			// Resubscribes before StandStill. If waitingForIdle is still false, StandStill adds a
-			// second subscription, and IdleCounterFunc then runs twice per frame.
-			GameObject.FindGameObjectWithTag("EnterFrameDispatcher").GetComponent<DispatchEnterFrame>().EnterFrameEvent+=IdleCounterFunc;
+			// Resubscribes a pending idle countdown before StandStill. If waitingForIdle is false,
+			// StandStill itself subscribes when the pose queues an idle.
+			if(waitingForIdle) {
+				GameObject.FindGameObjectWithTag("EnterFrameDispatcher").GetComponent<DispatchEnterFrame>().EnterFrameEvent+=IdleCounterFunc;
+			}
 			StandStill();
 		} else if(e.AnimName == "take01") {
 			StandStill();
