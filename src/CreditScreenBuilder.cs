@@ -392,7 +392,7 @@ public class CreditScreenBuilder : ObjectBuilder
 		wasName = false;
         // Titles reserve 62 units scaled by mobileUIFactor beyond their own rect height. With a
         // factor of 1 and a rect 70 high, the next entry starts 132 below this one.
-        return 62f * mobileUIFactor + CreateTF (gText, yPos, titleFont, 56,  (uint)0xFFFFFFFF).size.y;
+        return 62f * mobileUIFactor + CreateTF (gText, yPos, titleFont, 56, 0xFFFFFFFF).size.y;
 	}
 
 	private float CreateHead(string gText, float yPos)
@@ -400,7 +400,7 @@ public class CreditScreenBuilder : ObjectBuilder
 		wasName = false;
 		// Heads are always lower-cased, so capitals in the strings passed in have no effect on
 		// what is shown.
-		return CreateTF (gText.ToLower(), yPos, specialFont, 30,  (uint)0x8E434EFF).size.y;
+		return CreateTF (gText.ToLower(), yPos, specialFont, 30, 0x8E434EFF).size.y;
 	}
 
 	private float CreateName(string gText, float yPos, bool leftBound = false)
@@ -416,7 +416,7 @@ public class CreditScreenBuilder : ObjectBuilder
 		// The addon is added both to the placement and to the returned height. A consecutive name
 		// therefore moves up 10 units (scaled), and the total advance shrinks by the same amount,
 		// so later entries stay in step.
-		return addon + CreateTF (gText, yPos + addon, nameFont, 24,  (uint)0xFFFFFFFF, leftBound).size.y;
+		return addon + CreateTF (gText, yPos + addon, nameFont, 24, 0xFFFFFFFF, leftBound).size.y;
 	}
 
 	/// <summary>

@@ -45,7 +45,7 @@ public class ParallaxTester : MonoBehaviour {
         for (int i = 0; i < lsRef.bgGfxArray.Count; i++)
         {
 
-            LocationScreenBackgroundGFX g = (LocationScreenBackgroundGFX)lsRef.bgGfxArray[i].GetComponent<LocationScreenBackgroundGFX>();
+            LocationScreenBackgroundGFX g = lsRef.bgGfxArray[i].GetComponent<LocationScreenBackgroundGFX>();
             if (g != null)
             {
                 // Background and foreground objects move by their own ScrollFactor. Middle-ground
@@ -57,7 +57,7 @@ public class ParallaxTester : MonoBehaviour {
 
         for (int i = 0; i < lsRef.mgGfxArray.Count; i++)
         {
-            GeneralGameObject g = (GeneralGameObject)lsRef.mgGfxArray[i].GetComponent<GeneralGameObject>();
+            GeneralGameObject g = lsRef.mgGfxArray[i].GetComponent<GeneralGameObject>();
             if (g != null)
             {
                 g.gameObject.transform.position = new Vector3(GetValueInRange(startPos[g.name].x, (scrollPos)), g.gameObject.transform.position.y, g.gameObject.transform.position.z);
@@ -66,7 +66,7 @@ public class ParallaxTester : MonoBehaviour {
 
         for (int i = 0; i < lsRef.fgGfxArray.Count; i++)
         {
-            LocationScreenBackgroundGFX g = (LocationScreenBackgroundGFX)lsRef.fgGfxArray[i].GetComponent<LocationScreenBackgroundGFX>();
+            LocationScreenBackgroundGFX g = lsRef.fgGfxArray[i].GetComponent<LocationScreenBackgroundGFX>();
             if (g != null)
             {
                 g.gameObject.transform.position = new Vector3(GetValueInRange(startPos[g.name].x, (scrollPos * g.ScrollFactor)), g.gameObject.transform.position.y, g.gameObject.transform.position.z);
@@ -92,19 +92,19 @@ public class ParallaxTester : MonoBehaviour {
         startPos = new Dictionary<string, Vector3>();
         for (int i = 0; i < lsRef.bgGfxArray.Count; i++)
         {
-            LocationScreenBackgroundGFX g = (LocationScreenBackgroundGFX)lsRef.bgGfxArray[i].GetComponent<LocationScreenBackgroundGFX>();
+            LocationScreenBackgroundGFX g = lsRef.bgGfxArray[i].GetComponent<LocationScreenBackgroundGFX>();
             startPos.Add(g.gameObject.name, g.gameObject.transform.position);
             Debug.Log("added:" + g.gameObject.transform.position);
         }
         for (int i = 0; i < lsRef.mgGfxArray.Count; i++)
         {
-            GeneralGameObject g = (GeneralGameObject)lsRef.mgGfxArray[i].GetComponent<GeneralGameObject>();
+            GeneralGameObject g = lsRef.mgGfxArray[i].GetComponent<GeneralGameObject>();
             startPos.Add(g.gameObject.name, g.gameObject.transform.position);
             Debug.Log("added:" + g.gameObject.transform.position);
         }
         for (int i = 0; i < lsRef.fgGfxArray.Count; i++)
         {
-            LocationScreenBackgroundGFX g = (LocationScreenBackgroundGFX)lsRef.fgGfxArray[i].GetComponent<LocationScreenBackgroundGFX>();
+            LocationScreenBackgroundGFX g = lsRef.fgGfxArray[i].GetComponent<LocationScreenBackgroundGFX>();
             startPos.Add(g.gameObject.name, g.gameObject.transform.position);
             Debug.Log("added:" + g.gameObject.transform.position);
         }

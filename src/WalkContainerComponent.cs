@@ -58,7 +58,7 @@ public class WalkContainerComponent : MonoBehaviour {
 
 	public bool SetWalkAreaData(string path, string charId){
 
-		WalkContainerData tempData = (WalkContainerData)Resources.Load<WalkContainerData>(path);
+		WalkContainerData tempData = Resources.Load<WalkContainerData>(path);
 
 		LocationScreen activeLS = GameContainer.GetGC().ActLS;
 

@@ -55,7 +55,7 @@ namespace RaltaVan.Animation
 			
 			if(!gLoop)
 			{
-				((MovieClip)AnimationClip).Loop = false;
+				AnimationClip.Loop = false;
 				AnimationClip.Play();
 				// One-shot play hides itself on COMPLETE; looping play never completes, so
 				// StopMoodEyes must be called to hide it.
@@ -64,7 +64,7 @@ namespace RaltaVan.Animation
 			}
 			else
 			{
-				((MovieClip)AnimationClip).Loop = true;
+				AnimationClip.Loop = true;
 				AnimationClip.Play();
 			}
 		

@@ -1014,10 +1014,9 @@ namespace RaltaVan.Animation
 			// The wait lets the current frame's advance finish before the frame and time are
 			// zeroed, so it does not overwrite the reset.
 			yield return new WaitForEndOfFrame();
-			GeneralAnimation g = tempAnimPuppet as GeneralAnimation;
-			if (g != null && g.AnimationClip != null)
+			if (tempAnimPuppet != null && tempAnimPuppet.AnimationClip != null)
 			{
-				g.AnimationClip.CurrentFrame = 0;
+				tempAnimPuppet.AnimationClip.CurrentFrame = 0;
 			}
 			tempAnimPuppet.AnimationClip.CurrentFrame = 0;
 			tempAnimPuppet.AnimationClip.CurrentTime = 0;

@@ -41,7 +41,7 @@ namespace RaltaVan.Dialog
 			DialogStateCount tempState=null;
 			bool stateExist = false;
 			for(int i=0; i< CountStatesArray.Count; i++)
-			{	tempState = (DialogStateCount)CountStatesArray[i];
+			{	tempState = CountStatesArray[i];
 				if(tempState.TopicId == topicId && tempState.BlockId == blockId)
 				{
 					tempState.ActCount = count;
@@ -67,7 +67,7 @@ namespace RaltaVan.Dialog
 		/// </summary>
 		public int GetActualCountStateForTopic(int blockId, int topicId)
 		{	for(int i=0; i< CountStatesArray.Count; i++)
-			{	DialogStateCount tempState = (DialogStateCount)CountStatesArray[i];
+			{	DialogStateCount tempState = CountStatesArray[i];
 				if(tempState.BlockId == blockId && tempState.TopicId == topicId)
 				{
 					return CountStatesArray[i].ActCount;
@@ -83,7 +83,7 @@ namespace RaltaVan.Dialog
         /// </summary>
         public bool RemoveActualCountStateForTopic(int blockId, int topicId)
 		{	for(int i=0; i< CountStatesArray.Count; i++)
-			{	DialogStateCount tempState = (DialogStateCount)CountStatesArray[i];
+			{	DialogStateCount tempState = CountStatesArray[i];
 				if(tempState.BlockId == blockId && tempState.TopicId == topicId)
 				{
                     CountStatesArray.RemoveAt(i);
@@ -103,7 +103,7 @@ namespace RaltaVan.Dialog
             bool stateExist = false;
             for (int i = 0; i < DeactivatedStatesArray.Count; i++)
             {
-                tempState = (DialogStateDeactivated)DeactivatedStatesArray[i];
+                tempState = DeactivatedStatesArray[i];
                 // Matching is by topic id alone, so the same topic id in another block counts as
                 // already present.
                 if (tempState.TopicId == topicId)
@@ -131,7 +131,7 @@ namespace RaltaVan.Dialog
             bool stateExist = false;
             for (int i = 0; i < GreyedOutStatesArray.Count; i++)
             {
-                tempState = (DialogStateGreyedOut)GreyedOutStatesArray[i];
+                tempState = GreyedOutStatesArray[i];
                 if (tempState.TopicId == topicId)
                 {
                     stateExist = true;

@@ -292,7 +292,7 @@ namespace RaltaVan.GameState
 
             foreach (KeyValuePair<string, GameStateInventorySet> keyValue in InventorySpecDataSets)
             {
-                GameStateInventorySet gStateSet   = ( GameStateInventorySet ) keyValue.Value;
+                GameStateInventorySet gStateSet   = keyValue.Value;
                 if ( gStateSet.CurrentInInventory && gStateSet.owner == GameContainer.GetGC().ActInterface.actItemCont.Owner )
                 {
                     resultList.Add( gStateSet.ItemID );
@@ -307,10 +307,10 @@ namespace RaltaVan.GameState
             GameStateDialogueSet gStateSet;
             if ( DialogueSpecDataSets.TryGetValue( gDID, out gStateSet ) )
             {
-                return ( int ) 1;
+                return 1;
             }
 
-            return ( int ) NOT_FOUND;
+            return NOT_FOUND;
         }
 
         public void SetTopicCount( string gTID, int gTC, string gDID )
@@ -485,7 +485,7 @@ namespace RaltaVan.GameState
 
         public int GetTalkedCountForTopic( string gKey, string gDID )
         {
-            int result = ( int ) NOT_FOUND;
+            int result = NOT_FOUND;
 	        GameStateDialogueSet gStateSet;
             if ( !DialogueSpecDataSets.TryGetValue( gDID, out gStateSet ) )
             {
@@ -502,7 +502,7 @@ namespace RaltaVan.GameState
 
         public int GetRealTalkedCountForTopic( string gKey, string gDID )
         {
-            int result = ( int ) NOT_FOUND;
+            int result = NOT_FOUND;
 	        GameStateDialogueSet gStateSet;
             if ( !DialogueSpecDataSets.TryGetValue( gDID, out gStateSet ) )
             {

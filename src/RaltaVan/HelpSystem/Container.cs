@@ -56,7 +56,7 @@ namespace RaltaVan.HelpSystem {
 			List<Quest> availibleQuests = new List<Quest>();
 			
 			for( int j = 0; j < QuestArray.Count; j++ ){
-				Quest tmpQuest = (Quest)QuestArray[j];
+				Quest tmpQuest = QuestArray[j];
 				if( IsQuestVisible( tmpQuest ) ){
 					if( IsQuestVisible( tmpQuest ) || IsQuestDone( tmpQuest ) ){
 						availibleQuests.Add( tmpQuest );
@@ -82,7 +82,7 @@ namespace RaltaVan.HelpSystem {
 		public List<GeneralObject> GetHintsForQuest( Quest gQuest ){
 			List<GeneralObject> objectsToSave = new List<GeneralObject>();
 			for(int i = 0; i < gQuest.ObjectArray.Count; ++i){
-				objectsToSave.Add( (GeneralObject) gQuest.ObjectArray[i] );
+				objectsToSave.Add( gQuest.ObjectArray[i] );
 			}
 			WalkIfElseTree( gQuest.ChildNodes, objectsToSave );
 			return objectsToSave;
@@ -97,7 +97,7 @@ namespace RaltaVan.HelpSystem {
 			if( gArray != null ){
 				toReturn = gArray;
 				for(int i = 0; i < gNode.ObjectArray.Count; ++i){
-					toReturn.Add((GeneralObject) gNode.ObjectArray[i]);
+					toReturn.Add(gNode.ObjectArray[i]);
 				}
 				
 				if(gNode.HasChildren){
@@ -313,7 +313,7 @@ namespace RaltaVan.HelpSystem {
 			StringBuilder recCounter = new StringBuilder( );
 
 			for( int i=0; i < elementArray.Count; i++){
-				XElement currElem = (XElement)elementArray[i];
+				XElement currElem = elementArray[i];
 				// The StringBuilder is reused; clearing it keeps the previous element's index out
 				// of the key.
 				recCounter.Length = 0;

@@ -361,7 +361,7 @@ namespace RaltaVan.Pathfinding
 			for (int i = 0; i < Graph.Count; i++) {
 				// Reference comparison skips the point itself even when another vertex has equal
 				// coordinates.
-				if ((object)Graph [i] != (object)gPoint && ComplexPolygon.CheckForCrossingSide (gPoint.Position, Graph [i].Position) == false) {
+				if (Graph [i] != gPoint && ComplexPolygon.CheckForCrossingSide (gPoint.Position, Graph [i].Position) == false) {
 					//check whether linesegment centerpoint is in the complex poly
 					var lineCenter = Vector2.Lerp (gPoint.Position, Graph [i].Position, 0.5f);
 					if (ComplexPolygon.InsidePolyWithTolerance (lineCenter, true)) {

@@ -407,16 +407,16 @@ namespace RaltaVan.Script
                                     if (scriptStep.Name == "ModInventory"){
                                         // Only the exact value "ADD" adds. Anything else,
                                         // including a missing type, removes the item.
-                                        ModifyType mt = (ModifyType)((((string)scriptStep.Attribute("type") == "ADD")) ? ModifyType.AddItem : ModifyType.RemoveItem);
+                                        ModifyType mt = (((string)scriptStep.Attribute("type") == "ADD")) ? ModifyType.AddItem : ModifyType.RemoveItem;
                                         var act = ScriptModifyInventory.CreateAnddAddScriptModifyInventory(underTheScriptObject, mt, (string)scriptStep.Attribute("itemID"));
                                         actPScript.AddScriptStep(act);
                                     }
 
                                     if (scriptStep.Name == "ModLSGFX"){
-                                        ObjectAction mt = (ObjectAction)((((string)scriptStep.Attribute("type") == "ADD")) ? ObjectAction.Add : ObjectAction.Remove);
+                                        ObjectAction mt = (((string)scriptStep.Attribute("type") == "ADD")) ? ObjectAction.Add : ObjectAction.Remove;
                                         // Only "CHAR" makes a character. Every other objType, or
                                         // none, is treated as an item.
-                                        ObjectType ot = (ObjectType)((((string)scriptStep.Attribute("objType") == "CHAR")) ? ObjectType.Char : ObjectType.GFX);
+                                        ObjectType ot = (((string)scriptStep.Attribute("objType") == "CHAR")) ? ObjectType.Char : ObjectType.GFX;
 
                                         ScriptModifyLsGfx act;
                                         if (scriptStep.Attribute("layer") != null)
@@ -537,7 +537,7 @@ namespace RaltaVan.Script
 
                                     if (scriptStep.Name == "ModChar")
                                     {
-                                        ObjectAction mt = (ObjectAction)((((string)scriptStep.Attribute("type") == "ADD")) ? ObjectAction.Add : ObjectAction.Remove);
+                                        ObjectAction mt = (((string)scriptStep.Attribute("type") == "ADD")) ? ObjectAction.Add : ObjectAction.Remove;
                                         var act = ScriptModifyChar.CreateAndAddScriptModifyChar(underTheScriptObject, (string)scriptStep.Attribute("charID"), mt, (string)scriptStep.Attribute("LS"));
                                         actPScript.AddScriptStep(act);
                                     }

@@ -256,8 +256,8 @@ namespace RaltaVan.SeldevexObject
                                     }
                                     if (elem.Name == "WalkTo")
                                     {
-                                        ScriptWalkto swt = ScriptWalkto.CreateAndAddScriptWalkto(gameObject, new Vector2((float)(int)elem.Attribute("x"),
-                                            (float)(int)elem.Attribute("y")), (string)elem.Attribute("chID"));
+                                        ScriptWalkto swt = ScriptWalkto.CreateAndAddScriptWalkto(gameObject, new Vector2((int)elem.Attribute("x"),
+                                            (int)elem.Attribute("y")), (string)elem.Attribute("chID"));
                                         actPScript.AddScriptStep(swt);
                                     }
                                     if (elem.Name == "PlayAni")

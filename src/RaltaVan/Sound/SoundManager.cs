@@ -552,7 +552,7 @@ namespace RaltaVan.Sound{
 			if(currentPlayingSpeechFile != null && currentPlayingSpeechObject != null){
 				// Detaching the completion listener while paused prevents Pause from being
 				// mistaken for the end of the line.
-				speechPausedAt = (float)currentPlayingSpeechFile.position;				
+				speechPausedAt = currentPlayingSpeechFile.position;				
 				currentPlayingSpeechFile.RemoveListener<Event>(SoundChannel.EVENT_SOUND_COMPLETE,SpeechCompleted);
 				currentPlayingSpeechFile.Pause();
 			}
@@ -578,7 +578,7 @@ namespace RaltaVan.Sound{
 			sfxVol = 0;
 			// Pause the speech file if playing.
 			if(currentPlayingSpeechFile != null && currentPlayingSpeechObject != null){
-				speechPausedAt = (float)currentPlayingSpeechFile.position;				
+				speechPausedAt = currentPlayingSpeechFile.position;				
 				currentPlayingSpeechFile.RemoveListener<Event>(SoundChannel.EVENT_SOUND_COMPLETE,SpeechCompleted);
 				currentPlayingSpeechFile.PauseWithoutCheck();
 			}

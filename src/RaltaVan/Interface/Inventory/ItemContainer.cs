@@ -529,7 +529,7 @@ namespace RaltaVan.Interface.Inventory
 		/// </summary>
 		public void AddItem(string gItem, bool initFromSG = false) 
 		{
-			GameObject slot = GameObject.Instantiate(itemSlot, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject slot = GameObject.Instantiate(itemSlot, Vector3.zero, Quaternion.identity);
 			slot.name = gItem;
 			slot.transform.SetParent(transform);
 			
@@ -621,7 +621,7 @@ namespace RaltaVan.Interface.Inventory
 		/// </summary>
 		public void PrepareNewItem(string gItem) 
 		{
-			GameObject slot = GameObject.Instantiate(itemSlot, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject slot = GameObject.Instantiate(itemSlot, Vector3.zero, Quaternion.identity);
 			slot.name = gItem;
 			slot.transform.SetParent(transform);
 			

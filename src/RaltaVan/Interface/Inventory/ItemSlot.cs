@@ -98,7 +98,7 @@ namespace RaltaVan.Interface.Inventory
 
 				// Each slot gets its own context menu instance, parented to the slot and hidden
 				// until a tap or confirm opens it.
-				GameObject ax= (GameObject)Instantiate(contextMenuGO,Vector3.zero,Quaternion.identity);
+				GameObject ax= Instantiate(contextMenuGO,Vector3.zero,Quaternion.identity);
 				ax.transform.SetParent(transform);
 				ax.GetComponent<RectTransform>().anchoredPosition =new Vector2(50,-50);
 				ax.transform.localScale = Vector3.one;

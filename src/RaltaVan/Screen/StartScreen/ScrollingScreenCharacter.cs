@@ -21,7 +21,7 @@ namespace RaltaVan.Screen.StartScreen
 		
 		public static ScrollingScreenCharacter CreateAndAddSSChar(GameObject owner)
 		{				
-			ScrollingScreenCharacter ssChar = owner.AddComponent<ScrollingScreenCharacter>() as ScrollingScreenCharacter;
+			ScrollingScreenCharacter ssChar = owner.AddComponent<ScrollingScreenCharacter>();
 			ssChar.InitContainer ();
 			return ssChar;
 		}

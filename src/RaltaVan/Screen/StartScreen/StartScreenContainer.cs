@@ -94,7 +94,7 @@ namespace RaltaVan.Screen.StartScreen
 			actMenu.gameObject.SetActive(false);
 			// A fresh save canvas is instantiated on every open and destroyed when the screen is
 			// left.
-			GameObject go = GameObject.Instantiate(Resources.Load<GameObject> ("Prefabs/Screens/SaveCanvas")) as GameObject;
+			GameObject go = GameObject.Instantiate(Resources.Load<GameObject> ("Prefabs/Screens/SaveCanvas"));
 			actSaveMenu = go.GetComponent<SaveMenuContainer>();
 			actSaveMenu.AddEventListener<RaltaVan.Events.Event>(SaveMenuContainer.EVENT_TYPE_CLOSE_SAVESCREEN, RcvCloseSaveEvent);
 			actSaveMenu.AddEventListener<SaveMenuEvent>(SaveMenuEvent.EVENT_TYPE_LOAD_FILE, RcvLoadGameEvent);
@@ -111,7 +111,7 @@ namespace RaltaVan.Screen.StartScreen
 		
 		private void RcvOptions(RaltaVan.Events.Event gEvent)
 		{
-			GameObject go = GameObject.Instantiate(Resources.Load<GameObject> ("Prefabs/Screens/SettingsCanvas")) as GameObject;
+			GameObject go = GameObject.Instantiate(Resources.Load<GameObject> ("Prefabs/Screens/SettingsCanvas"));
 			actOptionMenu = go.GetComponent<SettingsMenuContainer>();
 			// Listens for the literal "exitMenu" type; the settings canvas is left in place here.
 			actOptionMenu.AddEventListener<RaltaVan.Events.Event>("exitMenu", RcvCloseSettingsEvent);

@@ -191,7 +191,7 @@ namespace RaltaVan.Script.ScriptElements{
 				// dialog "y", as the dash suffix is cut off next.
 				string tmpDialogName = gName.Substring(tmpTopicName.Length+1, gName.Length-1 - (tmpTopicName.Length));
 				tmpDialogName = tmpDialogName.Split('-')[0];
-				tmpVal = (int)GameState.GameStates.GetSharedGameDataInstance().GetRealTalkedCountForTopic(tmpTopicName+"_"+tmpDialogName, tmpTopicName);
+				tmpVal = GameState.GameStates.GetSharedGameDataInstance().GetRealTalkedCountForTopic(tmpTopicName+"_"+tmpDialogName, tmpTopicName);
 			}else if(tmpPrefixName == "I"){
 				//- first string segment defines type off check criteria
 				string[] tmpArray = gName.Split('_');
@@ -206,13 +206,13 @@ namespace RaltaVan.Script.ScriptElements{
 				if(tmpCriteria == "count"){
 					tmpVal = GameContainer.GetGC().ActInterface.RecieveItemCountForID(int.Parse(tmpIDKey));
 				}else if(tmpCriteria == "got"){
-					tmpVal = (int)GameState.GameStates.GetSharedGameDataInstance().GetItemData("IT_"+tmpIDKey, RaltaVan.GameState.ItemDataType.Got);
+					tmpVal = GameState.GameStates.GetSharedGameDataInstance().GetItemData("IT_"+tmpIDKey, RaltaVan.GameState.ItemDataType.Got);
 				}else if(tmpCriteria == "spent"){
-					tmpVal = (int)GameState.GameStates.GetSharedGameDataInstance().GetItemData("IT_"+tmpIDKey, RaltaVan.GameState.ItemDataType.Spent);
+					tmpVal = GameState.GameStates.GetSharedGameDataInstance().GetItemData("IT_"+tmpIDKey, RaltaVan.GameState.ItemDataType.Spent);
 				}else if(tmpCriteria == "looked"){
-					tmpVal = (int)GameState.GameStates.GetSharedGameDataInstance().GetItemData("IT_"+tmpIDKey, RaltaVan.GameState.ItemDataType.Looked);
+					tmpVal = GameState.GameStates.GetSharedGameDataInstance().GetItemData("IT_"+tmpIDKey, RaltaVan.GameState.ItemDataType.Looked);
 				}else if(tmpCriteria == "used"){
-					tmpVal = (int)GameState.GameStates.GetSharedGameDataInstance().GetItemData("IT_"+tmpIDKey, RaltaVan.GameState.ItemDataType.Used);
+					tmpVal = GameState.GameStates.GetSharedGameDataInstance().GetItemData("IT_"+tmpIDKey, RaltaVan.GameState.ItemDataType.Used);
 				}
 			}else if(tmpPrefixName == "S"){
 				string[] identifierArray = gName.Split('-');

@@ -121,7 +121,7 @@ namespace RaltaVan.Script.ScriptType
 							if(lsNumber == curLs.lsID)
 							{
 								curLs.GetObjectByID(objectID).Visible = true;
-								LocationScreenObject lsObj = (LocationScreenObject) curLs.GetObjectByID(objectID);
+								LocationScreenObject lsObj = curLs.GetObjectByID(objectID);
 								// The world position is saved here, while characters save their
 								// local position.
 								GameStates.GetSharedGameDataInstance().GetLSSetForID(curLs.lsID).SetLSObjectWithID(lsObj.objectID, lsObj.transform.position, layerID, lsObj.ActStateID, lsObj.Visible);
