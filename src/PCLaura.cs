@@ -468,10 +468,9 @@ public class PCLaura : PlayerSprite
 		// as the height state. For "TAKE" this yields "E", which matches none of "up" or "down",
 		// so the take, use and give paths fall through to their middle variants.
 		string a = gKey.Substring(gKey.Length - Math.Min(1, gKey.Length));
-		string text = gKey;
 		// The switch compares the full key, so only the exact strings "TAKE", "USE" and "GIVE"
 		// reach the item branches; any other key goes to the base class unchanged.
-		switch (text)
+		switch (gKey)
 		{
 		case "TAKE":
 			this.PlayTakeAnimWithState(a, true);
@@ -519,8 +518,7 @@ public class PCLaura : PlayerSprite
 	/// </summary>
 	public override void StartTransFor(string gPos)
 	{
-		string text = gPos;
-		switch (text)
+		switch (gPos)
 		{
 		case "argument01":
 			if (!this.inHockerState)

@@ -113,14 +113,12 @@ namespace RaltaVan.GameState
 		{
 			if (gBlockID != null)
 			{
-				int tmpV = gCount;
-				lsScriptHandlerStates[gBlockID] = tmpV;
+				lsScriptHandlerStates[gBlockID] = gCount;
 			}
 			else
 			{
 				Debug.LogError("UFGameStateLSSet: ERROR! Trying to save a nil BlockID!");
-				int tmpVerr = gCount;
-				lsScriptHandlerStates["ERROR"] = tmpVerr;
+				lsScriptHandlerStates["ERROR"] = gCount;
 			}
 		}
 		
@@ -142,14 +140,12 @@ namespace RaltaVan.GameState
 		{
 			if (gBlockID != null)
 			{
-				int tmpV = gCount;
-				lsScriptCountStates[gBlockID] = tmpV;
+				lsScriptCountStates[gBlockID] = gCount;
 			}
 			else
 			{
 				Debug.LogError("UFGameStateLSSet: ERROR! Trying to save a nil BlockID!");
-				int tmpVerr = gCount;
-				lsScriptCountStates["ERROR"] = tmpVerr;
+				lsScriptCountStates["ERROR"] = gCount;
 			}
 		}
 		
