@@ -9,7 +9,7 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 21: the board puzzles played by custom codes and their own input: LS130's plugboard, LS190's monolith,
+	/// The board puzzles played by custom codes and their own input: LS130's plugboard, LS190's monolith,
 	/// LS195's tableaus, LS205's look-look. Each starts from its location's set-up.
 	/// </summary>
 	public class BoardPuzzleTests : GameTest

@@ -34,7 +34,7 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// Issue 24: the program started with the player's lines on standard input shows the main menu on "look" and
+		/// The program started with the player's lines on standard input shows the main menu on "look" and
 		/// starts a new game from a slot clicked by name.
 		/// </summary>
 		[Fact]
@@ -61,7 +61,7 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// Issue 32: the program's "action" lines are pressed on a pad plugged in at the first of them, which switches
+		/// The program's "action" lines are pressed on a pad plugged in at the first of them, which switches
 		/// the game to controller mode; "stick" holds the left stick, and the pad picks a hero from the portraits.
 		/// </summary>
 		[Fact]

@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 31 (chapter 1, LS20-LS70): the market's postcards and Robert's cart ride to the scissory (robertActive) once
+	/// Chapter 1 (LS20-LS70): the market's postcards and Robert's cart ride to the scissory (robertActive) once
 	/// Hempernickel's talk has opened the market, the roof's scrolls and hidden Molly once Molly's talk has opened the roof,
 	/// and the join into chapter 2 from a save made at the cable car's last lever (after a use of the control lever).
 	/// </summary>

@@ -12,7 +12,7 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 31, chapter 2 (LS75, LS80, LS90, LS100, Laura alone): the talk with Emil in his headquarters ends in the cell,
+	/// Chapter 2 (LS75, LS80, LS90, LS100, Laura alone): the talk with Emil in his headquarters ends in the cell,
 	/// whose corridor leads on; the heroes who are not there are locked; Oboe's talk holds Libretta in her talk pose; the
 	/// cactus picture given to Libretta ends the chapter in the station LS110.
 	/// </summary>

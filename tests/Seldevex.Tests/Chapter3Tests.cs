@@ -12,7 +12,7 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 31, chapter 3 (LS110 station, LS120 storage, LS130 plugboard): Robert and Hack at the station, Hack through
+	/// Chapter 3 (LS110 station, LS120 storage, LS130 plugboard): Robert and Hack at the station, Hack through
 	/// the vent to Laura's crate in the storage, Laura at the plugboard, whose lit board leads on to chapter 4 (LS140).
 	/// </summary>
 	public class Chapter3Tests : GameTest

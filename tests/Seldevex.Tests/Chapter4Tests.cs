@@ -14,7 +14,7 @@ using Object = UnityEngine.Object;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 31, chapter 4 (LS140 city gate, LS150 basyl graveyard, LS160 wind fountain): Robert learns the flute and the
+	/// Chapter 4 (LS140 city gate, LS150 basyl graveyard, LS160 wind fountain): Robert learns the flute and the
 	/// upsong from the wind wheels of the wind fountain; the upsong played there raises the jetty, the chapter's last step,
 	/// which leads on to chapter 5 (LS170); songs played on the flute clear the interaction of the last clicked hotspot.
 	/// </summary>

@@ -11,7 +11,7 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 31, chapter 5 (LS170–LS205): Robert alone on every screen, the songs the Schrofs and the flute noses teach,
+	/// Chapter 5 (LS170–LS205): Robert alone on every screen, the songs the Schrofs and the flute noses teach,
 	/// the foggy valley's monolith, the temple's songs and the join to chapter 6. Each starts where a player does.
 	/// </summary>
 	public class Chapter5Tests : GameTest

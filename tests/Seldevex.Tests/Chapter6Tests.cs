@@ -15,7 +15,7 @@ using Xunit;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 31, chapter 6 (LS210 Emil's headquarters, LS220 the wind fountain square, LS230 under the fountain) and the
+	/// Chapter 6 (LS210 Emil's headquarters, LS220 the wind fountain square, LS230 under the fountain) and the
 	/// outro LS240: Robert is the only hero; talking to Emil in his headquarters brings him out onto the square, where he
 	/// attacks; the wind song played under the fountain ends the chapter and the outro plays its parts, then the credits.
 	/// </summary>

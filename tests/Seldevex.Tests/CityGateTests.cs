@@ -11,7 +11,7 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 31, the talks of chapter 4 (LS140 city gate, LS150 basyl graveyard, LS160 wind fountain) and the station's
+	/// The talks of chapter 4 (LS140 city gate, LS150 basyl graveyard, LS160 wind fountain) and the station's
 	/// Foggo (LS110): each talk starts from the partner's hotspot, and the script events its dialog sends are the ones the
 	/// screen's code acts on (the partner leaves his talk pose, the screen's block runs); the hotspots the screens switch off
 	/// at the first visit come on with the talk that opens each screen's story.

@@ -12,7 +12,7 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 20: controller mode and the Rewired map stack. The joystick and its actions come from the Rewired stand-in;
+	/// Controller mode and the Rewired map stack. The joystick and its actions come from the Rewired stand-in;
 	/// the bare action ids (12, 14, 52) are the ones the context menu and the in-game menu listen for.
 	/// </summary>
 	public class ControllerTests : GameTest

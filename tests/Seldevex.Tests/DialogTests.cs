@@ -12,7 +12,7 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 12: the dialog D_900_LS10 (Resources/Data/DialogData), started by Robert's talk with Mama Dola (CH_40) on the
+	/// The dialog D_900_LS10 (Resources/Data/DialogData), started by Robert's talk with Mama Dola (CH_40) on the
 	/// glade; the tests' blocks "dlg_moss" (ModDialogue) and "dlg_quit" (ExitDialog) reach the steps no player's path has.
 	/// </summary>
 	public class DialogTests : GameTest
@@ -143,7 +143,7 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// Issue 25: "Acorns" has two variants and no loop; the second line of "Oaks" enables it again.
+		/// "Acorns" has two variants and no loop; the second line of "Oaks" enables it again.
 		/// </summary>
 		[Fact]
 		public void AUsedUpTopicEnabledAgainInTheSameTalkStartsAgainAtItsFirstVariant()
@@ -180,7 +180,7 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// The exit has two lines; the Exit button and a script's ExitDialog both start with its first (issue 25).
+		/// The exit has two lines; the Exit button and a script's ExitDialog both start with its first.
 		/// </summary>
 		[Theory]
 		[InlineData(false)]

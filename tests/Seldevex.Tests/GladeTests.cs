@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 31: the glade's jobs as a player meets them. A new game shows the intro tutorial on the glade's first visit;
+	/// The glade's jobs as a player meets them. A new game shows the intro tutorial on the glade's first visit;
 	/// Hack's first use of the anthill frees Robert (the second hero joins: the character-switch tutorial, scrolling,
 	/// the glade's other hotspots);
 	/// Robert's first talk with Mama Dola shows the flashback with its movie (MOV_11) before her dialogue D_900.
@@ -131,7 +131,7 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// Issue 31: in German a dialogue line moves the mouth by its entry in Data/LipsyncData (LSD_D900, the id the
+		/// In German a dialogue line moves the mouth by its entry in Data/LipsyncData (LSD_D900, the id the
 		/// dialogue gives the line: D900_G10_S01).
 		/// </summary>
 		[Fact]

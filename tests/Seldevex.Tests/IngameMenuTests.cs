@@ -17,7 +17,7 @@ using Object = UnityEngine.Object;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 15: the in-game menu, tutorials and the explain screen, credits and the debug start.
+	/// The in-game menu, tutorials and the explain screen, credits and the debug start.
 	/// </summary>
 	public class IngameMenuTests : GameTest
 	{
@@ -155,7 +155,7 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// Issue 25: in Russian the tutorial and help texts are 5 points smaller than the prefabs' (Unity's default, 14).
+		/// In Russian the tutorial and help texts are 5 points smaller than the prefabs' (Unity's default, 14).
 		/// </summary>
 		[Fact]
 		public void RussianTutorialAndHelpTextsAreFivePointsSmaller()
@@ -176,7 +176,7 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// Issue 32: in Spanish a standard quote (Robert uses an item nothing is written for) and the help text come from
+		/// In Spanish a standard quote (Robert uses an item nothing is written for) and the help text come from
 		/// their Spanish files.
 		/// </summary>
 		[Fact]
@@ -248,7 +248,7 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// Issue 28: a development build's StartUp holds the debug start menu, whose buttons start the game at their
+		/// A development build's StartUp holds the debug start menu, whose buttons start the game at their
 		/// location and entry point.
 		/// </summary>
 		[Fact]
@@ -267,8 +267,8 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// Issue 28: in a development build the in-game menu's cheat sheet puts an item into the active hero's
-		/// inventory and starts the game at a location's entry point. Issue 32: its flute buttons teach what their
+		/// In a development build the in-game menu's cheat sheet puts an item into the active hero's
+		/// inventory and starts the game at a location's entry point. Its flute buttons teach what their
 		/// argument says and repeat no item; the location loads with no exception logged.
 		/// </summary>
 		[Fact]

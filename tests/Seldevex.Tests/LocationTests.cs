@@ -199,7 +199,7 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// Issue 25: Kuschel's second idle (ANI_220.6130) shows its own clip. No step of the outro plays it, so the
+		/// Kuschel's second idle (ANI_220.6130) shows its own clip. No step of the outro plays it, so the
 		/// tests' own block "kuschel_idle02" (TestData/GO_Tests_h6.xml) plays it on the outro, entered as the debug start enters it.
 		/// </summary>
 		[Fact]

@@ -10,7 +10,7 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 31, chapter 1's middle (LS20 market, LS30 roof, LS40 cable car, LS50 general store, LS60 scissory): Hempernickel's
+	/// Chapter 1's middle (LS20 market, LS30 roof, LS40 cable car, LS50 general store, LS60 scissory): Hempernickel's
 	/// talk opens the market, Robert's cart needs three dust bunnies to roll to the scissory, Molly's talk opens the roof,
 	/// Querolatius's ticket opens the cable car's barrier and the station behind it, Emil's brother shows his wares.
 	/// </summary>

@@ -13,7 +13,7 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 21 (part): the cable-car panel LS70 with the close-up and book interfaces (opened there by script blocks) and
+	/// The cable-car panel LS70 with the close-up and book interfaces (opened there by script blocks) and
 	/// the mech control (opened by the tests' own block: no screen of the game shows it), the knocking game in LS80 and the meal ordering in LS90 (dialogs D_800_LS80, D_890_LS90). Hotspot
 	/// uses go through LocationScreen.StartScriptWithID, buttons are clicked.
 	/// </summary>

@@ -16,7 +16,7 @@ using Xunit;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issues 8 and 9.
+	/// The main menu, save slots, new game, load, saving, settings and language.
 	/// </summary>
 	public class MenuTests : GameTest
 	{

@@ -126,7 +126,7 @@ namespace Seldevex.Tests
 			Assert.Equal("", Subtitle.text + message.text);
 			Assert.False(Hider.activeSelf || Canvas.Find("VideoImage").gameObject.activeSelf);
 
-			// Issue 25: the movie was skipped during its first cue; the next one (MOV_11, the glade's flashback) starts at
+			// The movie was skipped during its first cue; the next one (MOV_11, the glade's flashback) starts at
 			// its own first cue.
 			PlayOnToMamaDola();
 			Assert.True(RunUntil(() => Subtitle.text != "", 200));

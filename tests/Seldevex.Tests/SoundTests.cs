@@ -15,7 +15,7 @@ using LS = RaltaVan.LocationScreen.LocationScreen;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 16: music, ambience, effects and speech on the SoundManager's channels, speech bubbles and lip-sync
+	/// Music, ambience, effects and speech on the SoundManager's channels, speech bubbles and lip-sync
 	/// (Data/LipsyncData_EN/LSD_LS10: L10_0601 is 0011011000; Data/SFX/SFXList; LS10's block "snd_talk").
 	/// </summary>
 	public class SoundTests : GameTest
@@ -176,7 +176,7 @@ namespace Seldevex.Tests
 		}
 
 		/// <summary>
-		/// Issue 25: Emil's brother (CH_100) speaks LS50's block "talk_ebro" twice; each transition into talk pose 2 ends
+		/// Emil's brother (CH_100) speaks LS50's block "talk_ebro" twice; each transition into talk pose 2 ends
 		/// in the pose for its line: "Good." (enthusiastic) in talk_pos2, "Great!" (enthusiastic_loop) in its loop.
 		/// </summary>
 		[Fact]

@@ -8,7 +8,7 @@ using Xunit;
 namespace Seldevex.Tests
 {
 	/// <summary>
-	/// Issue 21: the puzzles played in dialogs, whose script sentences the screen turns into script blocks and game state:
+	/// The puzzles played in dialogs, whose script sentences the screen turns into script blocks and game state:
 	/// LS160's bingo (activateBingoOptions1/2), LS200's word game (correctWord, incorrectWord, lastWordCorrect), LS220's
 	/// adventure (startAdventure, adventureFailure, adventureSuccess). Each talk starts from the partner's "talk" block.
 	/// </summary>
