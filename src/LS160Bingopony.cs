@@ -241,8 +241,8 @@ public class LS160Bingopony : CharacterObject
 
 			// Status 999 marks a figure with no saved entry yet; then a new one is written from
 			// the live position with an empty layer.
-			int statOfCh = GameStates.GetSharedGameDataInstance().GetLSSetForID( GameContainer.GetGC().ActLS.lsID ).CheckStatusOfObject( 2003, objectID );
-			if( statOfCh == 999 )
+			int statOfCh = GameStates.GetSharedGameDataInstance().GetLSSetForID( GameContainer.GetGC().ActLS.lsID ).CheckStatusOfObject( GameStateLSSet.LS_OBJ_CHAR, objectID );
+			if( statOfCh == GameStateLSSet.LS_GS_UNDEFINED )
 				GameStates.GetSharedGameDataInstance().GetLSSetForID( GameContainer.GetGC().ActLS.lsID ).SetCharObjectWithID( objectID, gameObject.transform.localPosition, "", ActAnimationHandler.GetCurrentPlayingAnim(), Visible, ActAnimationHandler.GetCurrentSkin() );
 			else
 			{

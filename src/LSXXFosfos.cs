@@ -4,6 +4,7 @@ using RaltaVan.Events;
 using RaltaVan.Animation;
 using RaltaVan.SeldevexObject;
 using RaltaVan.GameState;
+using RaltaVan.GameState.Objects;
 using RaltaVan.Starling;
 using RaltaVan;
 
@@ -24,10 +25,10 @@ public class LSXXFosfos : CharacterObject
 	public void Setup ()
 	{
 		Debug.LogWarning ("make sure the objectID is set in the inspector!");
-		int lXBlobData = GameStates.GetSharedGameDataInstance ().GetLSSetForID (GameContainer.GetGC ().ActLS.lsID).CheckStatusOfObject (2003, this.objectID);
+		int lXBlobData = GameStates.GetSharedGameDataInstance ().GetLSSetForID (GameContainer.GetGC ().ActLS.lsID).CheckStatusOfObject (GameStateLSSet.LS_OBJ_CHAR, this.objectID);
 		// 999 from CheckStatusOfObject is treated as no saved entry yet, so a fresh entry is
 		// written with the idle animation, on screen and no layer or skin.
-		if (lXBlobData == 999) {
+		if (lXBlobData == GameStateLSSet.LS_GS_UNDEFINED) {
 			GameStates.GetSharedGameDataInstance ().GetLSSetForID (GameContainer.GetGC ().ActLS.lsID).SetCharObjectWithID (this.objectID, new Vector2 (this.x, this.y), string.Empty, "idle", true, string.Empty);
 		}
 		else {
@@ -41,7 +42,7 @@ public class LSXXFosfos : CharacterObject
 		// This check reads the set with the fixed id "LSXX", while the rest of Setup uses the
 		// active screen's id. State 4242 hides all four verzottelt layers and records them as
 		// hidden so later loads keep them hidden.
-		if (GameStates.GetSharedGameDataInstance ().GetLSSetForID ("LSXX").GetCharObjectWithID (this.objectID).GetLayerPropForAnimID ("idle").GsState == 4242) {
+		if (GameStates.GetSharedGameDataInstance ().GetLSSetForID ("LSXX").GetCharObjectWithID (this.objectID).GetLayerPropForAnimID ("idle").GsState == GameStateGeneralObject.LS_GS_FRESH) {
 			this.ActAnimationHandler.SetLayerOfAnim ("idle", "Z1_verzottelt", false);
 			GameStates.GetSharedGameDataInstance ().GetLSSetForID (GameContainer.GetGC ().ActLS.lsID).GetCharObjectWithID (this.objectID).GetLayerPropForAnimID ("idle").AddHiddenLayerName ("Z1_verzottelt");
 			this.ActAnimationHandler.SetLayerOfAnim ("idle", "Z2_verzottelt", false);

@@ -155,7 +155,7 @@ namespace RaltaVan.Dialog
                     int tmpCount = GameStates.GetSharedGameDataInstance().GetTalkedCountForTopic(searchKey, searchDomain);
                     // A talked count of 999 is skipped, so the handler is only updated for other
                     // values.
-                    if (tmpCount != 999)
+                    if (tmpCount != GameStates.NOT_FOUND)
                     {
                         gDialogStatesHandler.ActualizeCountStates(block.BlockID, option.UID, tmpCount);
                     }

@@ -127,7 +127,7 @@ namespace RaltaVan.Dialog
 			// the dialog restore its saved state first.
 			int resultOfStateCheck = GameStates.GetSharedGameDataInstance().CheckForDialogueDataAvailible(ref_id_from_dialog_state_handler);
 		
-			if (resultOfStateCheck == 999)
+			if (resultOfStateCheck == GameStates.NOT_FOUND)
 			{
 				// this is not a saved dialogue - it is the first time and no need to do anything
 			}

@@ -35,9 +35,9 @@ namespace RaltaVan.Interface
 
             // A result of 999 means the save has no entry yet. The default state, true, is then
             // written; otherwise the saved state wins.
-            int result = GameStates.GetSharedGameDataInstance().GetLSSetForID("LS"+strLSPart).CheckStatusOfObject(2001, this.UID);
+            int result = GameStates.GetSharedGameDataInstance().GetLSSetForID("LS"+strLSPart).CheckStatusOfObject(GameStateLSSet.LS_OBJ_IA, this.UID);
 
-            if (result != 999) 
+            if (result != GameStateLSSet.LS_GS_UNDEFINED) 
             {
                 this.isActive = GameStates.GetSharedGameDataInstance().GetLSSetForID("LS"+strLSPart).GetActiveStatusForID (this.UID);
             } 
@@ -74,9 +74,9 @@ namespace RaltaVan.Interface
             string[] LSPart = splitUID[0].Split('_');
             string strLSPart = LSPart[1];
 
-            int result = GameStates.GetSharedGameDataInstance().GetLSSetForID("LS" + strLSPart).CheckStatusOfObject(2001, this.UID);
+            int result = GameStates.GetSharedGameDataInstance().GetLSSetForID("LS" + strLSPart).CheckStatusOfObject(GameStateLSSet.LS_OBJ_IA, this.UID);
 
-            if (result != 999) {
+            if (result != GameStateLSSet.LS_GS_UNDEFINED) {
                 this.isActive = GameStates.GetSharedGameDataInstance().GetLSSetForID("LS" + strLSPart).GetActiveStatusForID(this.UID);
             }
             else {

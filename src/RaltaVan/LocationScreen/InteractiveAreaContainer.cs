@@ -32,9 +32,9 @@ namespace RaltaVan.LocationScreen
 
                 // 999 means the area is not yet stored, e.g. UID "S_12.door" is looked up in set
                 // "LS12".
-                int iaCheck = GameStates.GetSharedGameDataInstance().GetLSSetForID("LS" + larSceneID).CheckStatusOfObject(2001, iaUID);
+                int iaCheck = GameStates.GetSharedGameDataInstance().GetLSSetForID("LS" + larSceneID).CheckStatusOfObject(GameStateLSSet.LS_OBJ_IA, iaUID);
 
-                if (iaCheck != 999)
+                if (iaCheck != GameStateLSSet.LS_GS_UNDEFINED)
                 {
                     ia.isActive = GameStates.GetSharedGameDataInstance().GetLSSetForID("LS" + larSceneID).GetActiveStatusForID(iaUID);
                 }

@@ -584,7 +584,7 @@ namespace RaltaVan.LocationScreen
 			{
 				SetActiveStateForHotspotWithID(gID, _setStatus);
 			}
-			else if (GameStates.GetSharedGameDataInstance().GetLSSetForID(lsID).CheckStatusOfObject(2001, gID) == 4242)
+			else if (GameStates.GetSharedGameDataInstance().GetLSSetForID(lsID).CheckStatusOfObject(GameStateLSSet.LS_OBJ_IA, gID) == GameStateGeneralObject.LS_GS_FRESH)
 			{
 				SetActiveStateForHotspotWithID(gID, _setStatus);
 			}
@@ -1822,7 +1822,7 @@ namespace RaltaVan.LocationScreen
 			// A status of 999 from the check is treated as "no saved state": the object starts
 			// from the given state and visibility at (0, 0). Otherwise the saved state and layer
 			// are used.
-			if (GameStates.GetSharedGameDataInstance().GetLSSetForID(lsID).CheckStatusOfObject(2002, goID) == 999)
+			if (GameStates.GetSharedGameDataInstance().GetLSSetForID(lsID).CheckStatusOfObject(GameStateLSSet.LS_OBJ_GO, goID) == GameStateLSSet.LS_GS_UNDEFINED)
 			{
 				locationScreenObject.SetStateWithKey(gState);
 				if (gVisible)
@@ -1858,7 +1858,7 @@ namespace RaltaVan.LocationScreen
 		public void AddCharObject(CharacterObject gCharObj, string charID, string gLayer, string gAnim, bool gVisible = true, string initialSkinName = "", float gScrollFactor = 1f, bool _useNamedAnimation = true)
 		{
 			characterArray.Add(gCharObj);
-			if (GameStates.GetSharedGameDataInstance().GetLSSetForID(lsID).CheckStatusOfObject(2003, charID) == 999)
+			if (GameStates.GetSharedGameDataInstance().GetLSSetForID(lsID).CheckStatusOfObject(GameStateLSSet.LS_OBJ_CHAR, charID) == GameStateLSSet.LS_GS_UNDEFINED)
 			{
 				if (!string.IsNullOrEmpty(gAnim))
 				{
@@ -1902,7 +1902,7 @@ namespace RaltaVan.LocationScreen
 			characterArray.Add(gCharObj);
 			// The status check for heroes always reads scene "LS01", while their saved data is
 			// read from the current scene.
-			if (GameStates.GetSharedGameDataInstance().GetLSSetForID("LS01").CheckStatusOfObject(2003, charID) == 999)
+			if (GameStates.GetSharedGameDataInstance().GetLSSetForID("LS01").CheckStatusOfObject(GameStateLSSet.LS_OBJ_CHAR, charID) == GameStateLSSet.LS_GS_UNDEFINED)
 			{
 				gCharObj.PlayAnimationWithGivenKey(gAnim, true);
 				if (gVisible)

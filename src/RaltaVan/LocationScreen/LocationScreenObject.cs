@@ -136,8 +136,8 @@ namespace RaltaVan.LocationScreen
 			this.ActAnimationHandler.PlayAnimationWithKey(gKey,false,false);
 			ActStateID = gKey;
 			//update the game state
-			int tCheckbackVal = GameStates.GetSharedGameDataInstance().GetLSSetForID(GameContainer.GetGC().ActLS.lsID).CheckStatusOfObject(2002,objectID);
-			if(tCheckbackVal == 999)
+			int tCheckbackVal = GameStates.GetSharedGameDataInstance().GetLSSetForID(GameContainer.GetGC().ActLS.lsID).CheckStatusOfObject(GameStateLSSet.LS_OBJ_GO,objectID);
+			if(tCheckbackVal == GameStateLSSet.LS_GS_UNDEFINED)
 			{
 				GameStates.GetSharedGameDataInstance().GetLSSetForID(GameContainer.GetGC().ActLS.lsID).SetLSObjectWithID(objectID,Vector3.zero,"",ActStateID,false);
 			}else

@@ -128,7 +128,7 @@ namespace RaltaVan.SeldevexObject
 			int lObjRef = GameStates.GetSharedGameDataInstance().GetLSSetForID(GameContainer.GetGC().ActLS.lsID).CheckStatusOfObject((int)Script.ScriptType.ObjectType.Char, objectID);
 			// 999 from CheckStatusOfObject means no saved entry yet; a new one is made from the
 			// live position, visibility and skin.
-			if(lObjRef == 999)
+			if(lObjRef == GameStateLSSet.LS_GS_UNDEFINED)
 			{
 				GameStates.GetSharedGameDataInstance().GetLSSetForID(GameContainer.GetGC().ActLS.lsID).SetCharObjectWithID(objectID, gameObject.transform.localPosition, string.Empty, gKey, Visible, ActAnimationHandler.GetCurrentSkin());
 			}
@@ -155,7 +155,7 @@ namespace RaltaVan.SeldevexObject
             {
 				ActAnimationHandler.ChangeSkin(skinName, addToOld);
 				int lObjRef = GameStates.GetSharedGameDataInstance().GetLSSetForID(GameContainer.GetGC().ActLS.lsID).CheckStatusOfObject((int)Script.ScriptType.ObjectType.Char, objectID);
-				if(lObjRef == 999)
+				if(lObjRef == GameStateLSSet.LS_GS_UNDEFINED)
 				{
 					GameStates.GetSharedGameDataInstance().GetLSSetForID(GameContainer.GetGC().ActLS.lsID).SetCharObjectWithID(objectID, gameObject.transform.localPosition, string.Empty, ActAnimationHandler.GetCurrentPlayingAnim(), Visible, ActAnimationHandler.GetCurrentSkin());
 				}
