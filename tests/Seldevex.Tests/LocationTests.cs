@@ -200,13 +200,13 @@ namespace Seldevex.Tests
 
 		/// <summary>
 		/// Kuschel's second idle (ANI_220.6130) shows its own clip. No step of the outro plays it, so the
-		/// tests' own block "kuschel_idle02" (TestData/GO_Tests_h6.xml) plays it on the outro, entered as the debug start enters it.
+		/// tests' own block "kuschel_idle02" (TestData/GO_Tests_kuschel.xml) plays it on the outro, entered as the debug start enters it.
 		/// </summary>
 		[Fact]
 		public void KuschelsSecondIdleShowsItsOwnClip()
 		{
 			EnterLocation("LS240#EN_220.40");
-			AddTestBlocks("GO_Tests_h6");
+			AddTestBlocks("GO_Tests_kuschel");
 			Assert.True(LocationScene.Screen.ActScriptHandler.StartScriptBlockWithID("TEST-kuschel_idle02"));
 			UnityPlayer.RunFrame();
 			Assert.Equal("ANI_220.6130", LocationScene.Screen.GetCharacterByID("CH_170B").GetComponentInChildren<SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
