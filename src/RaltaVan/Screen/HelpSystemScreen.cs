@@ -86,7 +86,6 @@ namespace RaltaVan.Screen
         /// mode logs and returns early when it is null.
         /// </summary>
         RewiredStack stack;
-        bool hintMapPushed;
         /// <summary>
         /// InitData runs before SubscribeInput, so the first RefreshState (via InitUI) happens with
         /// no stack yet; only quest mode is safe at that point.
@@ -203,10 +202,9 @@ namespace RaltaVan.Screen
         {
             // In hint mode HINTS_CONTROLS is on top and is popped before the QUESTS_CONTROLS
             // pushed in SubscribeInput.
-            if (hintMapPushed)
+            if (stack.GetCurrentElement() == InputMaps.HINTS_CONTROLS)
             {
                 stack.Pop();
-                hintMapPushed = false;
             }
             stack.Pop();
             RewiredExtension.RewiredExtension.RemoveInputEventDelegate(stack, Exit, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, 35);
@@ -267,13 +265,9 @@ namespace RaltaVan.Screen
                     Debug.LogError("we called RefreshState BEFORE we have a stack!");
                     return;
                 }
-                // Pushed once on entering hint mode; later rebuilds such as ShowNextHint reuse it
-                // and OnBackTriggered pops it.
-                if (!hintMapPushed)
-                {
-                    stack.Push(InputMaps.HINTS_CONTROLS);
-                    hintMapPushed = true;
-                }
+                // Pushed on every hint-mode rebuild, including each ShowNextHint; the stack ignores
+                // a push of the map already on top, so it lies there once and OnBackTriggered pops it.
+                stack.Push(InputMaps.HINTS_CONTROLS);
 
                 availibleHints = hintContainer.GetHintsForQuest(CurrentQuest);
 
@@ -511,10 +505,9 @@ namespace RaltaVan.Screen
             backRow.gameObject.SetActive(false);
             RefreshState(false);
             // Pops the hint input map after the rebuild.
-            if (hintMapPushed)
+            if (stack.GetCurrentElement() == InputMaps.HINTS_CONTROLS)
             {
                 stack.Pop();
-                hintMapPushed = false;
             }
         }
 
