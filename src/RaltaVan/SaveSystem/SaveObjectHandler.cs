@@ -96,8 +96,9 @@ namespace RaltaVan.SaveSystem
 			actSaveFileDoc.Data = GameStates.GetSharedGameDataInstance();
             actSaveFileDoc.SaveDescription = GameContainer.GetGC().ActLS.lsID;
 
-            SaveFileSerializer.WriteObjectToFile(actSaveFileDoc, "saveFile-" + GlobalSettings.GetSharedSettings().CurrentSaveSlot + ".tiw2");
-            foundSaveObjects["" + GlobalSettings.GetSharedSettings().CurrentSaveSlot] = Path.Combine(SaveFileSerializer.SavegamePath, "saveFile-" + GlobalSettings.GetSharedSettings().CurrentSaveSlot + ".tiw2");
+            string fileName = "saveFile-" + GlobalSettings.GetSharedSettings().CurrentSaveSlot + ".tiw2";
+            SaveFileSerializer.WriteObjectToFile(actSaveFileDoc, fileName);
+            foundSaveObjects["" + GlobalSettings.GetSharedSettings().CurrentSaveSlot] = Path.Combine(SaveFileSerializer.SavegamePath, fileName);
 		}
 		
 		public int GetSaveFileCount()
