@@ -156,6 +156,17 @@ namespace Seldevex.Tests
 			Assert.Equal("", SlotText(slot, "Desc"));
 		}
 
+		/// <summary>
+		/// A slot file that holds another of the game's types, not a saved game, reads as an empty slot.
+		/// </summary>
+		[Fact]
+		public void ASlotFileHoldingAnotherOfTheGamesTypesReadsAsEmpty()
+		{
+			SaveFileSerializer.WriteObjectToFile(new RaltaVan.Animation.RestrictedFrameInterval(1, 2), "saveFile-3.tiw2");
+			Boot();
+			Assert.Equal("New game", SlotText(OpenSaveSlots()[2], "Name"));
+		}
+
 		[Theory]
 		[InlineData("")]
 		[InlineData("not a save game")]

@@ -116,16 +116,33 @@ namespace RaltaVan.SaveSystem
                 { 
                     Type typeToDeserialize = null; 
 
+                    var fileAssemblyName = assemblyName;
                     assemblyName = Assembly.GetExecutingAssembly().FullName; 
 
-                    // The following line of code returns the type. 
-                    typeToDeserialize = Type.GetType(String.Format("{0}, {1}", typeName, assemblyName)); 
+                    // The following line of code returns the type; a collection of the game's
+                    // types is found in its own assembly.
+                    typeToDeserialize = Type.GetType(String.Format("{0}, {1}", typeName, assemblyName)) ?? Type.GetType(String.Format("{0}, {1}", typeName, fileAssemblyName)); 
+
+                    // Only the save model's own types may be built from a file; any other name
+                    // makes the file unreadable, as a damaged one is.
+                    if (typeToDeserialize == null || !IsSaveType(typeToDeserialize))
+                        throw new SerializationException("Not a save file type: " + typeName);
 
                     return typeToDeserialize; 
                 }
 
                 return null;
             } 
+
+            private static bool IsSaveType(Type gType)
+            {
+                if (gType.IsArray)
+                    return IsSaveType(gType.GetElementType());
+                if (gType.IsGenericType && gType.Namespace == "System.Collections.Generic")
+                    return Array.TrueForAll(gType.GetGenericArguments(), IsSaveType);
+                return gType.IsPrimitive || gType == typeof(string) || gType == typeof(object) || gType == typeof(Vector3Serializer)
+                    || gType.FullName.StartsWith("RaltaVan.SaveSystem.") || gType.FullName.StartsWith("RaltaVan.GameState.");
+            }
         }
 	}
 }
