@@ -96,6 +96,21 @@ namespace Seldevex.Tests
 			Assert.False(SeldevexContainer.GetTheSeldevex().SeqModeON);
 		}
 
+		/// <summary>
+		/// A listener of a script's end that hands it to the handler again gets a whole second run.
+		/// </summary>
+		[Fact]
+		public void AScriptStartedAgainFromItsEndRunsAgain()
+		{
+			LS glade = Enter();
+			Script script = glade.ActScriptHandler.GetScriptWithKey("TEST-sc_camera");
+			int ends = 0;
+			script.AddEventListener<ScriptEvent>("scriptFinished", e => { if (++ends == 1) glade.ActScriptHandler.HandleScript(script); });
+			glade.ActScriptHandler.HandleScript(script);
+			Assert.True(RunUntil(() => ends == 2, 600));
+			Assert.True(RunUntil(() => !glade.ActScriptHandler.HandlingScript));
+		}
+
 		[Theory]
 		[InlineData("sc_enqueue", 1f, 1.1f)]
 		[InlineData("sc_rand", 0.5f, 0.8f)]

@@ -144,8 +144,13 @@ namespace RaltaVan.Script
 			if (stepCounter >= stepArray.Count)
 			{
 				// Reset before dispatching, so a listener that restarts the script starts at step
-				// 0.
+				// 0, running, with every step open again.
 				stepCounter = 0;
+				isRunning = false;
+				foreach (ScriptStep scriptStep in stepArray)
+				{
+					scriptStep.ResetStep();
+				}
 
 				if (IsAsync)
 				{
@@ -156,17 +161,6 @@ namespace RaltaVan.Script
 				{
 					var scriptFinishedEvent = new ScriptEvent("scriptFinished", false);
 					DispatchEvent(scriptFinishedEvent);
-				}
-				
-				// Set after dispatch, so a listener that calls StartScript has isRunning
-				// overwritten to false.
-				isRunning = false;
-				
-				if (stepArray==null) return;
-				
-				foreach (ScriptStep scriptStep in stepArray)
-				{
-					scriptStep.ResetStep();
 				}
 			}
 			else
