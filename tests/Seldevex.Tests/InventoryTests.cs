@@ -119,18 +119,37 @@ namespace Seldevex.Tests
 		{
 			LS glade = EnterGlade("IT_790", "IT_800", "IT_830");
 			AddTestBlocks("GO_Tests_plugs");
-			EventTrigger dragged = Slot(gDragged).GetComponent<EventTrigger>();
-			dragged.Send(EventTriggerType.PointerDown);
-			dragged.Send(EventTriggerType.BeginDrag);
-			Slot(gTarget).GetComponent<EventTrigger>().Send(EventTriggerType.Drop);
-			dragged.Send(EventTriggerType.PointerUp);
-			dragged.Send(EventTriggerType.EndDrag);
+			Drop(gDragged, gTarget);
 			if (gQuote != null)
 			{
 				SaysThen(glade, gQuote);
 			}
 			Assert.True(RunUntil(() => !GameObjectDataContainer.GetSharedDataInstance().itemScriptHandler.HandlingScript && !Inventory.Combining, 600));
 			Assert.Equal(gItems, Items);
+		}
+
+		static void Drop(string gDragged, string gTarget)
+		{
+			EventTrigger dragged = Slot(gDragged).GetComponent<EventTrigger>();
+			dragged.Send(EventTriggerType.PointerDown);
+			dragged.Send(EventTriggerType.BeginDrag);
+			Slot(gTarget).GetComponent<EventTrigger>().Send(EventTriggerType.Drop);
+			dragged.Send(EventTriggerType.PointerUp);
+			dragged.Send(EventTriggerType.EndDrag);
+		}
+
+		/// <summary>
+		/// Hack has no combine of his own for two items: Robert, beside him on the glade, remarks on it.
+		/// </summary>
+		[Fact]
+		public void HacksCombineWithoutABlockIsRemarkedOnByTheHeroBesideHim()
+		{
+			States.SetCustomDataSetEntry("changedScreenWithChar", "CH_20");
+			States.SetCustomDataSetEntry("fossilizedRobert", "NO");
+			LS glade = EnterGlade("IT_790", "IT_800");
+			Assert.Same(glade.hack, glade.actPlayer);
+			Drop("IT_800", "IT_790");
+			SaysThen(glade, "Those don't go together.");
 		}
 
 		[Theory]

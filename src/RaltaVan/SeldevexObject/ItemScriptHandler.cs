@@ -751,7 +751,7 @@ namespace RaltaVan.SeldevexObject
             else
             {
                 tSB = tSGOC.GetScriptBlockForKey(scriptBlockID);
-                Script.Script tScript = tSB.GetScript();
+                Script.Script tScript = tSB != null ? tSB.GetScript() : null;
                 if (tScript == null)
                 {
                     Debug.LogError("ERROR: ScriptHandler => Could not get script");
@@ -916,7 +916,7 @@ namespace RaltaVan.SeldevexObject
                                         }
                                         else
                                         {
-                                            var _list = _standardQuoteHandler.GetRandomQuoteContainer(_currentPlayerObjectID);
+                                            var _list = _standardQuoteHandler.GetRandomQuoteContainer(_isRobertHere ? "CH_00" : "CH_10");
                                             int _min = 1;
                                             int _max = _list[4].ScriptCount;
                                             string _randScriptId = UnityEngine.Random.Range(_min,_max).ToString();
@@ -1059,12 +1059,17 @@ namespace RaltaVan.SeldevexObject
             }
         }
         /// <summary>
-        /// actScript is replaced without removing the listeners from any script already running.
-        /// The null check comes after the assignment, so a null argument also clears the current
+        /// A script still running is let go first, so its end no longer resets the new one. The
+        /// null check comes after the assignment, so a null argument also clears the current
         /// script.
         /// </summary>
         public void HandleScript(Script.Script gScript)
         {
+            if (this.actScript != null)
+            {
+                this.actScript.RemoveListener<ScriptEvent>("scriptFinished", ScriptReachedEnd);
+                this.actScript.RemoveListener<ScriptSeqModeEvent>("changeSeqMode", RecieveSeqModeEvent);
+            }
             this.actScript = gScript;
             if (this.actScript == null)
             {
