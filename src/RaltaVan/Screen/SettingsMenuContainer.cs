@@ -582,9 +582,9 @@ namespace RaltaVan.Screen
 				UnityEngine.Screen.fullScreen = false;
 				SetCheckBox(fullscreenCheck, false);
 
+				UpdateResButtons();
 				Vector2 res = resolutionArray[GlobalSettings.GetSharedSettings().CurrentResolutionIndex];
 				resolutionText.text = ((int)res[0]) + "x" + ((int)res[1]);
-				UpdateResButtons();
 			}
 			else
 			{
