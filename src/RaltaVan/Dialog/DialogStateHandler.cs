@@ -94,8 +94,7 @@ namespace RaltaVan.Dialog
 		}
 
         /// <summary>
-        /// Adds a deactivated entry only if no entry with this topic id exists yet; the match
-        /// ignores the block id.
+        /// Adds a deactivated entry only if no entry with this block and topic id exists yet.
         /// </summary>
         public void SetDeactivatedState(int blockId, int topicId)
         {
@@ -104,9 +103,8 @@ namespace RaltaVan.Dialog
             for (int i = 0; i < DeactivatedStatesArray.Count; i++)
             {
                 tempState = DeactivatedStatesArray[i];
-                // Matching is by topic id alone, so the same topic id in another block counts as
-                // already present.
-                if (tempState.TopicId == topicId)
+                // Topic ids restart in each block, so the block id is matched too.
+                if (tempState.TopicId == topicId && tempState.BlockId == blockId)
                 {
                     stateExist = true;
                 }
@@ -122,8 +120,8 @@ namespace RaltaVan.Dialog
         }
 
         /// <summary>
-        /// Like SetDeactivatedState, duplicates are judged by topic id only, but the greyed-out
-        /// flag is written to the shared game state even when the entry already existed.
+        /// Like SetDeactivatedState, duplicates are judged by block and topic id, but the
+        /// greyed-out flag is written to the shared game state even when the entry already existed.
         /// </summary>
         public void SetGreyedOutState(int blockId, int topicId)
         {
@@ -132,7 +130,7 @@ namespace RaltaVan.Dialog
             for (int i = 0; i < GreyedOutStatesArray.Count; i++)
             {
                 tempState = GreyedOutStatesArray[i];
-                if (tempState.TopicId == topicId)
+                if (tempState.TopicId == topicId && tempState.BlockId == blockId)
                 {
                     stateExist = true;
                 }
