@@ -375,7 +375,8 @@ namespace RaltaVan.Screen
 		{
 			RemoveListeners(tutorialID);
 			Event helpMe = new Event(TutorialHandler.EVENT_TYPE_START_EXPLAINSCREEN, true);
-			// Pops the input map here, before the explain screen starts; CleanUp pops again later.
+			// Pops the input map here, before the explain screen starts; ShowExplainScreen then
+			// destroys this screen without CleanUp, so this is the only pop.
 			RewiredStack.GetStack().Pop();
 			DispatchEvent(helpMe);
 		}
