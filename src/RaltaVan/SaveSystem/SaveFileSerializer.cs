@@ -116,12 +116,9 @@ namespace RaltaVan.SaveSystem
                 { 
                     Type typeToDeserialize = null; 
 
-                    var fileAssemblyName = assemblyName;
-                    assemblyName = Assembly.GetExecutingAssembly().FullName; 
-
-                    // The following line of code returns the type; a collection of the game's
-                    // types is found in its own assembly.
-                    typeToDeserialize = Type.GetType(String.Format("{0}, {1}", typeName, assemblyName)) ?? Type.GetType(String.Format("{0}, {1}", typeName, fileAssemblyName)); 
+                    // The following line of code returns the type: the game's own from this
+                    // assembly, a collection of them from the assembly the file names.
+                    typeToDeserialize = Type.GetType(String.Format("{0}, {1}", typeName, Assembly.GetExecutingAssembly().FullName)) ?? Type.GetType(String.Format("{0}, {1}", typeName, assemblyName)); 
 
                     // Only the save model's own types may be built from a file; any other name
                     // makes the file unreadable, as a damaged one is.
